@@ -9,7 +9,7 @@ public class MessageBox : MonoBehaviour {
 		error,
 		notification
 	}
-	private messageType type;	
+	private messageType type = messageType.notification;	
 	/*** Notification Control ***/
 	public Texture2D buttonSkin;
 	public string buttonText = string.Empty;
@@ -69,6 +69,7 @@ public class MessageBox : MonoBehaviour {
 		//Set message text
 		buttonText = textForButton;
 		messageText = textForMesasge;
+		(messageGO.GetComponent(typeof(GUIText)) as GUIText).text = messageText;
 
 		errorBGCanvas.texture = Resources.Load(textureForWindow, typeof(Texture2D)) as Texture2D; //Notification window
 		buttonSkinCanvas.texture = Resources.Load(textureForButton, typeof(Texture2D)) as Texture2D; //Notification button

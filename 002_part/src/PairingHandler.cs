@@ -26,7 +26,7 @@ public class PairingHandler : UnityEngine.MonoBehaviour
 	{
 	}
 	
-	public override void  Start()
+	public virtual void  Start()
 	{
 		// Screen size as floats so the divisions below are fractional, not integer.
 		UnityEngine.Vector2 screenSize = new UnityEngine.Vector2((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height);
@@ -51,7 +51,7 @@ public class PairingHandler : UnityEngine.MonoBehaviour
 	/// <summary>
 	/// Rebuilt every frame, so a change of the GameManager flags shows up without any extra call.
 	/// </summary>
-	public override void  Update()
+	public virtual void  Update()
 	{
 		UnityEngine.GUITexture mobileTexture = (UnityEngine.GUITexture)this.mobileImage.GetComponent(typeof(UnityEngine.GUITexture));
 		UnityEngine.GUITexture remoteTexture = (UnityEngine.GUITexture)this.remoteImage.GetComponent(typeof(UnityEngine.GUITexture));
@@ -140,7 +140,7 @@ public class PairingHandler : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public override void  Main()
+	public virtual void  Main()
 	{
 	}
 }

@@ -97,7 +97,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		((AutoSpriteBase)this.optionsShakeToggle).SetState(UnityEngine.PlayerPrefs.GetInt("user_settings_ShakeOn"));
 	}
 	
-	public override void  touchResume()
+	public virtual void  touchResume()
 	{
 		if (this.isBusy)
 		{
@@ -119,7 +119,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public override void  returnToPause()
+	public virtual void  returnToPause()
 	{
 		this.panel_pauseMenu.SetActiveRecursively(true);
 		this.panel_options.SetActiveRecursively(false);
@@ -134,7 +134,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		this.showControlPanel(false);
 	}
 	
-	public override void  openOptions()
+	public virtual void  openOptions()
 	{
 		UnityEngine.MonoBehaviour.print("Options");
 		if (this.isBusy)
@@ -153,7 +153,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		this.UpdateButtonState();
 	}
 	
-	public override void  controlToggleAccel()
+	public virtual void  controlToggleAccel()
 	{
 		// Toggle state 0 means off; the stored preference mirrors it as 0 or 1.
 		bool flag = this.button_autoAccel.StateNum == 0;
@@ -170,7 +170,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		this.showControlPanel();
 	}
 	
-	public override void  controlToggleShake()
+	public virtual void  controlToggleShake()
 	{
 		if (this.optionsShakeToggle.StateNum == 1)
 		{
@@ -182,7 +182,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public override void  controlToggleFlip()
+	public virtual void  controlToggleFlip()
 	{
 		bool flag = this.button_controlFlip.StateNum == 0;
 		if (flag)
@@ -209,7 +209,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	/// <summary>
 	/// Schemes cycle through 0..3 with wraparound: 0 going left becomes 3.
 	/// </summary>
-	public override void  controlsLeftArrow()
+	public virtual void  controlsLeftArrow()
 	{
 		GameManager.user_settings_ControlScheme--;
 		bool flag = GameManager.user_settings_ControlScheme < 0;
@@ -223,7 +223,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	/// <summary>
 	/// 3 going right wraps to 0.
 	/// </summary>
-	public override void  controlsRightArrow()
+	public virtual void  controlsRightArrow()
 	{
 		GameManager.user_settings_ControlScheme++;
 		bool flag = GameManager.user_settings_ControlScheme > 3;
@@ -234,7 +234,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		this.showControlPanel();
 	}
 	
-	public override void  gotoAudioOptions()
+	public virtual void  gotoAudioOptions()
 	{
 		this.showControlPanel(false);
 		this.panel_controls.SetActiveRecursively(false);
@@ -251,7 +251,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		this.UpdateButtonState();
 	}
 	
-	public override void  UpdateButtonState()
+	public virtual void  UpdateButtonState()
 	{
 		UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("Music setting: ", UnityEngine.PlayerPrefs.GetInt("user_settings_AudioOn")));
 		UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("Button setting before: ", this.optionsAudioToggle.StateNum));

@@ -9,12 +9,12 @@ public class gui_empty_scene : MonoBehaviour {
 	public static int s_load_level_ix = 2;
 	private int frame_cnt;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		frame_cnt = 0;
 	}
 
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		if (mySkin)
 			GUI.skin = mySkin;
@@ -26,7 +26,7 @@ public class gui_empty_scene : MonoBehaviour {
 		frame_cnt++;
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

@@ -9,7 +9,7 @@ public class gui_game_over : MonoBehaviour {
 	public GUISkin mySkin;
 	public static gui_game_over s_instance;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		s_instance = this;
 		gameObject.active = false;
@@ -19,7 +19,7 @@ public class gui_game_over : MonoBehaviour {
 		DTV.SetPointerTexture("pointing_finger", Vector2.zero);
 	}
 
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		GUI.skin = mySkin;
 		// Restores normal time before loading, since the game-over level runs at full speed even
@@ -30,7 +30,7 @@ public class gui_game_over : MonoBehaviour {
 		globals.LoadLevelMy(globals.s_gameover_level_ix, false);
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

@@ -11,7 +11,7 @@ public class gui_game_over_level : MonoBehaviour {
 	private GUIMy m_gui_my;
 	public Texture gui_game_over_texture;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		m_gui_my = gameObject.AddComponent(typeof(GUIMy)) as GUIMy;
 
@@ -46,17 +46,17 @@ public class gui_game_over_level : MonoBehaviour {
 			PlatformUtils.SetWideGui(true);
 	}
 
-	public override void Start()
+	public virtual void Start()
 	{
 		InputMy.ClearState();
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		InputMy.UpdateState();
 	}
 	
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		GUI.skin = mySkin;
 		GUI.Label(PlatformUtils.GuiRect(160f, 240f, 20f, 20f), " ");
@@ -114,7 +114,7 @@ public class gui_game_over_level : MonoBehaviour {
 		GUIMy.RenderCursor();
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

@@ -12,7 +12,7 @@ public class gui_loading_screen : MonoBehaviour {
 	private int frame_cnt;
 	private string m_mission_name	= " ";
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		frame_cnt = 0;
 
@@ -40,7 +40,7 @@ public class gui_loading_screen : MonoBehaviour {
 			// s_first_mission_level_ix+4 maps to mission 2; out-of-range levels keep the blank
 			// name.
 			int mission_ix = (Application.loadedLevel - globals.s_first_mission_level_ix) / 2;
-			if (mission_ix >= 0 && mission_ix < globals.s_mission_info_list.length)
+			if (mission_ix >= 0 && mission_ix < globals.s_mission_info_list.Length)
 				m_mission_name = globals.s_mission_info_list[mission_ix].mission_name + "\n" + globals.s_mission_info_list[mission_ix].mission_name_2;
 		}
 		GUIMy.HideCursor();
@@ -52,7 +52,7 @@ public class gui_loading_screen : MonoBehaviour {
 		AdsUtils.RequestFreshAd();
 	}
 
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		if (mySkin)
 			GUI.skin = mySkin;
@@ -113,7 +113,7 @@ public class gui_loading_screen : MonoBehaviour {
 		}
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

@@ -53,7 +53,7 @@ public class gui_victory_level : UnityEngine.MonoBehaviour
         m_score_2_col_x = (int)col1_start;
     }
 
-    public override void Awake()
+    public virtual void Awake()
     {
         m_gui_my = this.gameObject.AddComponent(typeof(GUIMy)) as GUIMy;
 
@@ -112,7 +112,7 @@ public class gui_victory_level : UnityEngine.MonoBehaviour
     /// Debug only: with no stats arrays yet, fills made-up kills and scores so the screen can be
     /// laid out without playing a mission.
     /// </summary>
-    public override void Start()
+    public virtual void Start()
     {
         if (globals.s_debug && RuntimeServices.EqualityOperator(globals.s_stats_killed, null))
         {
@@ -144,7 +144,7 @@ public class gui_victory_level : UnityEngine.MonoBehaviour
         InputMy.ClearState();
     }
 
-    public override void OnGUI()
+    public virtual void OnGUI()
     {
         UnityEngine.GUI.skin = this.mySkin;
 
@@ -275,7 +275,7 @@ public class gui_victory_level : UnityEngine.MonoBehaviour
         GUIMy.RenderCursor();
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

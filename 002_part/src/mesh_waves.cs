@@ -10,7 +10,7 @@ public class mesh_waves : UnityEngine.MonoBehaviour
     /// </summary>
     private float[] sin_table;
 
-    public override void Start()
+    public virtual void Start()
     {
         sin_table = new float[360];
 
@@ -20,7 +20,7 @@ public class mesh_waves : UnityEngine.MonoBehaviour
         }
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         UnityEngine.Mesh mesh = (this.GetComponent(typeof(UnityEngine.MeshFilter)) as UnityEngine.MeshFilter).sharedMesh;
         UnityEngine.Vector3[] vertices = mesh.vertices;
@@ -36,7 +36,7 @@ public class mesh_waves : UnityEngine.MonoBehaviour
         mesh.RecalculateNormals();
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

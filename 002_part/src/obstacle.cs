@@ -7,20 +7,20 @@ public class obstacle : UnityEngine.MonoBehaviour
     /// </summary>
     private bool collided;
 
-    public override void Start()
+    public virtual void Start()
     {
         collided = false;
     }
 
-    public override void OnDestroyMy()
+    public virtual void OnDestroyMy()
     {
     }
 
-    public override void OnTriggerEnter(UnityEngine.Collider other)
+    public virtual void OnTriggerEnter(UnityEngine.Collider other)
     {
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

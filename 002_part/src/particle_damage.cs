@@ -8,14 +8,14 @@ public class particle_damage : UnityEngine.MonoBehaviour
     private UnityEngine.ParticleEmitter m_particle_emitter;
     public float damage;
 
-    public override void Awake()
+    public virtual void Awake()
     {
         m_particle_emitter = this.particleEmitter;
         // The world collider is removed so hits come only from the distance test in LateUpdate.
         UnityEngine.Object.Destroy(this.gameObject.GetComponent("WorldParticleCollider") as UnityEngine.Component);
     }
 
-    public override void LateUpdate()
+    public virtual void LateUpdate()
     {
         // Skips while paused so particles are not tested or consumed with zero elapsed time.
         if (UnityEngine.Time.deltaTime == 0) return;
@@ -47,7 +47,7 @@ public class particle_damage : UnityEngine.MonoBehaviour
         particles = null;
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

@@ -6,12 +6,12 @@ public class particle_damage_FlameThrower : UnityEngine.MonoBehaviour
 {
     public float damage;
 
-    public override void OnParticleCollision(UnityEngine.GameObject other)
+    public virtual void OnParticleCollision(UnityEngine.GameObject other)
     {
         player_controller.s_instance.OnDamage(damage);
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

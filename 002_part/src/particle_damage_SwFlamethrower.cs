@@ -3,7 +3,7 @@ public class particle_damage_SwFlamethrower : UnityEngine.MonoBehaviour
 {
     public float damage;
 
-    public override void OnParticleCollision(UnityEngine.GameObject other)
+    public virtual void OnParticleCollision(UnityEngine.GameObject other)
     {
         // The weapon type is set only around the send so receivers can credit the damage to flame;
         // it is reset right after.
@@ -12,7 +12,7 @@ public class particle_damage_SwFlamethrower : UnityEngine.MonoBehaviour
         globals.s_weapon_type = eStatsWeaponType.SWT_NONE;
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

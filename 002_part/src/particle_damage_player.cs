@@ -7,13 +7,13 @@ public class particle_damage_player : UnityEngine.MonoBehaviour
     public explosion explosion_hit;
     public float damage;
 
-    public override void OnParticleCollision(UnityEngine.GameObject other)
+    public virtual void OnParticleCollision(UnityEngine.GameObject other)
     {
         // Sends the damage to whatever the particle hit; objects without OnDamage are ignored.
         other.SendMessage("OnDamage", damage, UnityEngine.SendMessageOptions.DontRequireReceiver);
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

@@ -14,13 +14,13 @@ public class particle_emit : UnityEngine.MonoBehaviour
     public bool deactivate_self = true;
     private bool m_emitted;
 
-    public override void Start()
+    public virtual void Start()
     {
         // On-destroy modes wait for OnDestroyMy instead of emitting right away from Update.
         if (on_destroy || on_destroy_stop) this.enabled = false;
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         // m_emitted guards against starting a second coroutine while one is running.
         if (!m_emitted) StartCoroutine_Auto(OnEmitParticle());
@@ -30,7 +30,7 @@ public class particle_emit : UnityEngine.MonoBehaviour
     /// Emits for emit_time seconds, then waits 2 more so live particles finish before the emitter
     /// is deactivated.
     /// </summary>
-    public override System.Collections.IEnumerator OnEmitParticle()
+    public virtual System.Collections.IEnumerator OnEmitParticle()
     {
         m_emitted = true;
 
@@ -52,7 +52,7 @@ public class particle_emit : UnityEngine.MonoBehaviour
         else this.enabled = false;
     }
 
-    public override void OnDestroyMy()
+    public virtual void OnDestroyMy()
     {
         // Leaves an emission already in progress alone.
         if (m_emitted) return;
@@ -70,7 +70,7 @@ public class particle_emit : UnityEngine.MonoBehaviour
     /// Fades emission linearly to zero over on_destroy_stop_timer seconds, setting min and max
     /// equal each frame. Example: timer 2 and max 40 gives 20 after one second.
     /// </summary>
-    public override System.Collections.IEnumerator SmoothStop()
+    public virtual System.Collections.IEnumerator SmoothStop()
     {
         float emit_stop_timer = on_destroy_stop_timer;
         float start_emission = this.particle_emitter.maxEmission;
@@ -86,7 +86,7 @@ public class particle_emit : UnityEngine.MonoBehaviour
         this.particle_emitter.emit = false;
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

@@ -8,7 +8,7 @@ public class particle_simulate : UnityEngine.MonoBehaviour
     public int simulation_time = 1;
     private UnityEngine.ParticleEmitter m_emitter;
 
-    public override void Start()
+    public virtual void Start()
     {
         m_emitter = this.particleEmitter;
 
@@ -21,7 +21,7 @@ public class particle_simulate : UnityEngine.MonoBehaviour
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }
