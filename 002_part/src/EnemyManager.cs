@@ -31,10 +31,10 @@ public class EnemyManager : MonoBehaviour
 
 	private static int s_active_enemy_cnt;
 
-	public virtual void OnLevelWasLoaded(int level)
+	public virtual void OnDestroy()
 	{
-		// Statics survive scene loads, so they are cleared here; the next Awake then reallocates
-		// them because the count is zero.
+		// Statics survive scene loads, so they are cleared when the scene's managers go, before
+		// the next scene's Awake; that Awake then reallocates them because the count is zero.
 		s_enemy_mng_cnt = 0;
 		s_enemy_mng_list = null;
 		s_active_enemy_array = null;
@@ -178,6 +178,13 @@ public class EnemyManager : MonoBehaviour
 	/// </summary>
 	public static void DeactivateEnemy(int enemy_ix)
 	{
+		// Only reached when deactivating with nothing active.
+		if (s_active_enemy_cnt <= 0)
+		{
+			MonoBehaviour.print("FATAL ERROR : static function DeactivateEnemy(enemy_ix : int)");
+			s_active_enemy_cnt = 0;
+			return;
+		}
 		if (enemy_ix != s_active_enemy_cnt - 1)
 		{
 			s_active_enemy_array[enemy_ix] = s_active_enemy_array[s_active_enemy_cnt - 1];
@@ -188,12 +195,6 @@ public class EnemyManager : MonoBehaviour
 			s_active_enemy_array[enemy_ix] = null;
 		}
 		s_active_enemy_cnt--;
-		// Only reached when deactivating with nothing active.
-		if (s_active_enemy_cnt < 0)
-		{
-			MonoBehaviour.print("FATAL ERROR : static function DeactivateEnemy(enemy_ix : int)");
-			s_active_enemy_cnt = 0;
-		}
 	}
 
 	public static void UpdateInternalAll()

@@ -19,15 +19,12 @@ public enum MacControllerType
 [System.Serializable]
 public enum eControllsType
 {
-	/// <summary>
-	/// Same value as CTRL_TOUCH (0), so one switch cannot have separate cases for gyro and touch.
-	/// </summary>
-	CTRL_GYRO = CTRL_TOUCH,
-	CTRL_TOUCH = 0,
+	CTRL_GYRO = 0,
 	CTRL_TILT,
     CTRL_JOYPAD,
                 /// <summary> Control input is directly mapped keyboard(WebPlayer) or joystick</summary>
     CTRL_KEYBOARD_OR_JOYSTICK,
     CTRL_MOUSE,	// Control input is directly mapped to Mouse
     CTRL_RELATIVE,
+    CTRL_TOUCH,
 };

@@ -84,11 +84,10 @@ public class PlayerSpecialWeaponRockets : PlayerSpecialWeapon {
         // The flag is raised only around the fire call and cleared right after, so rockets act as
         // a one-shot rather than a toggle.
         s_special_weapons_flags |= m_weapon_flag;
-        // The object must be active for StartCoroutine to run; it is deactivated again immediately
-        // after.
+        // The object must be active for StartCoroutine to run, and stays active while the salvo
+        // goes on.
         special_weapon_rockets.gameObject.SetActive(true);
         special_weapon_rockets.StartCoroutine(special_weapon_rockets.SpreadCannonFire());
-        special_weapon_rockets.gameObject.SetActive(false);
         s_special_weapons_flags &= ~m_weapon_flag;
         player_controller.s_instance.UpdateSpecialWeaponTextures();
     }

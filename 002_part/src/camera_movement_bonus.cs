@@ -211,7 +211,7 @@ public partial class camera_movement : MonoBehaviour {
 		attack_spline tmp_att = null;
 		// The count resets every call and stays 0 outside Arcade mode.
 		globals.s_spawned_enemies_count = 0;
-		if( globals.s_game_mode == GameMode.Arcade ) {
+		if( globals.IsArcade() ) {
 			for(int i = 0; i < trigger_list.Length; i++) {
 				tmp_att = (attack_spline) (trigger_list[i].GetComponent(typeof(attack_spline)));
 				// Attackers on layer 10 are never counted. Children count only when their parent

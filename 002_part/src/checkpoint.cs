@@ -15,8 +15,8 @@ public class checkpoint : MonoBehaviour
 
 		// A checkpoint skipped for the current mode returns before it is marked, so it stays
 		// armed.
-		if (globals.s_game_mode == GameMode.Survival && !survival) return;
-		if (globals.s_game_mode == GameMode.Arcade && !arcade) return;
+		if (globals.IsSurvival() && !survival) return;
+		if (globals.IsArcade() && !arcade) return;
 
 		m_trigerred = true;
 		player_controller.SaveCheckpointStatic( level_end );

@@ -79,7 +79,7 @@ public class gui_loading_screen : MonoBehaviour {
 			GUI.matrix = save_matrix;
 			
 			globals.EmbosedText(PlatformUtils.GuiRect(0, (PlatformUtils.IsLandscape() ? 425f : 440f), 320f, 40f), 
-				(globals.s_game_mode == GameMode.Arcade ? "Arcade" : "Survival") + " - " + globals.GetDifficultyText(), new Color(0.2f, 0.1f, 0.05f, 1), false);
+				(globals.IsArcade() ? "Arcade" : "Survival") + " - " + globals.GetDifficultyText(), new Color(0.2f, 0.1f, 0.05f, 1), false);
 		}
 
 		// Counts frames only on one event per frame, since OnGUI runs several times per frame.

@@ -177,7 +177,7 @@ public class gui_victory_level : UnityEngine.MonoBehaviour
 
         globals.EmbosedText(PlatformUtils.GuiRect(0, 5, 320, 40), "Mission Completed", new UnityEngine.Color(0.2f, 0.1f, 0.05f, 1f), true);
         globals.EmbosedTextSmall(PlatformUtils.GuiRect(0, 30, 320, 30), globals.GetMissionName(), new UnityEngine.Color(0f, 0f, 0f, 1f), false);
-        globals.EmbosedTextSmall(PlatformUtils.GuiRect(0, 50, 320, 30), ((globals.s_game_mode != eStatsGameMode.SGM_ARCADE) ? "Survival" : "Arcade") + " - " + globals.GetDifficultyText(), new UnityEngine.Color(0.2f, 0.1f, 0.05f, 1f), false);
+        globals.EmbosedTextSmall(PlatformUtils.GuiRect(0, 50, 320, 30), ((!globals.IsArcade()) ? "Survival" : "Arcade") + " - " + globals.GetDifficultyText(), new UnityEngine.Color(0.2f, 0.1f, 0.05f, 1f), false);
 
         globals.ShadowTextSmall(PlatformUtils.GuiRect(0, 90, m_score_1_col_x, 30), (!globals.s_endless_score_visible) ? "Total Score:" : "Score:", new UnityEngine.Color(2f, 2f, 2f, 1f), eTextAlign.TA_RIGHT);
         globals.ShadowTextSmall(PlatformUtils.GuiRect(-50, 110, m_score_1_col_x + 50, 30), "Mission Score:", new UnityEngine.Color(2f, 2f, 2f, 1f), eTextAlign.TA_RIGHT);

@@ -1310,31 +1310,6 @@ public class player_controller : MonoBehaviour
 			this.m_screen_pos.y = Mathf.Clamp(this.m_screen_pos.y, 0f, s_max_touch_pos_y);
 			float border = PlatformUtils.GetScreenWidth() * 0.14f * this.m_screen_pos.y / PlatformUtils.GetScreenHeight();
 			this.m_screen_pos.x = Mathf.Clamp(this.m_screen_pos.x, s_min_touch_pos_x + border, s_max_touch_pos_x - border);
-			if (camera_movement.s_spline_cam)
-			{
-				matrix.SetTRS(Vector3.zero, Quaternion.Euler(0f, this.m_cam_transform.eulerAngles.y, 0f), new Vector3(1f, 1f, 1f));
-				this.m_cam_transform.position = this.m_cam_transform.position + matrix.MultiplyVector(new Vector3(s_cam_rel_pos_x, 0f, 0f));
-			}
-			else
-			{
-				Vector3 pos = this.m_cam_transform.position;
-				pos.x = this.m_cam_transform.position.x + s_cam_rel_pos_x;
-				this.m_cam_transform.position = pos;
-			}
-			// Moves toward the point where the aim ray meets the horizontal plane at the player's
-			// height. The speed is 10 times the distance by default, and it is rotated into
-			// camera-yaw space so steering stays screen-relative on spline turns.
-			ray = this.m_camera.ScreenPointToRay(this.m_screen_pos);
-			plane.distance = this.m_transform.position.y;
-			plane.normal = -Vector3.up;
-			if (plane.Raycast(ray, out hit_distance))
-			{
-				hit_point = ray.GetPoint(hit_distance);
-				this.move_speed = this.m_move_speed_ratio * (hit_point - this.m_transform.position);
-				matrix.SetTRS(Vector3.zero, Quaternion.Euler(0f, -this.m_cam_transform.eulerAngles.y, 0f), new Vector3(1f, 1f, 1f));
-				this.move_speed = matrix.MultiplyVector(this.move_speed);
-				this.move_speed.y = 0f;
-			}
 		}
 		else if (s_controlls_type == 1)
 		{
@@ -1402,7 +1377,7 @@ public class player_controller : MonoBehaviour
 			}
 			this.ClampScreenPos();
 		}
-		else if (s_controlls_type == 0)
+		else if (s_controlls_type == 6)
 		{
 			PlatformUtils.UpdateMovingTouch();
 			this.m_screen_pos = (Vector3)PlatformUtils.GetMovingTouchPos();
@@ -1507,8 +1482,10 @@ public class player_controller : MonoBehaviour
 			}
 			this.ClampScreenPos();
 		}
-		// The camera pan offset is re-applied before the aim ray is cast, so the ray uses the
-		// panned camera.
+		// The camera pan offset is applied before the aim ray is cast, so the ray uses the panned
+		// camera. The plane moves toward the point where the ray meets the horizontal plane at the
+		// player's height: 10 times the distance by default, rotated into camera-yaw space so
+		// steering stays screen-relative on spline turns.
 		if (camera_movement.s_spline_cam)
 		{
 			matrix.SetTRS(Vector3.zero, Quaternion.Euler(0f, this.m_cam_transform.eulerAngles.y, 0f), new Vector3(1f, 1f, 1f));

@@ -19,6 +19,13 @@ namespace UnityEngine
 		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown = 42, Hungarian = 18
 	}
 
+	/// <summary>The device the player runs on: this machine.</summary>
+	public static class SystemInfo
+	{
+		public static string deviceModel { get { return System.Environment.MachineName; } }
+		public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString(); } }
+	}
+
 	public static class Application
 	{
 		public static int loadedLevel { get; private set; }

@@ -54,7 +54,10 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-	public class ParticleRenderer : Renderer { }
+	public class ParticleRenderer : Renderer
+	{
+		public float maxParticleSize = 0.25f;
+	}
 	public class LineRenderer : Renderer
 	{
 		public bool useWorldSpace = true;
@@ -91,6 +94,8 @@ namespace UnityEngine
 			get { return pixelWidth / Mathf.Max(1f, pixelHeight); }
 			set { }
 		}
+
+		public void ResetAspect() { }
 
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); } }
 		public float pixelWidth { get { return rect.width * Screen.width; } }
@@ -566,7 +571,8 @@ namespace UnityEngine
 
 		public void Emit(int count)
 		{
-			for (int i = 0; i < count; i++) Emit(transform.position, worldVelocity, Random.Range(minSize, maxSize), Random.Range(minEnergy, maxEnergy), Color.white);
+			Vector3 velocity = worldVelocity + transform.rotation * localVelocity;
+			for (int i = 0; i < count; i++) Emit(transform.position, velocity, Random.Range(minSize, maxSize), Random.Range(minEnergy, maxEnergy), Color.white);
 		}
 
 		public void Emit(Vector3 pos, Vector3 velocity, float size, float energy, Color color)
@@ -606,6 +612,40 @@ namespace UnityEngine
 				if (q.energy > 0f) alive.Add(q);
 			}
 			m_particles = alive.ToArray();
+		}
+	}
+
+	/// <summary>Legacy particle collisions: a particle of the emitter on this object that enters a
+	/// (non-trigger) collider on a collidesWith layer stops there, and with sendCollisionMessage the
+	/// emitter's object gets OnParticleCollision with the collider's object.</summary>
+	public class WorldParticleCollider : Component
+	{
+		public bool sendCollisionMessage;
+		public LayerMask collidesWith = -1;
+		public float bounceFactor = 0.5f;
+		public float collisionEnergyLoss;
+		public float minKillVelocity;
+
+		internal override void Tick(float dt)
+		{
+			ParticleEmitter emitter = GetComponent<ParticleEmitter>();
+			if (emitter == null || emitter.particleCount == 0) return;
+			List<Particle> alive = new List<Particle>();
+			bool hit = false;
+			foreach (Particle p in emitter.particles)
+			{
+				Collider other = null;
+				foreach (Collider c in Physics.OverlapSphere(p.position, p.size * 0.5f))
+					if (!c.isTrigger && (collidesWith.value & (1 << c.gameObject.layer)) != 0) { other = c; break; }
+				if (other == null)
+				{
+					alive.Add(p);
+					continue;
+				}
+				hit = true;
+				if (sendCollisionMessage) Engine.Deliver(gameObject, "OnParticleCollision", other.gameObject);
+			}
+			if (hit) emitter.particles = alive.ToArray();
 		}
 	}
 

@@ -24,4 +24,11 @@ namespace UnityEngine
 
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 	}
+
+	// Gizmos are drawn in the editor's scene view only: nothing to draw here.
+	public static class Gizmos
+	{
+		public static Color color = Color.white;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+	}
 }

@@ -19,6 +19,7 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<string> s_sceneNames = new List<string>();
+		static readonly List<string[]> s_builds = new List<string[]>();
 		static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<Object>> s_prefabBuilders = new Dictionary<string, Func<Object>>();
 		static readonly Dictionary<string, Object> s_prefabs = new Dictionary<string, Object>();
@@ -47,6 +48,7 @@ namespace UnityEngine
 			s_invokes.Clear();
 			s_destroyQueue.Clear();
 			s_sceneNames.Clear();
+			s_builds.Clear();
 			s_scenes.Clear();
 			s_prefabBuilders.Clear();
 			s_prefabs.Clear();
@@ -74,7 +76,18 @@ namespace UnityEngine
 			s_scenes[name] = build;
 		}
 
-		public static IList<string> SceneNames { get { return s_sceneNames; } }
+		/// <summary>A title's build settings: its scenes in build-index order. While one of them is
+		/// loaded, the level indices and the level count are those of this list.</summary>
+		public static void RegisterBuild(params string[] names) { s_builds.Add(names); }
+
+		static IList<string> BuildOf(string name)
+		{
+			foreach (string[] build in s_builds)
+				if (Array.IndexOf(build, name) >= 0) return build;
+			return s_sceneNames;
+		}
+
+		public static IList<string> SceneNames { get { return BuildOf(Application.loadedLevelName); } }
 
 		/// <summary>Registers what Resources.Load(name) gives: built once, on first load, as a prefab.</summary>
 		public static void RegisterPrefab(string name, Func<Object> build) { s_prefabBuilders[name] = build; }
@@ -101,7 +114,7 @@ namespace UnityEngine
 
 		internal static void RequestLoad(string name) { s_pendingLevel = name; }
 
-		internal static int SceneIndex(string name) { return s_sceneNames.IndexOf(name); }
+		internal static int SceneIndex(string name) { return BuildOf(name).IndexOf(name); }
 
 		static void DoLoad(string name)
 		{
@@ -114,7 +127,7 @@ namespace UnityEngine
 			foreach (GameObject go in SceneObjects())
 				if (go.transform.parent == null && !go.m_keepOnLoad) DestroyNow(go);
 			s_destroyQueue.RemoveAll(e => !e.Key);
-			Application.SetLoaded(s_sceneNames.IndexOf(name), name);
+			Application.SetLoaded(BuildOf(name).IndexOf(name), name);
 			Time.OnLevelLoaded();
 			Log("[level] " + name);
 			int firstNew = s_objects.Count;

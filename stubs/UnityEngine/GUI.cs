@@ -430,5 +430,11 @@ namespace UnityEngine
 
 		public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return screenPoint; }
 		public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return guiPoint; }
+
+		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+		{
+			Vector3 pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
+			GUI.matrix = Matrix4x4.TRS(pivot, Quaternion.Euler(0f, 0f, angle), Vector3.one) * Matrix4x4.TRS(Vector3.zero - pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
+		}
 	}
 }

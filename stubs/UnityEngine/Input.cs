@@ -83,12 +83,31 @@ namespace UnityEngine
 			Enqueue(1, "mouse 0", false, new Vector3(x, Screen.height - y, 0f));
 		}
 
+		/// <summary>A drag (a finger on the touch screen): mouse down at the first GUI point in the next
+		/// frame, moved evenly to the second over the following frames, up the frame after.</summary>
+		public static void Drag(float x0, float y0, float x1, float y1, int frames)
+		{
+			Enqueue(0, "mouse 0", true, new Vector3(x0, Screen.height - y0, 0f));
+			for (int i = 1; i <= frames; i++)
+			{
+				float t = (float)i / frames;
+				Enqueue(i, At(new Vector3(x0 + (x1 - x0) * t, Screen.height - (y0 + (y1 - y0) * t), 0f)), true);
+			}
+			Enqueue(frames + 1, "mouse 0", false, new Vector3(x1, Screen.height - y1, 0f));
+		}
+
 		static void Enqueue(int frameOffset, string key, bool down, Vector3? mouse = null)
 		{
 			while (s_queued.Count <= frameOffset) s_queued.Enqueue(new List<KeyValuePair<string, bool>>());
 			List<KeyValuePair<string, bool>> frame = new List<List<KeyValuePair<string, bool>>>(s_queued)[frameOffset];
 			frame.Add(new KeyValuePair<string, bool>(key, down));
-			if (mouse.HasValue) frame.Add(new KeyValuePair<string, bool>("@" + mouse.Value.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";" + mouse.Value.y.ToString(System.Globalization.CultureInfo.InvariantCulture), down));
+			if (mouse.HasValue) frame.Add(new KeyValuePair<string, bool>(At(mouse.Value), down));
+		}
+
+		// A queued mouse move: "@x;y".
+		static string At(Vector3 mouse)
+		{
+			return "@" + mouse.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";" + mouse.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		internal static void BeginFrame()

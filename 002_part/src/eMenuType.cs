@@ -1,0 +1,20 @@
+/// <summary>
+/// Screen of the main menu.
+/// </summary>
+[System.Serializable]
+public enum eMenuType
+{
+	MENU_MAINMENU,
+	MENU_CONTINUE,
+	MENU_MISSION_SELECT,
+	MENU_SCORE,
+	MENU_ONLINE_SCORE,
+	MENU_CHANGE_NAME_ONLINE,
+	MENU_ENTER_SCORE,
+	MENU_ACHIEVEMENTS,
+	MENU_SETTINGS,
+	MENU_HELP,
+	MENU_TUTORIAL,
+	MENU_FULL_VERSION_INFO,
+	MENU_DEBUG
+}
