@@ -142,10 +142,15 @@ public static partial class Scenes
 		sphere.special_weapon_gos = new GameObject[] { PlaneFireball("sphere", player.transform, typeof(SphereCollider), new Vector3(0f, 0f, 12f)) };
 		((SphereCollider)sphere.special_weapon_gos[0].collider).radius = 8f;
 		pc.plane_models_list[2].player_special_weapon = sphere;
+		// A plane's own weapon comes with the plane: not bought, not saved.
+		sphere.upgrade = 1;
+		sphere.game_state_name = string.Empty;
 		PlayerSpecialWeaponTrail trail = (PlayerSpecialWeaponTrail)PlaneSpecialWeapon("sw_trail", player, typeof(PlayerSpecialWeaponTrail), eSpecialWeaponType.SW_TRAIL, eSpecialWeaponType.SW_LIGHTING, hud);
 		trail.special_weapon_gos = new GameObject[] { PlaneFireball("trail", player.transform, typeof(BoxCollider), new Vector3(0f, 0f, -20f)) };
 		((BoxCollider)trail.special_weapon_gos[0].collider).size = new Vector3(6f, 10f, 30f);
 		pc.plane_models_list[3].player_special_weapon = trail;
+		trail.upgrade = 1;
+		trail.game_state_name = string.Empty;
 
 		pc.turret_player = PlaneChild("turret_player", player.transform, typeof(turret_controller), typeof(weapons));
 		turret_controller player_turret = pc.turret_player.GetComponent<turret_controller>();
@@ -338,6 +343,7 @@ public static partial class Scenes
 		hits.sendCollisionMessage = true;
 		hits.collidesWith = 1 << PlaneLayerEnemy;
 		go.GetComponent<particle_damage_SwFlamethrower>().damage = 5f;
+		go.active = false;
 		return emitter;
 	}
 
