@@ -5,11 +5,12 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>The scene the player starts in when none is named.</summary>
-	public static string Default = "MessageBox";
+	public static string Default = "Init";
 
 	public static void RegisterAll()
 	{
 		RegisterToolScenes();
+		RegisterRacingScenes();
 	}
 
 	/// <summary>A scene object with its components, as the scene file would hold it.</summary>

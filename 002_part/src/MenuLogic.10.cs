@@ -136,7 +136,7 @@ public partial class MenuLogic : MonoBehaviour
 		GameManager.cupPickupCash = 0;
 		theText.Text = "$" + GameManager.careerCash;
 		print("current cash now: $" + GameManager.careerCash + "   winnings now: $" + GameManager.cupRaceWinnings);
-		CryptoManager.SetInt.Invoke("careerCash", GameManager.careerCash);
+		CryptoManager.SetInt("careerCash", GameManager.careerCash);
 		yield return new WaitForSeconds(1);
 		MenuLogic.isBusy = false;
 	}
@@ -268,7 +268,7 @@ public partial class MenuLogic : MonoBehaviour
 			var fov = 0.0f;
 			inSecretUnlock = true;
 			cupSelectGUI.gameObject.active = false;
-			CryptoManager.SetInt.Invoke(GameManager.carDisplayName[indexOfCarToUnlock] + "_unlocked", 1);
+			CryptoManager.SetInt(GameManager.carDisplayName[indexOfCarToUnlock] + "_unlocked", 1);
 			cachedCarUnlocks[GameManager.carDisplayName[indexOfCarToUnlock] + "_unlocked"] = 1;
 			// The camera field of view is saved here and restored when the showcase closes.
 			fov = Camera.main.fieldOfView;

@@ -730,7 +730,7 @@ public partial class MenuLogic : MonoBehaviour
     {
         for (int a = 0; a < carResourceName.Length; a++)
         {
-            carMaterials[a].mainTexture = (Texture)PackedManager.LoadTexture(PackedManager.bundleGroups.carSkins, string.Empty + carResourceName[a] + "_Skin_1");
+            carMaterials[a].mainTexture = (Texture)PackedManager.LoadTexture(PackedManager.bundleGroups.TextureCars, string.Empty + carResourceName[a] + "_Skin_1");
         }
     }
 
@@ -744,7 +744,7 @@ public partial class MenuLogic : MonoBehaviour
             {
                 PlayerPrefs.SetInt("P1_car_" + a + "_presentSkin", 1);
             }
-            carMaterials[a].mainTexture = (Texture)PackedManager.LoadTexture(PackedManager.bundleGroups.carSkins, string.Empty + carResourceName[a] + "_Skin_" + PlayerPrefs.GetInt("P1_car_" + a + "_presentSkin"));
+            carMaterials[a].mainTexture = (Texture)PackedManager.LoadTexture(PackedManager.bundleGroups.TextureCars, string.Empty + carResourceName[a] + "_Skin_" + PlayerPrefs.GetInt("P1_car_" + a + "_presentSkin"));
         }
     }
 
@@ -785,7 +785,7 @@ public partial class MenuLogic : MonoBehaviour
         {
             currentSkinNum = 1;
         }
-        carMaterials[currentCar].mainTexture = (Texture)PackedManager.LoadTexture(PackedManager.bundleGroups.carSkins, string.Empty + carResourceName[carNum] + "_Skin_" + currentSkinNum);
+        carMaterials[currentCar].mainTexture = (Texture)PackedManager.LoadTexture(PackedManager.bundleGroups.TextureCars, string.Empty + carResourceName[carNum] + "_Skin_" + currentSkinNum);
         PlayerPrefs.SetInt("P1_car_" + carNum + "_presentSkin", currentSkinNum);
     }
 
@@ -800,7 +800,7 @@ public partial class MenuLogic : MonoBehaviour
         {
             quickCarSkin = P31Prefs.GetInt("P1_car_" + currentQuickCar + "_presentSkin", 1);
         }
-        carMaterials[currentQuickCar].mainTexture = (Texture)PackedManager.LoadTexture(PackedManager.bundleGroups.carSkins, string.Empty + carResourceName[currentQuickCar] + "_Skin_" + quickCarSkin);
+        carMaterials[currentQuickCar].mainTexture = (Texture)PackedManager.LoadTexture(PackedManager.bundleGroups.TextureCars, string.Empty + carResourceName[currentQuickCar] + "_Skin_" + quickCarSkin);
     }
 
     public virtual void changeQuickCarMaterial()

@@ -27,7 +27,7 @@ public partial class MenuLogic : MonoBehaviour {
             skinIndex = 1;
         // The texture goes onto the material of currentQuickCar, not carNum. The name is built as
         // "<carResourceName>_Skin_<n>".
-        carMaterials[ currentQuickCar ].mainTexture = (Texture)PackedManager.LoadTexture( PackedManager.bundleGroups.MenuGroup, "" + carResourceName[carNum] + "_Skin_" + skinIndex );
+        carMaterials[ currentQuickCar ].mainTexture = (Texture)PackedManager.LoadTexture( PackedManager.bundleGroups.TextureCars, "" + carResourceName[carNum] + "_Skin_" + skinIndex );
          
         if ( GameManager.twoPlayerMode && secondPlayerSelection ) {
             P31Prefs.SetInt( "P2_car_" + carNum + "_presentSkin", skinIndex );   
@@ -41,9 +41,8 @@ public partial class MenuLogic : MonoBehaviour {
         quickCarSkin = skinIndex;
         
         // If player B lands on the same car and skin that player A holds, step once more so the
-        // two players never show identical cars. The recursion ends only if the car has another
-        // skin to move to; with a single skin the same value comes back each time.
-        if( GameManager.twoPlayerMode && secondPlayerSelection && (carNum == P31Prefs.GetInt("P1_carType")) && (skinIndex == P31Prefs.GetInt ("P1_car_" + currentQuickCar + "_presentSkin", 1) ) ){
+        // two players never show identical cars; a car with a single skin has no other to move to.
+        if( GameManager.carSkinCount[ carNum ] > 1 && GameManager.twoPlayerMode && secondPlayerSelection && (carNum == P31Prefs.GetInt("P1_carType")) && (skinIndex == P31Prefs.GetInt ("P1_car_" + currentQuickCar + "_presentSkin", 1) ) ){
             changeQuickCarMaterial( currentQuickCar );   
         }
     }
@@ -71,7 +70,7 @@ public partial class MenuLogic : MonoBehaviour {
         if ( skinIndex < 1) 
             skinIndex = GameManager.carSkinCount[ carNum ];
         
-        carMaterials[ currentQuickCar ].mainTexture = (Texture)PackedManager.LoadTexture( PackedManager.bundleGroups.MenuGroup, "" + carResourceName[carNum] + "_Skin_" + skinIndex );
+        carMaterials[ currentQuickCar ].mainTexture = (Texture)PackedManager.LoadTexture( PackedManager.bundleGroups.TextureCars, "" + carResourceName[carNum] + "_Skin_" + skinIndex );
 
         if ( GameManager.twoPlayerMode && secondPlayerSelection ) {
             P31Prefs.SetInt( "P2_car_" + carNum + "_presentSkin", skinIndex );   
@@ -84,7 +83,7 @@ public partial class MenuLogic : MonoBehaviour {
         quickCarSkin = skinIndex;
         
         // Same clash rule as the forward version, stepping backwards past player A's car and skin.
-        if( GameManager.twoPlayerMode && secondPlayerSelection && (carNum == P31Prefs.GetInt("P1_carType")) && (skinIndex == P31Prefs.GetInt ("P1_car_" + currentQuickCar + "_presentSkin", 1) ) ){
+        if( GameManager.carSkinCount[ carNum ] > 1 && GameManager.twoPlayerMode && secondPlayerSelection && (carNum == P31Prefs.GetInt("P1_carType")) && (skinIndex == P31Prefs.GetInt ("P1_car_" + currentQuickCar + "_presentSkin", 1) ) ){
             changeQuickCarMaterialReverse( currentQuickCar );   
         }
     }

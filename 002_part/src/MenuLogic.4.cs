@@ -66,7 +66,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			return;
 		else
 		{
-			UnityEngine.CYROFEN.SetPointerAsMouse(0);
+			UnityEngine.DTV.SetPointerAsMouse(0);
 			Rotation.toggleStateOff();
 			beep();
 			droidTrack = 0;
@@ -107,7 +107,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			GameManager.twoPlayerMode = false;
 			// When the unlock flag is set, every quick race track is marked unlocked for this
 			// session before the screen opens.
-			if( CryptoManager.GetInt.Invoke("Unlock_Quickrace") == 1)
+			if( CryptoManager.GetInt("Unlock_Quickrace") == 1)
 			{
 				//quick race unlocked: unlock all tracks
 				for(int i = 0; i < ((System.Array)GameManager.quickraceTrackLocked).Length; i++)
@@ -157,7 +157,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 		
 		global::UnityEngine.Object.Instantiate( ( global::UnityEngine.Transform )global::UnityEngine.Resources.Load( "tutorial_Pairing", typeof( global::UnityEngine.Transform ) ) );
 		//We need to reset these values because we may have already pressed multiplayer - quit - quickrace - multiplayer and we need them to be ready
-		global::UnityEngine.CYROFEN.Leon.StartPairingMultiMMR();
+		global::UnityEngine.DTV.Leon.StartPairingMultiMMR();
 		GameManager.secondPlayerAndroid = false;
 		GameManager.secondPlayerMMRC = false;
 		// Blocks here until the tutorial object clears isBusy. If nothing clears it, the car
@@ -173,7 +173,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 		// The pips are synced just after the panel and car are switched on, then car pips are
 		// updated once the BringIn has had time to run.
 		Invoke( "syncQRCarPips", 0.01f );
-		Invoke( "updateCarPips", 0.4f );
+		Invoke( "updateQRCarPips", 0.4f );
 		yield break; //end
 	}
 
@@ -203,7 +203,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			// the tutorial again next time.
 			P31Prefs.SetInt( "tutorialQuickrace", 1 );
 			Invoke( "syncQRCarPips", 0.01f );
-			Invoke( "updateCarPips", 0.4f );
+			Invoke( "updateQRCarPips", 0.4f );
 		}
 		else
 		{
@@ -363,7 +363,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 		quickCarSkin = P31Prefs.GetInt("P1_QRSkinTemp", 0) + 1;
 
 		turnText.Text = "Player A";
-		UnityEngine.CYROFEN.SetPointerAsMouse(0);
+		UnityEngine.DTV.SetPointerAsMouse(0);
 
 		updateQuickCarMaterial();
 		syncQRCarPips();
@@ -373,7 +373,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 	public virtual void confirmQuickCarSelect()
 	{
 		//Desc This fn is openeed whenever the user selects a car for playing with        
-		if (P31Prefs.GetInt((GameManager.carDisplayName[currentQuickCar] + "_unlocked"), 0) == 1)
+		if (CryptoManager.GetInt(GameManager.carDisplayName[currentQuickCar] + "_unlocked") == 1)
 		{
 			// Car index 12 always uses skin 1 (stored as 0), whatever was picked in the paint
 			// menu.
@@ -388,7 +388,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			{
 				P31Prefs.SetInt( "P2_carType", currentQuickCar );
 				P31Prefs.SetInt( "P2_QRSkinTemp", quickCarSkin - 1 ); //save user selected skin for current car, zero based
-				UnityEngine.CYROFEN.SetPointerAsMouse( 0 );
+				UnityEngine.DTV.SetPointerAsMouse( 0 );
 				//goto selecting track
 				GoToQuickRaceTrackSelect();
 
@@ -411,11 +411,11 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 					// uses MMRC, and -1 otherwise.
 					if(GameManager.secondPlayerMMRC == true)
 					{
-						UnityEngine.CYROFEN.SetPointerAsMouse(1);
+						UnityEngine.DTV.SetPointerAsMouse(1);
 					}
 					else
 					{
-						UnityEngine.CYROFEN.SetPointerAsMouse(-1);
+						UnityEngine.DTV.SetPointerAsMouse(-1);
 					}
 				}
 				else
@@ -625,7 +625,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 	public virtual global::System.Collections.IEnumerator LoadQuickRaceTrackScreen(  string textureName, float delay  )
 	{
 		yield return new UnityEngine.WaitForSeconds(delay);
-		global::UnityEngine.Texture2D nextTexture = global::PackedManager.LoadTexture( PackedManager.bundleGroups.planets, textureName) as global::UnityEngine.Texture2D;
+		global::UnityEngine.Texture2D nextTexture = global::PackedManager.LoadTexture( PackedManager.bundleGroups.TextureQuickRace, textureName) as global::UnityEngine.Texture2D;
 		if(nextTexture != null)
 		{
 			quickRaceGUI.texture = nextTexture;
@@ -694,11 +694,10 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 		//Desc Goes to the Garage
 		if (isBusy == false)
 		{
-			// isBusy is set before the unlock check, so pressing the garage on a locked car leaves
-			// isBusy true.
 			isBusy = true;
-			if (CryptoManager.GetInt.Invoke( GameManager.carDisplayName[currentCar] +  "_unlocked") != 1)
+			if (CryptoManager.GetInt( GameManager.carDisplayName[currentCar] +  "_unlocked") != 1)
 			{
+				isBusy = false;
 				return;
 			}
 			else

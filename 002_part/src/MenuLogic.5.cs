@@ -190,12 +190,12 @@ public partial class MenuLogic : MonoBehaviour
 	{
 		CryptoManager.SetInt("careerCash",GameManager.careerCash);
 		
-		// Keys are 1-based: car 0 is stored as "car1Tires". Stored levels are current plus
-		// pending.
-		CryptoManager.SetInt("car"+(currentCar+1)+"Tires",currentStatUpgradeLevel[0]+tempStatUpgradeLevel[0]);
-		CryptoManager.SetInt("car"+(currentCar+1)+"Nitro",currentStatUpgradeLevel[1]+tempStatUpgradeLevel[1]);
-		CryptoManager.SetInt("car"+(currentCar+1)+"Accel",currentStatUpgradeLevel[2]+tempStatUpgradeLevel[2]);
-		CryptoManager.SetInt("car"+(currentCar+1)+"Speed",currentStatUpgradeLevel[3]+tempStatUpgradeLevel[3]);
+		// Keys are 0-based as everywhere else: car 0 is stored as "car0Tires". Stored levels are
+		// current plus pending.
+		CryptoManager.SetInt("car"+currentCar+"Tires",currentStatUpgradeLevel[0]+tempStatUpgradeLevel[0]);
+		CryptoManager.SetInt("car"+currentCar+"Nitro",currentStatUpgradeLevel[1]+tempStatUpgradeLevel[1]);
+		CryptoManager.SetInt("car"+currentCar+"Accel",currentStatUpgradeLevel[2]+tempStatUpgradeLevel[2]);
+		CryptoManager.SetInt("car"+currentCar+"Speed",currentStatUpgradeLevel[3]+tempStatUpgradeLevel[3]);
 		
 		tempStatUpgradeLevel[0]=0;
 		tempStatUpgradeLevel[1]=0;
@@ -244,10 +244,10 @@ public partial class MenuLogic : MonoBehaviour
 
 	public void GetUpgradeLevelsForCar(int carNo)
 	{
-		currentStatUpgradeLevel[0] = CryptoManager.GetInt("car"+(carNo+1)+"Tires");
-		currentStatUpgradeLevel[1] = CryptoManager.GetInt("car"+(carNo+1)+"Nitro");
-		currentStatUpgradeLevel[2] = CryptoManager.GetInt("car"+(carNo+1)+"Accel");
-		currentStatUpgradeLevel[3] = CryptoManager.GetInt("car"+(carNo+1)+"Speed");
+		currentStatUpgradeLevel[0] = CryptoManager.GetInt("car"+carNo+"Tires");
+		currentStatUpgradeLevel[1] = CryptoManager.GetInt("car"+carNo+"Nitro");
+		currentStatUpgradeLevel[2] = CryptoManager.GetInt("car"+carNo+"Accel");
+		currentStatUpgradeLevel[3] = CryptoManager.GetInt("car"+carNo+"Speed");
 		
 		CheckUpgradeAvailability();
 		textUnlockInCareer.active = false;

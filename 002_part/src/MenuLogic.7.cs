@@ -463,19 +463,6 @@ public partial class MenuLogic : MonoBehaviour {
 		multiplayerEnabled.collider.enabled = true;
 		droidTrack = 0;
 	}
-	public virtual IEnumerator  OpenGenericConfirmPanel ( string message , string intent  ){
-		if (GameManager.debugVerbose) {
-			print ("OpenGenericConfirmPanel( " + message + ", " + intent + ");");
-		}
-		isBusy = true;
-		beep ();
-		genericConfirmPanel.Invoke ("BringIn", 0);
-		// Text and intent are set a frame after BringIn. An accept within that frame would act on
-		// the previous intent.
-		yield return null;
-		genericConfirmText.Text = message;
-		genericPanelIntent = intent;
-	}
 	public virtual void  ExitGame (){
 		Application.Quit();
 	}
@@ -492,7 +479,7 @@ public partial class MenuLogic : MonoBehaviour {
 				GameManager.careerCash += 200;
 				// Facebook stores cash through CryptoManager, while Twitter and Google write plain
 				// P31Prefs under the same "careerCash" key.
-				CryptoManager.SetInt.Invoke("careerCash",GameManager.careerCash);
+				CryptoManager.SetInt("careerCash",GameManager.careerCash);
 				P31Prefs.SetInt ( "giftedForSocial" , 1 );
 			}
 			Application.OpenURL ( "http://www.facebook.com/RalmeVan" );

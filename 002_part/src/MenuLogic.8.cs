@@ -6,9 +6,36 @@ public partial class MenuLogic : MonoBehaviour
 	[System.Serializable]
 	internal sealed partial class cm : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
+		internal MenuLogic menu;
+		
+		public cm(MenuLogic self_)
+		{
+			menu = self_;
+		}
+		
+		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		{
+			return new MenuLogic.cm.cn(menu);
+		}
+		
 		[System.Serializable]
 		internal sealed partial class cn : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
+			internal MenuLogic pr;
+			internal int pj;
+			internal UIButton pk;
+			internal string pl;
+			internal string pm;
+			internal float pn;
+			internal UnityEngine.Vector3 po;
+			internal float pp;
+			internal UnityEngine.Vector3 pq;
+			
+			public cn(MenuLogic self_)
+			{
+				pr = self_;
+			}
+			
 			/// <summary>
 			/// Startup routine for the menu. It restores settings and the saved car, builds the
 			/// lift and the pip buttons, then picks an entry screen. The cup-select branch returns
@@ -202,10 +229,10 @@ public partial class MenuLogic : MonoBehaviour
 				}
 				// The stored key makes the achievement fire at most once, and only while Game
 				// Center is active. carDisplayName needs at least 12 entries.
-				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(pr.cachedCarUnlocks[Boo.Lang.Runtime.RuntimeServices.op_Addition(GameManager.carDisplayName[11], "_unlocked")], 1) && !CryptoManager.HasKey.Invoke("unlockedSanta") && SocialKit.isGameCenterActive)
+				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(pr.cachedCarUnlocks[Boo.Lang.Runtime.RuntimeServices.op_Addition(GameManager.carDisplayName[11], "_unlocked")], 1) && !CryptoManager.HasKey("unlockedSanta") && SocialKit.isGameCenterActive)
 				{
 					SocialKit.UnlockAchievement("HoHoHo");
-					CryptoManager.SetInt.Invoke("unlockedSanta", 1);
+					CryptoManager.SetInt("unlockedSanta", 1);
 				}
 				MenuLogic.isBusy = false;
 				pr.WriteCarOwnershipToString();
@@ -407,6 +434,10 @@ public partial class MenuLogic : MonoBehaviour
 		}
 		
 		
+	}
+	public virtual IEnumerator moveElevator(int dir)
+	{
+		return new dg(dir, this).GetEnumerator();
 	}
 	[System.Serializable]
 	internal sealed class dg : Boo.Lang.GenericGenerator<object>
@@ -915,6 +946,34 @@ public partial class MenuLogic : MonoBehaviour
 			internal MultiplayerGUIState sh;
 			
 			internal MenuLogic si;
+			
+			public du(MultiplayerGUIState menuToChangeTo, MenuLogic self_)
+			{
+				sh = menuToChangeTo;
+				si = self_;
+			}
+			
+			/// <summary>
+			/// Waits one second, then passes the state on to MPMenuNewState.
+			/// </summary>
+			public override bool MoveNext()
+			{
+				switch (_state)
+				{
+					case 1: 
+					{
+						return false;
+					}
+					
+					case 2: 
+					{
+						si.MPMenuNewState(sh);
+						YieldDefault(1);
+						return false;
+					}
+				}
+				return Yield(2, new UnityEngine.WaitForSeconds(1));
+			}
 		}
 	}
 }

@@ -35,7 +35,7 @@ public partial class MenuLogic : MonoBehaviour
 		StartCoroutine(timedActive(quickRaceCamera, true, 0f));
 		StartCoroutine(timedActiveRecursively(quickRaceCars[currentQuickCar], true, 0f));
 		Invoke("syncQRCarPips", 0.01f);
-		Invoke("updateCarPips", 0.4f);
+		Invoke("updateQRCarPips", 0.4f);
 	}
 
 	IEnumerator gotoQuickRace(bool requiresTute)
@@ -61,7 +61,7 @@ public partial class MenuLogic : MonoBehaviour
 			P31Prefs.SetInt("tutorialQuickrace", 1);
 			// Pips are synced before the delayed car pip update.
 			Invoke("syncQRCarPips", 0.01f);
-			Invoke("updateCarPips", 0.4f);
+			Invoke("updateQRCarPips", 0.4f);
 		}
 		else
 		{
@@ -84,7 +84,7 @@ public partial class MenuLogic : MonoBehaviour
 	IEnumerator loadQuickRaceTexture(string textureName, float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		Texture2D texture = PackedManager.LoadTexture(PackedManager.bundleGroups.quickrace, textureName) as Texture2D;
+		Texture2D texture = PackedManager.LoadTexture(PackedManager.bundleGroups.TextureQuickRace, textureName) as Texture2D;
 		// A failed load keeps the previous texture; track pips are synced either way.
 		if (texture != null) quickRaceGUI.texture = texture;
 		syncTrackPips();

@@ -336,12 +336,13 @@ public partial class MenuLogic : MonoBehaviour
     }
 
 	/// <summary>
-	/// A coroutine so Unity can start it, though it does nothing after setting the blend weights.
+	/// Sets the blend weights, then runs the menu start-up routine (cm in MenuLogic.8.cs) as a
+	/// coroutine.
 	/// </summary>
 	public virtual IEnumerator Start()
 	{
 		QualitySettings.blendWeights = BlendWeights.FourBones;
-		yield break;
+		return new cm(this).GetEnumerator();
 	}
 
     /// <summary>

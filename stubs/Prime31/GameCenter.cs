@@ -27,6 +27,11 @@ public static class GameCenterBinding
 	}
 
 	public static void showAchievements() { calls.Add("showAchievements"); }
+
+	public static void reportAchievement(string achievementId, float percentComplete)
+	{
+		calls.Add("reportAchievement " + achievementId + " " + percentComplete.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
 }
 
 public static class GameCenterMultiplayerBinding

@@ -17,6 +17,13 @@ namespace UnityEngine
 		}
 		public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }
 
+		/// <summary>Unity 3's shortcut to its object's active state.</summary>
+		public bool active
+		{
+			get { return m_gameObject.active; }
+			set { m_gameObject.active = value; }
+		}
+
 		public string tag
 		{
 			get { return m_gameObject.tag; }
