@@ -22,7 +22,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<Object>> s_prefabBuilders = new Dictionary<string, Func<Object>>();
 		static readonly Dictionary<string, Object> s_prefabs = new Dictionary<string, Object>();
-		static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
 		static int s_deferAwake;
 		static int s_buildingPrefab;
 		static string s_pendingLevel;
@@ -243,16 +243,17 @@ namespace UnityEngine
 
 		static MethodInfo[] Methods(Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name;
+			Dictionary<string, MethodInfo[]> byName;
+			if (!s_methods.TryGetValue(type, out byName)) s_methods[type] = byName = new Dictionary<string, MethodInfo[]>();
 			MethodInfo[] found;
-			if (s_methods.TryGetValue(key, out found)) return found;
+			if (byName.TryGetValue(name, out found)) return found;
 			List<MethodInfo> list = new List<MethodInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (m.Name == name && m.GetParameters().Length <= 1 && !list.Any(x => x.GetBaseDefinition() == m.GetBaseDefinition()))
 						list.Add(m);
 			found = list.ToArray();
-			s_methods[key] = found;
+			byName[name] = found;
 			return found;
 		}
 

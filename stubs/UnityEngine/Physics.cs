@@ -227,14 +227,14 @@ namespace UnityEngine
 		public const int kIgnoreRaycastLayer = 4;
 		public const int kAllLayers = -1;
 
-		static readonly HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
-		static readonly HashSet<KeyValuePair<int, int>> s_ignoredLayers = new HashSet<KeyValuePair<int, int>>();
+		static readonly HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
+		static readonly HashSet<(int, int)> s_ignoredLayers = new HashSet<(int, int)>();
 
 		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
-			KeyValuePair<int, int> a = new KeyValuePair<int, int>(layer1, layer2), b = new KeyValuePair<int, int>(layer2, layer1);
+			(int, int) a = (layer1, layer2), b = (layer2, layer1);
 			if (ignore) { s_ignoredLayers.Add(a); s_ignoredLayers.Add(b); }
 			else { s_ignoredLayers.Remove(a); s_ignoredLayers.Remove(b); }
 		}
@@ -262,27 +262,37 @@ namespace UnityEngine
 					if (body != null) body.Integrate(dt);
 				}
 			List<Collider> all = Live();
-			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
-			for (int i = 0; i < all.Count; i++)
-				for (int j = i + 1; j < all.Count; j++)
+			int n = all.Count;
+			Rigidbody[] bodies = new Rigidbody[n];
+			Bounds[] boxes = new Bounds[n];
+			for (int i = 0; i < n; i++)
+			{
+				bodies[i] = all[i].attachedRigidbody;
+				boxes[i] = all[i].bounds;
+			}
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < n; i++)
+			{
+				if (bodies[i] == null) continue;
+				for (int j = 0; j < n; j++)
 				{
-					Collider a = all[i], b = all[j];
-					if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-					if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-					if (s_ignoredLayers.Contains(new KeyValuePair<int, int>(a.gameObject.layer, b.gameObject.layer))) continue;
-					if (a.bounds.Intersects(b.bounds)) now.Add(new KeyValuePair<Collider, Collider>(a, b));
+					if (j == i || (bodies[j] != null && j < i) || bodies[j] == bodies[i]) continue;
+					Collider a = all[Mathf.Min(i, j)], b = all[Mathf.Max(i, j)];
+					if (s_ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
+					if (boxes[i].Intersects(boxes[j])) now.Add((a, b));
 				}
-			foreach (KeyValuePair<Collider, Collider> pair in now)
+			}
+			foreach ((Collider, Collider) pair in now)
 				Send(pair, s_touching.Contains(pair) ? "Stay" : "Enter");
-			foreach (KeyValuePair<Collider, Collider> pair in s_touching.ToList())
-				if (!now.Contains(pair) && pair.Key && pair.Value) Send(pair, "Exit");
+			foreach ((Collider, Collider) pair in s_touching.ToList())
+				if (!now.Contains(pair) && pair.Item1 && pair.Item2) Send(pair, "Exit");
 			s_touching.Clear();
-			foreach (KeyValuePair<Collider, Collider> pair in now) s_touching.Add(pair);
+			foreach ((Collider, Collider) pair in now) s_touching.Add(pair);
 		}
 
-		static void Send(KeyValuePair<Collider, Collider> pair, string phase)
+		static void Send((Collider, Collider) pair, string phase)
 		{
-			Collider a = pair.Key, b = pair.Value;
+			Collider a = pair.Item1, b = pair.Item2;
 			if (a.isTrigger || b.isTrigger)
 			{
 				Engine.Deliver(a.gameObject, "OnTrigger" + phase, b);
