@@ -10,6 +10,7 @@ public static partial class Scenes
 	public static void RegisterAll()
 	{
 		RegisterToolScenes();
+		RegisterNetScenes();
 	}
 
 	/// <summary>A scene object with its components, as the scene file would hold it.</summary>

@@ -339,8 +339,11 @@ public class NetConnectionUnityNetwork : NetConnection {
         _serverIP = _localIP; //this works with the awkward way we set up playerjoins
         Debug.Log("our server ip = " + _serverIP);
         _sessionMode = NetConnection.SessionMode.Server;
-        Network.InitializeServer(kMaxNumPlayers, kConnectionPort, false);
         _refLANBroadcastService.StopBroadCasting();
+        if (Network.InitializeServer(kMaxNumPlayers, kConnectionPort, false) != NetworkConnectionError.NoError)
+        {
+            return;
+        }
         _refLANBroadcastService.setLocalIP(_localIP);
         _refLANBroadcastService.StartAnnounceBroadCasting();
         NetService.OnServerInitialized();

@@ -135,15 +135,14 @@ public class NetService : MonoBehaviour
         Debug.Log("Starting Session");
         _connectionMode = cmode;
         
-        // Only the non-GameKit branch destroys the old component. A GameKit start adds another one
-        // without removing the previous.
+        // The old connection component goes, whichever kind the new one is.
+        Destroy(_connection);
         if (_connectionMode == ConnectionMode.GameKit)
         {
             _connection = _instance.gameObject.AddComponent(typeof(NetConnectionGameKit)) as NetConnection;
         }
         else
         {
-            Destroy(_connection);
             _connection = _instance.gameObject.AddComponent(typeof(NetConnectionUnityNetwork)) as NetConnection;
         }
 
@@ -238,16 +237,11 @@ public class NetService : MonoBehaviour
             int netIDHash = 0;
             _inputNetStream.Serialize(ref netIDHash);
 
-            foreach (NetMonoBehaviour netObj in _remoteNetworkEntities)
-            {
-                // If no entity matches a hash, its payload is not consumed, and the following
-                // bytes are read as the next hash.
-                if (netObj.netIDHash == netIDHash)
-                {
-                    netObj.OnSerializeNetworkData(_inputNetStream, _inputNetMessageInfo);
-                    break;
-                }
-            }
+            NetMonoBehaviour target = _remoteNetworkEntities.Find(netObj => netObj.netIDHash == netIDHash);
+            // The payload of an entity not registered here has a size only that entity knows, so
+            // the rest of the packet can't be read.
+            if (target == null) break;
+            target.OnSerializeNetworkData(_inputNetStream, _inputNetMessageInfo);
         }
     }
 

@@ -58,6 +58,7 @@ public class NetworkRigidbody15 : MonoBehaviour {
             // Shift the buffer sideways, deleting state 30
             if (m_BufferedState[0].timestamp >= info.timestamp) {
                 Debug.Log ("Packet TOO OLD");
+                return;
             }
             // Shifts from the end toward the front so no entry is overwritten before it is copied.
             for (int i=m_BufferedState.Length-1;i>=1;i--) {

@@ -16,6 +16,9 @@ public static class GameCenterBinding
 
 	public static bool isPlayerAuthenticated() { return false; }
 
+	/// <summary>The signed-in player's id: none, as nobody signs in.</summary>
+	public static string playerIdentifier() { return string.Empty; }
+
 	public static void showLeaderboardWithTimeScope(GameCenterLeaderboardTimeScope timeScope)
 	{
 		calls.Add("showLeaderboard " + timeScope);

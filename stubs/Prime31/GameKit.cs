@@ -25,11 +25,26 @@ public static class GameKitBinding
 		calls.Add("sendRawData " + data.Length + " bytes to " + GameKitManager.connectedPeers.Count + " peers");
 		return GameKitManager.connectedPeers.Count;
 	}
+
+	/// <summary>Sends bytes to one connected peer: false, as no peer is ever connected here.</summary>
+	public static bool sendRawDataToPeer(string peerId, byte[] data, bool reliable)
+	{
+		calls.Add("sendRawData " + data.Length + " bytes to " + peerId);
+		return GameKitManager.connectedPeers.Contains(peerId);
+	}
 }
 
 public static class GameKitManager
 {
 	public static readonly List<string> connectedPeers = new List<string>();
+
+	/// <summary>This device's id in a GameKit session.</summary>
+	public static readonly string localPeerId = "GameKitPeer-" + System.Guid.NewGuid().ToString("N").Substring(0, 8);
+
+	// What the service tells of its session; no peer ever connects here, so none is ever raised.
+	public static event System.Action<string> peerConnected;
+	public static event System.Action<string> peerDisconnected;
+	public static event System.Action<string, byte[]> receivedRawData;
 }
 
 /// <summary>Stand-in for the plugin's demo object that the raw-send test screen calls.</summary>

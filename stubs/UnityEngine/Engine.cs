@@ -65,6 +65,7 @@ namespace UnityEngine
 			GameKitManager.connectedPeers.Clear();
 			GameCenterBinding.calls.Clear();
 			EtceteraBinding.calls.Clear();
+			Network.Reset();
 		}
 
 		/// <summary>Adds a scene to the build settings: its index is the order of registration.</summary>
@@ -475,6 +476,7 @@ namespace UnityEngine
 		{
 			Time.BeginFrame(FrameStep);
 			Input.BeginFrame();
+			Network.Pump();
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb.m_awoken && !mb.m_started && mb.m_enabled && mb.gameObject.m_active && !mb.m_destroyed)
 				{
