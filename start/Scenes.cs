@@ -11,6 +11,7 @@ public static partial class Scenes
 	{
 		RegisterToolScenes();
 		RegisterRacingScenes();
+		RegisterNetScenes();
 	}
 
 	/// <summary>A scene object with its components, as the scene file would hold it.</summary>
