@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's legacy networking, its sockets (see Network.cs): TCP on this
 // machine's loopback addresses. Background threads accept and read; what they read waits in a
 // queue that the frame loop drains, so the game's scripts stay single-threaded. While a socket of
-// the stand-in is open, frames keep to real time (one FrameStep of the clock each), so that two
-// hosts' frames run side by side.
+// the stand-in is open or a session is on, frames keep to real time (one FrameStep of the clock
+// each), so that two hosts' frames run side by side.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -46,7 +46,7 @@ namespace UnityEngine
 		{
 			long now = Stopwatch.GetTimestamp();
 			bool open;
-			lock (s_sockets) open = s_sockets.Count > 0;
+			lock (s_sockets) open = s_sockets.Count > 0 || s_peerType != NetworkPeerType.Disconnected;
 			long due = s_lastFrame + (long)(Engine.FrameStep * Stopwatch.Frequency);
 			if (open && now < due)
 			{
@@ -92,7 +92,7 @@ namespace UnityEngine
 			{
 				try
 				{
-					while (true) new NetPeer(accepting.AcceptTcpClient()).Read();
+					while (true) Background(new NetPeer(accepting.AcceptTcpClient()).Read);
 				}
 				catch (Exception) { }
 			});
@@ -115,7 +115,9 @@ namespace UnityEngine
 				try
 				{
 					TcpClient client = new TcpClient(new IPEndPoint(LocalAddress, 0));
-					client.Connect(ip, port + s_portOffset);
+					IPAddress address;
+					if (IPAddress.TryParse(ip, out address)) client.Connect(address, port + s_portOffset);
+					else client.Connect(ip, port + s_portOffset);
 					peer.Attach(client);
 				}
 				catch (Exception)
