@@ -122,6 +122,14 @@ public class NetworkTests
 		}
 	}
 
+	[Fact]
+	public void NewSessionReplacesTheOldConnection()
+	{
+		Player player = NetScene();
+		player.Run("send NetService StartSession TCP Server", "send NetService StartSession GameKit Server", "frames 1");
+		Assert.IsType<NetConnectionGameKit>(Assert.Single(GameObject.Find("NetService").GetComponents(typeof(NetConnection))));
+	}
+
 	/// <summary>The server takes the lowest version among its clients, ignores one it can't read,
 	/// and goes back up when that client leaves.</summary>
 	[Fact]
