@@ -7,7 +7,6 @@
 // search finds reaches the game in Update.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
