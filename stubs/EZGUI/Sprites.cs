@@ -34,6 +34,7 @@ public class SpriteRoot : MonoBehaviour, IScreenItem
 
 	public string ScreenText()
 	{
+		if (renderer != null && !renderer.enabled) return null;
 		Vector3 p = transform.position;
 		return ScreenItem.Format(GetType().Name + " " + name, new Rect(p.x, p.y, width, height), null, null) + Detail();
 	}
