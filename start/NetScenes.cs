@@ -11,7 +11,7 @@ public static partial class Scenes
 			MainCamera("Main Camera");
 			NetServiceObject();
 			// The receivers of the session's messages (SetMinClientVersion, switchFromSuperCar).
-			Make("GameManager", null);
+			Make("GameManager", null, typeof(GameManager));
 			Make("MenuLogic", null);
 		});
 	}

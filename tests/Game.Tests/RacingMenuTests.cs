@@ -13,6 +13,9 @@ public class RacingMenuTests
 	static Player Boot(Action seed)
 	{
 		Player p = new Player(null);
+		GameManager.currentlySelectedCupPage = 0;
+		GameManager.cupCurrentChampionship = 0;
+		GameManager.twoPlayerMode = false;
 		if (seed != null) seed();
 		p.Host.Start("Init");
 		p.Run("frames 40");
@@ -241,6 +244,18 @@ public class RacingMenuTests
 		p.Run("key Escape", "frames 30");
 		Assert.Equal(1, m.droidTrack);
 		Assert.True(m.quickRacePanel.IsShowing);
+
+		// The cup pages of the first championship, reached from the garage.
+		p.Run("key Escape", "frames 60", "send MenuLogic gotoCareer", "frames 60", "send MenuLogic gotoGarage", "frames 60",
+			"send MenuLogic GotoCheckCupSelect", "frames 60", "send MenuLogic ChooseCareer0", "frames 30", "key RightArrow");
+		Assert.Equal(9, m.droidTrack);
+		Assert.Equal(1, GameManager.currentlySelectedCupPage);
+		Assert.Equal("Cup 2", m.cupNameSpriteText.Text);
+		p.Run("axis \"Mouse ScrollWheel\" 1", "axis \"Mouse ScrollWheel\" 0");
+		Assert.Equal(0, GameManager.currentlySelectedCupPage);
+		p.Run("key Escape", "frames 60");
+		Assert.Equal(8, m.droidTrack);
+		Assert.True(m.garagePanel.IsShowing);
 	}
 
 	[Fact]
