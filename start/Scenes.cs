@@ -12,6 +12,7 @@ public static partial class Scenes
 		RegisterToolScenes();
 		RegisterRacingScenes();
 		RegisterNetScenes();
+		RegisterPlaneScenes();
 	}
 
 	/// <summary>A scene object with its components, as the scene file would hold it.</summary>
