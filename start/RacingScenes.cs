@@ -140,6 +140,7 @@ public static partial class Scenes
 		menu.quickRaceCars = new GameObject[s_carResourceNames.Length];
 		for (int i = 0; i < menu.quickRaceCars.Length; i++) menu.quickRaceCars[i] = Hidden("QR_" + s_carResourceNames[i], turntable, typeof(MeshRenderer));
 		menu.quickRaceGUI = (GUITexture)Hidden("QuickRaceGUI", null, typeof(GUITexture)).GetComponent(typeof(GUITexture));
+		menu.quickRaceGUI.transform.position = new Vector3(0.5f, 0.5f, 0f);
 		menu.quickRaceCamera = Hidden("QuickRaceCamera", null, typeof(Camera));
 		menu.quickRacePaintButton = Hidden("Button_QRPaint", null, typeof(UIButton));
 		menu.lockPaintButton = Make("Button_LockPaint", null, typeof(BoxCollider));
@@ -154,6 +155,7 @@ public static partial class Scenes
 		menu.careerPurchaseFail = Panel("Panel-CareerPurchaseFail", ui);
 		menu.careerCarSuggestion = Panel("Panel-CareerCarSuggestion", ui);
 		menu.cupSelectGUI = (GUITexture)Hidden("CupSelectGUI", null, typeof(GUITexture)).GetComponent(typeof(GUITexture));
+		menu.cupSelectGUI.transform.position = new Vector3(0.5f, 0.5f, 0f);
 		menu.cupSelectOverlayPanel = Hidden("Cup-Overlay", null);
 		Transform tiles = menu.cupSelectOverlayPanel.transform;
 		menu.cupSelectLeftArrow = (UIButton)Make("Controls_Left", tiles, typeof(UIButton)).GetComponent(typeof(UIButton));
@@ -172,6 +174,8 @@ public static partial class Scenes
 			Text("Text_RaceLaps_" + i, tiles);
 			Text("Text_Prize" + i, tiles);
 			menu.cupGUIPanels[i] = Hidden("CupTrack_" + i, tracks, typeof(GUITexture));
+			menu.cupGUIPanels[i].transform.position = new Vector3(0.25f + 0.5f * (i % 2), 0.75f - 0.5f * (i / 2), 0f);
+			menu.cupGUIPanels[i].transform.localScale = new Vector3(0.4f, 0.4f, 1f);
 			menu.cupLocks[i] = Hidden("CupLock_" + i, locks);
 		}
 		menu.cupPrizeOverlay = Hidden("Cup-PrizeOverlay", null);
