@@ -5,11 +5,13 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>The scene the player starts in when none is named.</summary>
-	public static string Default = "MessageBox";
+	public static string Default = "Init";
 
 	public static void RegisterAll()
 	{
 		RegisterToolScenes();
+		RegisterRacingScenes();
+		RegisterNetScenes();
 		RegisterPlaneScenes();
 	}
 

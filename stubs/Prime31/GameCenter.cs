@@ -16,6 +16,9 @@ public static class GameCenterBinding
 
 	public static bool isPlayerAuthenticated() { return false; }
 
+	/// <summary>The signed-in player's id: none, as nobody signs in.</summary>
+	public static string playerIdentifier() { return string.Empty; }
+
 	public static void showLeaderboardWithTimeScope(GameCenterLeaderboardTimeScope timeScope)
 	{
 		calls.Add("showLeaderboard " + timeScope);
@@ -27,6 +30,11 @@ public static class GameCenterBinding
 	}
 
 	public static void showAchievements() { calls.Add("showAchievements"); }
+
+	public static void reportAchievement(string achievementId, float percentComplete)
+	{
+		calls.Add("reportAchievement " + achievementId + " " + percentComplete.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
 }
 
 public static class GameCenterMultiplayerBinding
