@@ -166,7 +166,7 @@ public static partial class Scenes
 		GameObject stick = Make("joystick", null, typeof(Joystick_2));
 		Joystick_2 joystick = stick.GetComponent<Joystick_2>();
 		joystick.gui_texture = stick.guiTexture;
-		joystick.gui_texture_outline = Make("joystick_outline", null, typeof(GUITexture)).guiTexture;
+		joystick.gui_texture_outline = PlaneChild("joystick_outline", stick.transform, typeof(GUITexture)).guiTexture;
 		foreach (GUITexture t in new[] { joystick.gui_texture, joystick.gui_texture_outline })
 		{
 			t.transform.localScale = Vector3.zero;
