@@ -38,6 +38,7 @@ namespace UnityEngine
 			List<IDisposable> open;
 			lock (s_sockets) open = new List<IDisposable>(s_sockets);
 			foreach (IDisposable s in open) s.Dispose();
+			lock (s_sockets) s_sockets.Clear();
 			KeyValuePair<NetPeer, byte[]> stale;
 			while (s_inbox.TryDequeue(out stale)) { }
 		}
