@@ -226,6 +226,7 @@ public static partial class Scenes
 		menu.mpHostStatusLabel = new SpriteText[0];
 		menu.feedbackMenuTextHeadings = new SpriteText[0];
 		menu.feedbackMenuTextItems = new SpriteText[0];
+		BuildLobby(menu);
 		Make("Audio_Ambience", null, typeof(AudioSource));
 		Make("CareerRaceScreen", null);
 		Make("QuickRaceScreen", null);

@@ -232,6 +232,7 @@ public partial class MenuLogic : MonoBehaviour {
 	public virtual void  beginHostedGame (){
 		if (!isBusy) {
 			beep ();
+			multiplayerGUILogic.StartRace ();
 		}
 	}
 	public virtual void  joinMPGame1 (){

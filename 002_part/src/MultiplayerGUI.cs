@@ -1,9 +1,14 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The network multiplayer menu's logic on the "MultiplayerMenu" object: it holds the local
-/// player's lobby choices (car, skin, ready), the race settings and the network mode chosen, and
-/// which menu screen it is on. MenuLogic drives it through these members.
+/// The network multiplayer menu's logic on the "MultiplayerMenu" object: the lobby's state machine.
+/// MenuLogic's buttons drive it (network mode, host, the local player's car, skin and ready, the
+/// host's race settings); it starts and ends the session through NetService, keeps each player's
+/// lobby entry and the race settings in step over the session, and calls MenuLogic back to show
+/// them (MPMenuNewState, SetMPEntry, ClearMPEntry, ChangeAllReadyStatus, SetRaceSettings). When the
+/// host begins the race, every peer sets it up and loads the track; this object, with the NetService
+/// object under it, is kept across that load.
 /// </summary>
 public class MultiplayerGUI : MonoBehaviour
 {
@@ -17,32 +22,285 @@ public class MultiplayerGUI : MonoBehaviour
     public string networkMode = "";
     public MultiplayerGUIState state = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode;
 
-    public void Activate() { enabled = true; }
+    /// <summary>A player of the lobby, as its own peer announced it.</summary>
+    public class LobbyPlayer
+    {
+        public string netID;
+        public string name;
+        public int carType;
+        /// <summary>0-based.</summary>
+        public int carSkin;
+        public bool ready;
+    }
 
-    public void Deactivate() { enabled = false; }
+    /// <summary>The session's players in the order they came in; once the race starts, in grid order.</summary>
+    public List<LobbyPlayer> players = new List<LobbyPlayer>();
 
-    public void SetLocalCarType(int carType) { localCarType = carType; }
+    /// <summary>Host: players connected whose lobby entry hasn't arrived yet.</summary>
+    private int _joining;
+    private bool _racing;
+    private MultiplayerGUIState _shownState = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode;
+    private MenuLogic _menu;
 
-    public void SetLocalCarSkin(int skin) { localCarSkin = skin; }
+    private MenuLogic menu
+    {
+        get
+        {
+            if (_menu == null) _menu = (MenuLogic)FindObjectOfType(typeof(MenuLogic));
+            return _menu;
+        }
+    }
 
-    public void SetReady(bool ready) { localReady = ready; }
+    void OnEnable()
+    {
+        NetService.eventServerInitialized += OnServerInitialized;
+        NetService.eventClientConnectedToServer += OnClientConnectedToServer;
+        NetService.eventServerPlayerDisconnected += OnServerPlayerDisconnected;
+        NetService.eventDisconnectedFromServer += OnDisconnectedFromServer;
+    }
 
+    void OnDisable()
+    {
+        NetService.eventServerInitialized -= OnServerInitialized;
+        NetService.eventClientConnectedToServer -= OnClientConnectedToServer;
+        NetService.eventServerPlayerDisconnected -= OnServerPlayerDisconnected;
+        NetService.eventDisconnectedFromServer -= OnDisconnectedFromServer;
+    }
+
+    public void Activate()
+    {
+        enabled = true;
+        state = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode;
+    }
+
+    public void Deactivate()
+    {
+        EndSession();
+        enabled = false;
+    }
+
+    public void SetWifiMode() { networkMode = "wifi"; Search(NetService.ConnectionMode.TCP, NetConnection.SessionMode.Client); }
+
+    public void SetBluetoothMode() { networkMode = "bluetooth"; Search(NetService.ConnectionMode.GameKit, NetConnection.SessionMode.Client); }
+
+    public void SetOnlineInviteMode() { networkMode = "onlineInvite"; Search(NetService.ConnectionMode.OnlineInvite, NetConnection.SessionMode.OnlineInvite); }
+
+    public void SetOnlineAutoMatchMode() { networkMode = "onlineAutoMatch"; Search(NetService.ConnectionMode.OnlineAutoMatch, NetConnection.SessionMode.OnlineAutoMatch); }
+
+    public void QuitSearchingAndReturnToLogin() { EndSession(); }
+
+    /// <summary>Stops searching and hosts a game on the same network instead.</summary>
+    public void SwitchFromSearchingToHosting()
+    {
+        EndSession();
+        state = MultiplayerGUIState.ChooseServerOrClientMode;
+        NetService.ConnectionMode cmode = networkMode == "bluetooth" ? NetService.ConnectionMode.GameKit : NetService.ConnectionMode.TCP;
+        if (!NetService.StartSession(cmode, NetConnection.SessionMode.Server)) state = MultiplayerGUIState.ShowNetworkNotAvailable;
+    }
+
+    /// <summary>Starts a session that looks for a game: a LAN client hosts itself when nobody answers.</summary>
+    private void Search(NetService.ConnectionMode cmode, NetConnection.SessionMode smode)
+    {
+        EndSession();
+        state = MultiplayerGUIState.SearchingForGame;
+        if (!NetService.StartSession(cmode, smode)) state = MultiplayerGUIState.ShowNetworkNotAvailable;
+    }
+
+    /// <summary>Leaves the session; what the session then reports is no longer the lobby's.</summary>
+    private void EndSession()
+    {
+        state = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode;
+        players.Clear();
+        _joining = 0;
+        _racing = false;
+        NetService.CloseSession();
+    }
+
+    public void SetLocalCarType(int carType) { localCarType = carType; SendLocalEntry(); }
+
+    public void SetLocalCarSkin(int skin) { localCarSkin = skin; SendLocalEntry(); }
+
+    public void SetReady(bool ready) { localReady = ready; SendLocalEntry(); }
+
+    /// <summary>The host's choice: track, laps and upgrades; every peer gets it.</summary>
     public void SetRaceSettings(int track, int numLaps, int difficulty)
     {
         _raceSettingsTrack = track;
         _raceSettingsNumLaps = numLaps;
         _raceSettingsDifficulty = difficulty;
+        if (state == MultiplayerGUIState.Lobby && NetService.isServer) SendRaceSettings();
     }
 
-    public void SetWifiMode() { networkMode = "wifi"; state = MultiplayerGUIState.SearchingForGame; }
+    /// <summary>The host's start button: once everyone is ready, the race starts on every peer.</summary>
+    public void StartRace()
+    {
+        if (state != MultiplayerGUIState.Lobby || !NetService.isServer || !IsEveryoneReady()) return;
+        NetService.BlockIncomingConnections();
+        string grid = string.Join(",", players.ConvertAll(p => p.netID).ToArray());
+        NetService.BroadcastMessageToEveryone(this, "StartLobbyRace", RaceSettingsText() + ";" + grid, true);
+    }
 
-    public void SetBluetoothMode() { networkMode = "bluetooth"; state = MultiplayerGUIState.SearchingForGame; }
+    /// <summary>Sent by the connection when a player connects to this host: until that player's entry
+    /// arrives, not everyone is ready.</summary>
+    public void OnNetServerPlayerConnected(string netID)
+    {
+        _joining++;
+    }
 
-    public void SetOnlineInviteMode() { networkMode = "onlineInvite"; state = MultiplayerGUIState.SearchingForGame; }
+    private void OnServerInitialized()
+    {
+        EnterLobby();
+        SendRaceSettings();
+    }
 
-    public void SetOnlineAutoMatchMode() { networkMode = "onlineAutoMatch"; state = MultiplayerGUIState.SearchingForGame; }
+    private void OnClientConnectedToServer(string serverID)
+    {
+        EnterLobby();
+    }
 
-    public void QuitSearchingAndReturnToLogin() { state = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode; }
+    /// <summary>The lobby panel opens on the first car in its first paint, not ready.</summary>
+    private void EnterLobby()
+    {
+        state = MultiplayerGUIState.Lobby;
+        localCarType = 0;
+        localCarSkin = 0;
+        localReady = false;
+        SendLocalEntry();
+    }
 
-    public void SwitchFromSearchingToHosting() { state = MultiplayerGUIState.Lobby; }
+    private void OnServerPlayerDisconnected(string netID)
+    {
+        if (players.Exists(p => p.netID == netID))
+            NetService.BroadcastMessageToEveryone(this, "RemoveLobbyEntry", netID, true);
+        else if (_joining > 0)
+            _joining--;
+    }
+
+    /// <summary>The session ended: by this player leaving, or else the player is told.</summary>
+    private void OnDisconnectedFromServer()
+    {
+        if (state != MultiplayerGUIState.Lobby || _racing) return;
+        if (menu != null && menu.inLobby) menu.ShowMPError("Connection lost.");
+        state = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode;
+        players.Clear();
+        ShowLobby();
+    }
+
+    private void SendLocalEntry()
+    {
+        if (state != MultiplayerGUIState.Lobby) return;
+        string name = PlayerPrefs.GetString("playerName", "Player");
+        NetService.BroadcastMessageToEveryone(this, "SetLobbyEntry", NetService.netID + ";" + name + ";" + localCarType + ";" + localCarSkin + ";" + (localReady ? 1 : 0), true);
+    }
+
+    private void SendRaceSettings()
+    {
+        NetService.BroadcastMessageToEveryone(this, "SetLobbyRaceSettings", RaceSettingsText(), true);
+    }
+
+    /// <summary>A player's entry: "netID;name;carType;carSkin;ready".</summary>
+    [RPC]
+    public void SetLobbyEntry(string data)
+    {
+        string[] f = data.Split(';');
+        LobbyPlayer player = players.Find(p => p.netID == f[0]);
+        if (player == null)
+        {
+            player = new LobbyPlayer();
+            player.netID = f[0];
+            players.Add(player);
+            if (NetService.isServer && f[0] != NetService.netID && _joining > 0) _joining--;
+        }
+        player.name = f[1];
+        player.carType = int.Parse(f[2]);
+        player.carSkin = int.Parse(f[3]);
+        player.ready = f[4] == "1";
+    }
+
+    [RPC]
+    public void RemoveLobbyEntry(string netID)
+    {
+        players.RemoveAll(p => p.netID == netID);
+    }
+
+    /// <summary>The host's race settings: "track;laps;upgrades".</summary>
+    [RPC]
+    public void SetLobbyRaceSettings(string data)
+    {
+        string[] f = ReadRaceSettings(data);
+        if (NetService.isServer || menu == null) return;
+        menu.StartCoroutine(menu.SetRaceSettings(_raceSettingsTrack, _raceSettingsNumLaps, _raceSettingsDifficulty));
+        menu.updateJoinPanel(_raceSettingsDifficulty, _raceSettingsNumLaps, _raceSettingsTrack);
+    }
+
+    /// <summary>The host began the race: "track;laps;upgrades;netID,netID..." in grid order. Sets the race
+    /// up and loads the track, keeping this object and the session across the load.</summary>
+    [RPC]
+    public void StartLobbyRace(string data)
+    {
+        string[] f = ReadRaceSettings(data);
+        List<LobbyPlayer> grid = new List<LobbyPlayer>();
+        foreach (string id in f[3].Split(','))
+        {
+            LobbyPlayer player = players.Find(p => p.netID == id);
+            if (player != null) grid.Add(player);
+        }
+        players = grid;
+        GameManager.localPlayer.carType = localCarType;
+        GameManager.localPlayer.carSkin = localCarSkin;
+        GameManager.initGame(gameMode.multiplayer, _raceSettingsTrack, _raceSettingsNumLaps, _raceSettingsDifficulty, players.Count, false);
+        _racing = true;
+        DontDestroyOnLoad(gameObject);
+        menu.StartCoroutine(menu.loadLevel(_raceSettingsTrack));
+    }
+
+    /// <summary>The race settings as they travel: "track;laps;upgrades".</summary>
+    private string RaceSettingsText()
+    {
+        return _raceSettingsTrack + ";" + _raceSettingsNumLaps + ";" + _raceSettingsDifficulty;
+    }
+
+    /// <summary>Takes the race settings from the front of a message; returns all its fields.</summary>
+    private string[] ReadRaceSettings(string data)
+    {
+        string[] f = data.Split(';');
+        _raceSettingsTrack = int.Parse(f[0]);
+        _raceSettingsNumLaps = int.Parse(f[1]);
+        _raceSettingsDifficulty = int.Parse(f[2]);
+        return f;
+    }
+
+    private bool IsEveryoneReady()
+    {
+        return players.Count > 1 && _joining == 0 && players.TrueForAll(p => p.ready);
+    }
+
+    /// <summary>Shows the players' rows and the start button on the lobby panel.</summary>
+    private void ShowLobby()
+    {
+        if (menu == null) return;
+        for (int i = 0; i < menu.mpHostPlayerLabel.Length; i++)
+        {
+            if (i < players.Count)
+            {
+                LobbyPlayer p = players[i];
+                menu.SetMPEntry(i, p.name, p.carType, p.carSkin + 1, p.ready, p.netID == NetService.netID);
+            }
+            else menu.ClearMPEntry(i);
+        }
+        menu.ChangeAllReadyStatus(NetService.isServer && IsEveryoneReady());
+    }
+
+    /// <summary>After the frame's panel moves: the menu, once no move of its own is under way, hears of
+    /// a new state, and the lobby panel shows the players as they are now.</summary>
+    void LateUpdate()
+    {
+        if (_racing || menu == null) return;
+        if (state != _shownState && !MenuLogic.isBusy)
+        {
+            _shownState = state;
+            menu.MPMenuNewState(state);
+        }
+        if (state == MultiplayerGUIState.Lobby && menu.inLobby) ShowLobby();
+    }
 }

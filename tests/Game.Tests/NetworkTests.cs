@@ -12,10 +12,10 @@ using Xunit;
 public class NetworkTests
 {
 	/// <summary>This test run's ports, apart from other runs on the machine.</summary>
-	static readonly string PortOffset = (1000 + Process.GetCurrentProcess().Id % 30000).ToString();
+	internal static readonly string PortOffset = (1000 + Process.GetCurrentProcess().Id % 30000).ToString();
 
-	/// <summary>The NetService scene on this host's address 127.0.0.1, with NetService's statics as at start.</summary>
-	static Player NetScene()
+	/// <summary>This host's address 127.0.0.1 and this run's ports, with NetService's statics as at start.</summary>
+	internal static void FreshSession()
 	{
 		Environment.SetEnvironmentVariable("NET_LOCAL_IP", "127.0.0.1");
 		Environment.SetEnvironmentVariable("NET_PORT_OFFSET", PortOffset);
@@ -23,6 +23,12 @@ public class NetworkTests
 			typeof(NetService).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		VersionInformation.minClientVersion = VersionInformation.currentLiveVersion;
 		VersionInformation.serverVersion = string.Empty;
+	}
+
+	/// <summary>The NetService scene on a fresh session.</summary>
+	static Player NetScene()
+	{
+		FreshSession();
 		return new Player("NetService");
 	}
 

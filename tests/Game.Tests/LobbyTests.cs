@@ -1,0 +1,240 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The racing title's network lobby (MultiplayerGUI with MenuLogic's multiplayer panels),
+/// played as the start host does; a second player is a second start host, another process.</summary>
+public class LobbyTests
+{
+	/// <summary>Boots the racing title on a fresh session as a player called Anna, and waits past the
+	/// menu's first second.</summary>
+	static Player Boot()
+	{
+		NetworkTests.FreshSession();
+		GameManager.game_Mode = gameMode.none;
+		GameManager.twoPlayerMode = false;
+		MenuLogic.isBusy = false;
+		Player p = new Player(null);
+		PlayerPrefs.SetString("playerName", "Anna");
+		p.Host.Start("Init");
+		p.Run("frames 40");
+		return p;
+	}
+
+	/// <summary>Into the network multiplayer menus the one way the menu has (the online-invite cold
+	/// start, which the Game Center stand-in refuses), then Wi-Fi: the search begins.</summary>
+	const string EnterMultiplayer = "send MenuLogic gotoColdStartFeedback";
+	static readonly string[] ChooseWiFi = { EnterMultiplayer, "frames 60", "send MenuLogic CloseMPErrorPanel", "send MenuLogic ChooseWiFi" };
+
+	static MultiplayerGUI Lobby() { return (MultiplayerGUI)UnityEngine.Object.FindObjectOfType(typeof(MultiplayerGUI)); }
+
+	/// <summary>Hosts a LAN game: Wi-Fi, then the host button.</summary>
+	static void Host(Player p)
+	{
+		p.Run(ChooseWiFi);
+		p.Run("frames 15", "send MenuLogic SwitchToHostMode", "frames 15");
+	}
+
+	/// <summary>A guest started, gone into Wi-Fi and joined to this host's game.</summary>
+	static Guest Join(Player host)
+	{
+		Guest guest = new Guest();
+		guest.Run("frames 40");
+		guest.Run(ChooseWiFi);
+		guest.Play(host, () => Lobby().players.Count == 2, "the guest joins");
+		return guest;
+	}
+
+	[Fact]
+	public void HostALanGame()
+	{
+		Player p = Boot();
+		Host(p);
+		Assert.Equal(NetworkPeerType.Server, Network.peerType);
+		string screen = p.Screen();
+		Assert.Contains("Panel Panel-Multiplayer-Host [0,0 0x0] showing", screen);
+		Assert.Contains("SpriteText Text_Name [0,3 0x0] \"Anna\"", screen);
+		Assert.Contains("SpriteText Text_Car [0,3 0x0] \"Car 1\"", screen);
+		Assert.Contains("SpriteText Text_Status [0,3 0x0] \"Waiting...\"", screen);
+		Assert.Contains("Button_TrackRight", screen);
+		Assert.DoesNotContain("Text_Name [0,1", screen);
+	}
+
+	/// <summary>A host alone can't start; a joining player holds the start until their entry has come.</summary>
+	[Fact]
+	public void StartWaitsForEveryPlayerReady()
+	{
+		Player p = Boot();
+		Host(p);
+		p.Run("send MenuLogic setHostReady", "frames 2");
+		Assert.DoesNotContain("Button_Start", p.Screen());
+		p.Run("send MultiplayerMenu OnNetServerPlayerConnected \"\"", "send MultiplayerMenu SetLobbyEntry \"127.0.0.9;Zed;2;1;1\"", "frames 1");
+		Assert.Contains("Button_Start", p.Screen());
+		Assert.Contains("SpriteText Text_Paint [0,1 0x0] \"Skin 2\"", p.Screen());
+		p.Run("send MultiplayerMenu OnNetServerPlayerConnected \"\"", "frames 1");
+		Assert.DoesNotContain("Button_Start", p.Screen());
+		p.Run("send MenuLogic beginHostedGame", "frames 1");
+		Assert.Equal(gameMode.none, GameManager.game_Mode);
+		p.Run("send MultiplayerMenu SetLobbyEntry \"127.0.0.10;Yul;0;0;0\"", "frames 1");
+		Assert.DoesNotContain("Button_Start", p.Screen());
+		p.Run("send MultiplayerMenu SetLobbyEntry \"127.0.0.10;Yul;0;0;1\"", "frames 1");
+		Assert.Contains("Button_Start", p.Screen());
+	}
+
+	[Fact]
+	public void OnlineModesUnavailable()
+	{
+		Player p = Boot();
+		p.Run(EnterMultiplayer, "frames 60");
+		Assert.Contains("SpriteText Text_Error [0,0 0x0] \"Connection currently unavailable.\"", p.Screen());
+		Assert.Equal(MultiplayerGUIState.ShowNetworkNotAvailable, Lobby().state);
+		p.Run("send MenuLogic CloseMPErrorPanel", "frames 1", "send MenuLogic ChooseOnlineAutoMatch", "frames 30");
+		Assert.Contains("SpriteText Text_Error [0,0 0x0] \"Connection currently unavailable.\"", p.Screen());
+		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+	}
+
+	/// <summary>A second start host on 127.0.0.2 as a player called Ben, driven line by line.</summary>
+	sealed class Guest : IDisposable
+	{
+		readonly Process m_process;
+		readonly StringBuilder m_output = new StringBuilder();
+
+		public Guest()
+		{
+			string prefs = Path.Combine(Path.GetTempPath(), "lobby-test-" + NetworkTests.PortOffset + ".prefs");
+			File.WriteAllText(prefs, "s\tplayerName\tBen\n");
+			ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Start.dll") + "\" Init")
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				UseShellExecute = false,
+			};
+			psi.Environment["NET_LOCAL_IP"] = "127.0.0.2";
+			psi.Environment["NET_PORT_OFFSET"] = NetworkTests.PortOffset;
+			psi.Environment["PLAYERPREFS"] = prefs;
+			m_process = Process.Start(psi);
+			m_process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_output) m_output.Append(e.Data).Append('\n'); };
+			m_process.BeginOutputReadLine();
+		}
+
+		public string Output { get { lock (m_output) return m_output.ToString(); } }
+
+		public void Run(params string[] lines)
+		{
+			foreach (string line in lines) m_process.StandardInput.WriteLine(line);
+			m_process.StandardInput.Flush();
+		}
+
+		/// <summary>Both play on, each at its own pace (frames keep to real time on both), until done holds.</summary>
+		public void Play(Player host, Func<bool> done, string what)
+		{
+			Stopwatch clock = Stopwatch.StartNew();
+			while (!done())
+			{
+				Assert.True(clock.Elapsed.TotalSeconds < 40, "never: " + what + "\nguest:\n" + Output + "\nhost:\n" + string.Join("\n", host.Log));
+				Run("frames 5");
+				host.Run("frames 5");
+			}
+		}
+
+		/// <summary>Plays on until the guest has printed the text.</summary>
+		public void WaitFor(Player host, string text) { Play(host, () => Output.Contains(text), text); }
+
+		/// <summary>The guest's printed screen once it shows the texts: it is asked for its screen again
+		/// and again; a screen printed from now on is whole once the next one has begun.</summary>
+		public string ScreenWith(Player host, params string[] texts)
+		{
+			string screen = "";
+			int from = Output.Length;
+			Play(host, () =>
+			{
+				string[] screens = Output.Substring(from).Split(new[] { "-- screen:" }, StringSplitOptions.None);
+				screen = screens.Length > 2 ? screens[screens.Length - 2] : "";
+				Run("screen");
+				return Array.TrueForAll(texts, screen.Contains);
+			}, "the screen shows " + string.Join(", ", texts));
+			return screen;
+		}
+
+		public void Dispose()
+		{
+			try { Run("quit"); } catch (IOException) { }
+			if (!m_process.WaitForExit(10000)) m_process.Kill();
+			m_process.Dispose();
+		}
+	}
+
+	/// <summary>Job 2, then 3: the guest searches, finds the host and joins it; both lobbies show both
+	/// players; the host's race settings and each player's car, paint and ready reach the other;
+	/// once both are ready the host starts the race and both load the track.</summary>
+	[Fact]
+	public void JoinALanGameThenLobbySettingsAndReady()
+	{
+		Player host = Boot();
+		Host(host);
+		using (Guest guest = Join(host))
+		{
+			Assert.Contains("OnServerAvailable. server IP = 127.0.0.1", guest.Output);
+			// Job 2: the guest has passed the version check; both lobbies show both players.
+			guest.Play(host, () => host.Log.Exists(l => l.Contains("reply to VerifyClientVersionCompatibility from client 1.7")), "the version check");
+			Assert.Contains("SpriteText Text_Name [0,1 0x0] \"Ben\"", host.Screen());
+			guest.ScreenWith(host, "SpriteText Text_Name [0,3 0x0] \"Anna\"", "SpriteText Text_Name [0,1 0x0] \"Ben\"", "Label_Laps [0,0 1x1] state 1");
+
+			// Job 3: the host's settings and the players' cars reach the other peer.
+			host.Run("send MenuLogic mpTrackChangeRight", "send MenuLogic mpTrackChangeRight",
+				"send UI-Container/Panel-Multiplayer-Host/Button_Laps SetToggleState 2", "send MenuLogic toggleMpLaps",
+				"send UI-Container/Panel-Multiplayer-Host/Button_Upgrades SetToggleState 1", "send MenuLogic toggleMpUpgrades",
+				"send MenuLogic toggleMpCarSkin", "frames 10");
+			guest.Run("send MenuLogic toggleMpCarModel", "frames 10");
+			guest.ScreenWith(host, "SpriteText Text_Track [0,0 0x0] \"Track 2 (Day)\"", "Label_Laps [0,0 1x1] state 2", "Label_Upgrades [0,0 1x1] state 1",
+				"SpriteText Text_Paint [0,3 0x0] \"Skin 2\"", "SpriteText Text_Car [0,1 0x0] \"Car 2\"");
+			guest.Play(host, () => host.Screen().Contains("Text_Car [0,1 0x0] \"Car 2\""), "Text_Car [0,1 0x0] \"Car 2\"");
+
+			// Ready: the start shows on the host once both are.
+			host.Run("send MenuLogic setHostReady", "frames 5");
+			Assert.DoesNotContain("Button_Start", host.Screen());
+			guest.Run("send MenuLogic setHostReady", "frames 10");
+			guest.Play(host, () => host.Screen().Contains("Text_Status [0,1 0x0] \"READY\""), "Text_Status [0,1 0x0] \"READY\"");
+			Assert.Contains("Button_Start", host.Screen());
+			guest.ScreenWith(host, "Text_Status [0,3 0x0] \"READY\"", "Text_Status [0,1 0x0] \"READY\"");
+
+			host.Run("send MenuLogic beginHostedGame", "frames 45");
+			Assert.Equal(gameMode.multiplayer, GameManager.game_Mode);
+			Assert.Equal(3, GameManager.race_Track);
+			Assert.Equal(5, GameManager.race_NumLaps);
+			Assert.Equal(2, GameManager.race_NumCars);
+			Assert.Contains("Level 'Track2'", string.Join("\n", host.Log));
+			guest.WaitFor(host, "Level 'Track2'");
+		}
+	}
+
+	/// <summary>Job 6: a player who closes the lobby leaves the session; the other is told: the host
+	/// drops the guest's row, the guest left by the host hears the connection is lost.</summary>
+	[Fact]
+	public void LeaveAndDisconnect()
+	{
+		Player host = Boot();
+		Host(host);
+		using (Guest guest = Join(host))
+		{
+			guest.ScreenWith(host, "Text_Name [0,1 0x0] \"Ben\"");
+			guest.Run("send MenuLogic closeHostPanel", "frames 5");
+			guest.Play(host, () => Lobby().players.Count == 1, "the guest leaves");
+			host.Run("frames 1");
+			Assert.DoesNotContain("\"Ben\"", host.Screen());
+			Assert.DoesNotContain("Connection lost.", host.Screen());
+
+			guest.Run("send MenuLogic ChooseWiFi");
+			guest.Play(host, () => Lobby().players.Count == 2, "the guest joins");
+			guest.ScreenWith(host, "Text_Name [0,1 0x0] \"Ben\"");
+			host.Run("send MenuLogic closeHostPanel", "frames 2");
+			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+			Assert.DoesNotContain("Connection lost.", host.Screen());
+			string seen = guest.ScreenWith(host, "Connection lost.");
+			Assert.DoesNotContain("\"Anna\"", seen);
+		}
+	}
+}
