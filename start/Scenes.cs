@@ -12,6 +12,7 @@ public static partial class Scenes
 		RegisterToolScenes();
 		RegisterRacingScenes();
 		RegisterNetScenes();
+		RegisterTrackScenes();
 	}
 
 	/// <summary>A scene object with its components, as the scene file would hold it.</summary>

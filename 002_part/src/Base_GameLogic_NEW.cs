@@ -177,7 +177,7 @@ public class Base_GameLogic_NEW : MonoBehaviour
         if (Script__GameUIHandler_P2) Script__GameUIHandler_P2.initialiseLapCounter(totalLaps);
 
         int currCarNum = 0;
-        while (currCarNum < Consts.MAX_NUM_CARS) GameManager.race_PlayerInFinishedPosition[(currCarNum++)] = -1;
+        while (currCarNum < Consts.MAX_NUM_CARS) { GameManager.race_PlayerBestLapTime[currCarNum] = float.MaxValue; GameManager.race_PlayerInFinishedPosition[(currCarNum++)] = -1; }
         raceFinished = false;
         carRaceData = new CarLapInfo[Consts.MAX_NUM_CARS];
         currentCarToRank = new int[Consts.MAX_NUM_CARS];
@@ -854,7 +854,7 @@ public class Base_GameLogic_NEW : MonoBehaviour
                     else
                         UnityEngine.AudioSource.PlayClipAtPoint(lapCompleteSound, mainCam.position, GameManager.user_settings_SoundVolume);
                 }
-                if (carNo == 1)
+                if (carNo == 1 && GameManager.twoPlayerMode)
                 {
                     SplitPlayerLapComplete(numCompLapsNow);
                     if (numCompLapsNow == totalLaps - 1)

@@ -213,13 +213,13 @@ public class CarController_UserInput : CarControllerLogic {
 		if(playerNum==0){
 			
 			//turning the wheel
-			if(Input.GetButton("PlayerOneLeftSteer") || Input.GetAxis("PlayerTwoRightSteer") < 0){ 
+			if(Input.GetButton("PlayerOneLeftSteer") || (!GameManager.twoPlayerMode && Input.GetAxis("PlayerTwoRightSteer") < 0)){ 
 				// The check happens before the subtraction, so torque can pass -1 by one step (for
 				// example -0.9 minus 0.18 gives -1.08).
 				if(steeringTorque >= -1)
 					steeringTorque -= (0.18f * GameManager.pcKeySteeringMultiplier);
 			}	
-			if(Input.GetButton("PlayerOneRightSteer") || Input.GetAxis("PlayerTwoRightSteer") > 0){ 
+			if(Input.GetButton("PlayerOneRightSteer") || (!GameManager.twoPlayerMode && Input.GetAxis("PlayerTwoRightSteer") > 0)){ 
 				// As with left steering, the limit is checked first, so torque can end up slightly
 				// above 1.
 				if(steeringTorque <= 1)
@@ -227,14 +227,13 @@ public class CarController_UserInput : CarControllerLogic {
 			}
 			
 			//boost
-			if(Input.GetButton("PlayerOneNOS") || Input.GetButton("PlayerTwoNOS") || didShake(Input.GetGyro(0).userAcceleration)) {
+			if(Input.GetButton("PlayerOneNOS") || (!GameManager.twoPlayerMode && Input.GetButton("PlayerTwoNOS")) || didShake(Input.GetGyro(0).userAcceleration)) {
 				// Nitro fires only when the game is unpaused, nitro is allowed and the remaining
 				// count is non-zero.
 				if(!(GlobalEventController.isGamePaused) && Script__CarBaseLogic.nitroPossible && Script__CarBaseLogic.carNitrosRemaining != 0)
 				{
 					if(!(boostOn)){
 						boostOn = true;
-						Script__CarBaseLogic.FireNitro();
 						controlBoostXbox();
 					}
 				}
@@ -268,8 +267,7 @@ public class CarController_UserInput : CarControllerLogic {
 			
 			output_FireNitro = fireNitro;
 			
-			// fireNitro is set by controlBoostXbox in this same frame, so FireNitro can be called
-			// twice on the frame a boost starts.
+			// fireNitro is set by controlBoost or controlBoostXbox in this same frame.
 			if(fireNitro)
 				Script__CarBaseLogic.FireNitro();
 				
@@ -299,7 +297,6 @@ public class CarController_UserInput : CarControllerLogic {
 				{
 					if(!(boostOn)){
 						boostOn = true;
-						Script__CarBaseLogic.FireNitro();
 						controlBoostXbox();
 					}
 				}
@@ -344,14 +341,12 @@ public class CarController_UserInput : CarControllerLogic {
 	/// </summary>
 	public virtual bool didShake(Vector3 accel){
 		myAccelerometer1 = accel.x * 0.1f + myAccelerometer1 * (1.0f - 0.1f);
-		// The y and z filters are blended from the x history, and all three differences subtract
-		// the x filter, so only myAccelerometer1 actually carries state.
-		myAccelerometer2 = accel.y * 0.1f + myAccelerometer1 * (1.0f - 0.1f);
-       	myAccelerometer3 = accel.z * 0.1f + myAccelerometer1 * (1.0f - 0.1f);
+		myAccelerometer2 = accel.y * 0.1f + myAccelerometer2 * (1.0f - 0.1f);
+       	myAccelerometer3 = accel.z * 0.1f + myAccelerometer3 * (1.0f - 0.1f);
     		        
         float x = accel.x - myAccelerometer1;
-        float y = accel.y - myAccelerometer1;
-        float z = accel.z - myAccelerometer1;
+        float y = accel.y - myAccelerometer2;
+        float z = accel.z - myAccelerometer3;
     
     float shakeAccelMagnitude = Mathf.Sqrt(x*x + y*y + z*z);
        

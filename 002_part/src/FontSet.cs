@@ -57,7 +57,7 @@ public class FontSet : MonoBehaviour
         var _slider_thumb_style = _skin.GetStyle("horizontalsliderthumb");
         // Scale is the 320-wide GUI rect width over 512, so a 1024-wide rect gives 2 and thumb
         // padding 26.
-        var _scale_x = PlatformUtils.GuiRect(0, 0, 320, 480, (int)Screen.width, (int)Screen.height).width / 512.0f;
+        var _scale_x = PlatformUtils.GuiRect(0, 0, 320, 480).width / 512.0f;
         _slider_thumb_style.padding.left = (int)(13 * _scale_x);
         _slider_thumb_style.padding.right = (int)(13 * _scale_x);
         _slider_thumb_style.overflow.top = (int)(10 * _scale_x);

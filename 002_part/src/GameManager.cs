@@ -216,6 +216,78 @@ public class GameManager : MonoBehaviour
     public static int race_NumLaps;
     public static int race_NumCars;
 
+    // ---- the race: its racers, results and records, the settings it reads, the pickups and the
+    // lap markers (a car respawns at the last one it passed)
+
+    /// <summary>Per car: the racer's name, car, nitro upgrade and wins (kept across races).</summary>
+    public static MPPlayer[] MPplayer = NewRacers();
+    /// <summary>Per finishing place (0-based): the car that took it; -1 while nobody has.</summary>
+    public static int[] race_PlayerInFinishedPosition = new int[Consts.MAX_NUM_CARS];
+    /// <summary>Per car: its best lap of this race; float.MaxValue until it has driven one.</summary>
+    public static float[] race_PlayerBestLapTime = NewTimes(float.MaxValue);
+    /// <summary>Per car: its total race time once it has finished.</summary>
+    public static float[] race_PlayerRaceTime = NewTimes(0f);
+    /// <summary>Quick race: best race time of track n+1; 599.99 means none yet.</summary>
+    public static float[] bestQRRaceTimeForTrack = new float[17];
+    /// <summary>Career: the best place of the races run since the game started.</summary>
+    public static int cupRaceBestPlaceThisSession = int.MaxValue;
+    /// <summary>Career: the placing prize of the race just run (without pickups).</summary>
+    public static int cupRaceCash;
+    public static bool game_IsPaused;
+    /// <summary>Screen diagonal in inches; more than 6 on a phone build is a tablet.</summary>
+    public static float screenPhysicalSize;
+    /// <summary>Keys and pads drive the car (the trigger axes accelerate).</summary>
+    public static bool user_settings_keyboardon = true;
+    public static float pcKeySteeringMultiplier = 1f;
+    public static GameObject[] pickupPrefab = new GameObject[0];
+    public static AudioClip[] pickupSound = new AudioClip[0];
+    /// <summary>Pickup indices: a uniform pick from the list gives each pickup its odds.</summary>
+    public static int[] pickupProbabilityList = new int[0];
+    /// <summary>The track's lap markers 0..12 in driving order (the Spawner fills it).</summary>
+    public static Transform[] lapMarkerTransform = new Transform[13];
+    public static bool TEST_BalanceTestMode;
+    public static int TEST_LapsCompleted;
+    public static float TEST_AverageLapTime;
+
+    static MPPlayer[] NewRacers()
+    {
+        MPPlayer[] racers = new MPPlayer[Consts.MAX_NUM_CARS];
+        for (int i = 0; i < racers.Length; i++) racers[i] = new MPPlayer();
+        return racers;
+    }
+
+    static float[] NewTimes(float value)
+    {
+        float[] times = new float[Consts.MAX_NUM_CARS];
+        for (int i = 0; i < times.Length; i++) times[i] = value;
+        return times;
+    }
+
+    public static string carTypeString(int carType)
+    {
+        return carDisplayName[carType];
+    }
+
+    /// <summary>A quick race's lap of track trackIndex+1: kept and saved when it beats the record;
+    /// true on a new record. The other modes keep no records.</summary>
+    public static bool submitNewBestLapTime(int mode, int trackIndex, float time)
+    {
+        return submitRecord(mode, bestQRLapTimeForTrack, "bestQRLapTime", trackIndex, time);
+    }
+
+    public static bool submitNewBestRaceTime(int mode, int trackIndex, float time)
+    {
+        return submitRecord(mode, bestQRRaceTimeForTrack, "bestQRRaceTime", trackIndex, time);
+    }
+
+    static bool submitRecord(int mode, float[] records, string key, int trackIndex, float time)
+    {
+        if (mode != (int)gameMode.quickRace || time >= records[trackIndex]) return false;
+        records[trackIndex] = time;
+        PlayerPrefs.SetFloat(key + trackIndex, time);
+        return true;
+    }
+
     static GameManager()
     {
         int[] prizeBase = { 500, 1500, 2500 };
@@ -283,7 +355,8 @@ public class GameManager : MonoBehaviour
         {
             if (locked.Length > t) quickraceTrackLocked[t] = locked[t] == '1';
             else quickraceTrackLocked[t] = t >= 4;
-            bestQRLapTimeForTrack[t] = 599.99f;
+            bestQRLapTimeForTrack[t] = PlayerPrefs.GetFloat("bestQRLapTime" + t, 599.99f);
+            bestQRRaceTimeForTrack[t] = PlayerPrefs.GetFloat("bestQRRaceTime" + t, 599.99f);
         }
     }
 

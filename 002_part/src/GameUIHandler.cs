@@ -315,7 +315,7 @@ public class GameUIHandler : MonoBehaviour
 		// The display name is expected to hold a "(" with a suffix, e.g. "Harbour (Day)"; without
 		// a "(" array[1] throws, and the Substring drops the one character before it, normally the
 		// space.
-		text = text + string.Empty + GameManager.levelDisplayName[GameManager.race_Track];
+		text = text + string.Empty + GameManager.levelDisplayNameString(GameManager.race_Track);
 		string[] array = text.Split('(');
 		// Keeps only the track name before the bracket, so "Harbour (Day)" becomes "Harbour".
 		text = array[0].Substring(0, array[0].Length - 1);
@@ -380,7 +380,7 @@ public class GameUIHandler : MonoBehaviour
 			UnityEngine.Object.Instantiate(Resources.Load(text2), new Vector3(-500f, 0f, 0f), Quaternion.identity);
 			// Found by name, which assumes only one "Result-Logic" object exists in career mode.
 			Script__CupRaceResultsMenu = (CupResults_EZ)GameObject.Find("Result-Logic").GetComponent(typeof(CupResults_EZ));
-			Script__CupRaceResultsMenu.showRecords("9:99:99", newTime: true, "9:99.99", newRecord: false);
+			Script__CupRaceResultsMenu.showRecords("9:99:99", true, "9:99.99", false);
 			Script__CupRaceResultsMenu.setTrophy(finalRank - 1);
 			Script__CupRaceResultsMenu.setTrack(text, flag, GameManager.race_Reverse);
 			string prizeString = string.Empty;
@@ -480,11 +480,11 @@ public class GameUIHandler : MonoBehaviour
 				{
 					if (num2 == playerID)
 					{
-						Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(num3), Utils.ReturnTimeFloatAsFormattedString(num4), pl: true);
+						Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(num3), Utils.ReturnTimeFloatAsFormattedString(num4), true);
 					}
 					else
 					{
-						Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(num3), Utils.ReturnTimeFloatAsFormattedString(num4), pl: false);
+						Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(num3), Utils.ReturnTimeFloatAsFormattedString(num4), false);
 					}
 				}
 				else if (GameManager.game_Mode == gameMode.quickRace)

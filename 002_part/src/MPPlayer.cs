@@ -1,8 +1,12 @@
 /// <summary>
-/// A racer's setup for the next race: which car and which skin (0-based).
+/// A racer's setup for the next race: which car and which skin (0-based); in a race also the
+/// racer's name, the car's nitro upgrade level and the races the racer has won.
 /// </summary>
 public class MPPlayer
 {
     public int carType;
     public int carSkin;
+    public string username = "";
+    public int upgradeLevel_Nitro;
+    public int wins;
 }

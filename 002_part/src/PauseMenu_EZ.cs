@@ -52,7 +52,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	{
 	}
 	
-	public override void  Start()
+	public virtual void  Start()
 	{
 		// Home button is enabled while paused and disabled again on resume.
 		UnityEngine.DTV.Leon.homeButtonDisabled = false;
@@ -103,11 +103,10 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		{
 			return;
 		}
-		this.isBusy = true;
-		// While blockOptions is set, resume does nothing, though isBusy stays set and later
-		// presses are ignored too.
+		// While blockOptions is set, resume does nothing.
 		if (!GlobalEventController.blockOptions)
 		{
+			this.isBusy = true;
 			GameUIHandler gameUIHandler = UnityEngine.GameObject.Find("UI_InGame(Clone)").GetComponent(typeof(GameUIHandler)) as GameUIHandler;
 			// Reapplies settings that may have changed in the options panels before play resumes.
 			gameUIHandler.setControlScheme(GameManager.user_settings_ControlScheme, GameManager.user_settings_ControlFlip, GameManager.user_settings_ControlAutoAccelerate, GameManager.MPplayer[0].upgradeLevel_Nitro);
@@ -263,7 +262,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	/// Writes only after Start has linked the sliders, so slider callbacks during setup are
 	/// ignored.
 	/// </summary>
-	public override void  changeSoundVolume()
+	public virtual void  changeSoundVolume()
 	{
 		if (this.allLinked && this.volumeSet)
 		{
@@ -273,7 +272,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public override void  gotoControlOptions()
+	public virtual void  gotoControlOptions()
 	{
 		this.showControlPanel(true);
 		this.panel_controls.SetActiveRecursively(true);
@@ -281,7 +280,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		this.showControlPanel();
 	}
 	
-	public override void  changeMusicVolume()
+	public virtual void  changeMusicVolume()
 	{
 		UnityEngine.MonoBehaviour.print("Changing volume");
 		if (this.isBusy)
@@ -310,7 +309,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	/// With false, hides every scheme panel; with true it does nothing, and the parameterless
 	/// overload does the showing.
 	/// </summary>
-	public override void  showControlPanel(bool toggleState)
+	public virtual void  showControlPanel(bool toggleState)
 	{
 		bool flag = !toggleState;
 		if (flag)
@@ -330,7 +329,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public override void  restartLevel()
+	public virtual void  restartLevel()
 	{
 		if (this.isBusy)
 		{
@@ -355,7 +354,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	/// <summary>
 	/// Syncs the buttons with settings, shows exactly one scheme panel and saves the scheme.
 	/// </summary>
-	public override void  showControlPanel()
+	public virtual void  showControlPanel()
 	{
 		bool flag = GameManager.user_settings_ControlFlip;
 		if (flag)
@@ -444,7 +443,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		P31Prefs.SetInt("controlScheme", GameManager.user_settings_ControlScheme);
 	}
 	
-	public override void  touchExit()
+	public virtual void  touchExit()
 	{
 		if (this.isBusy)
 		{
@@ -482,7 +481,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	/// Lowers listener volume by 0.15 every 0.1 s; from 1 it takes seven steps, and it may end
 	/// slightly below 0.
 	/// </summary>
-	public override System.Collections.IEnumerator fadeAudio()
+	public virtual System.Collections.IEnumerator fadeAudio()
 	{
 		while (UnityEngine.AudioListener.volume > 0)
 		{
@@ -491,7 +490,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public override void  controlToggleAudio()
+	public virtual void  controlToggleAudio()
 	{
 		if (this.optionsAudioToggle.StateNum == 1)
 		{
@@ -505,7 +504,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public override void  Update()
+	public virtual void  Update()
 	{
 		if (GameManager.game_IsPaused && this.panel_audio.active)
 		{
@@ -575,7 +574,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public override void  Main()
+	public virtual void  Main()
 	{
 	}
 }

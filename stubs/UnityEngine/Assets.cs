@@ -43,6 +43,18 @@ namespace UnityEngine
 			return m_pixels != null && x >= 0 && y >= 0 && x < width && y < height ? m_pixels[y * width + x] : Color.clear;
 		}
 
+		public Color[] GetPixels(int miplevel)
+		{
+			return m_pixels == null ? new Color[0] : (Color[])m_pixels.Clone();
+		}
+
+		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors, int miplevel)
+		{
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++)
+					if (j * blockWidth + i < colors.Length) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+		}
+
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 
@@ -128,7 +140,13 @@ namespace UnityEngine
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public Vector3[] normals = new Vector3[0];
-		public Vector2[] uv = new Vector2[0];
+		Vector2[] m_uv = new Vector2[0];
+		/// <summary>As in Unity, the mesh keeps a copy of the array set and gives a copy back.</summary>
+		public Vector2[] uv
+		{
+			get { return (Vector2[])m_uv.Clone(); }
+			set { m_uv = (Vector2[])value.Clone(); }
+		}
 		public Vector2[] uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
@@ -140,7 +158,7 @@ namespace UnityEngine
 		{
 			vertices = new Vector3[0];
 			normals = new Vector3[0];
-			uv = new Vector2[0];
+			m_uv = new Vector2[0];
 			uv2 = new Vector2[0];
 			colors = new Color[0];
 			triangles = new int[0];
@@ -161,6 +179,17 @@ namespace UnityEngine
 		}
 
 		public void Optimize() { }
+
+		internal Mesh Copy()
+		{
+			Mesh copy = (Mesh)MemberwiseClone();
+			copy.vertices = (Vector3[])vertices.Clone();
+			copy.normals = (Vector3[])normals.Clone();
+			copy.uv2 = (Vector2[])uv2.Clone();
+			copy.colors = (Color[])colors.Clone();
+			copy.triangles = (int[])triangles.Clone();
+			return copy;
+		}
 	}
 
 	/// <summary>Bundles are not read here: a loaded bundle holds no assets, so the game's Resources path serves.</summary>

@@ -65,10 +65,35 @@ namespace UnityEngine
 	}
 	public class TrailRenderer : Renderer { public float time; public float startWidth; public float endWidth; }
 
-	public class MeshFilter : Component
+	public class MeshFilter : Component, IScreenItem
 	{
-		public Mesh mesh = new Mesh();
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+		Mesh m_shared = new Mesh();
+		bool m_own;
+
+		/// <summary>As in Unity, the first read gives the filter its own copy of the shared mesh.</summary>
+		public Mesh mesh
+		{
+			get
+			{
+				if (!m_own) { m_shared = m_shared.Copy(); m_own = true; }
+				return m_shared;
+			}
+			set { m_shared = value; m_own = true; }
+		}
+
+		public Mesh sharedMesh { get { return m_shared; } set { m_shared = value; m_own = false; } }
+
+		/// <summary>A mesh that shows a cell of its texture (a digit of a HUD counter) prints the
+		/// texture coordinate of its first corner, while its renderer draws.</summary>
+		public string ScreenText()
+		{
+			Vector2[] uv = m_shared.uv;
+			Renderer r = GetComponent<Renderer>();
+			if (uv.Length == 0 || (r != null && !r.enabled)) return null;
+			Vector3 p = transform.position;
+			return ScreenItem.Format("Mesh " + name, new Rect(p.x, p.y, 0f, 0f), null, null)
+				+ string.Format(System.Globalization.CultureInfo.InvariantCulture, " uv {0:0.##},{1:0.##}", uv[0].x, uv[0].y);
+		}
 	}
 
 	public class Camera : Behaviour
@@ -246,8 +271,19 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
+
+		/// <summary>As in Unity: a "One shot audio" object at the point plays the clip, then goes.</summary>
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			GameObject go = new GameObject("One shot audio");
+			go.transform.position = position;
+			AudioSource source = (AudioSource)go.AddComponent(typeof(AudioSource));
+			source.clip = clip;
+			source.volume = volume;
+			source.Play();
+			Object.Destroy(go, clip == null ? 0f : clip.length);
+		}
 
 		internal override void Tick(float dt)
 		{

@@ -72,8 +72,14 @@ namespace UnityEngine
 		}
 
 		// Finds a child by name, or by a path of names separated by '/'; inactive children too.
+		/// <summary>A path below this transform; one that starts with "/" is a path from the scene's root.</summary>
 		public Transform Find(string name)
 		{
+			if (name.StartsWith("/"))
+			{
+				GameObject rooted = GameObject.Find(name);
+				return rooted == null ? null : rooted.transform;
+			}
 			Transform t = this;
 			foreach (string part in name.Split('/'))
 			{

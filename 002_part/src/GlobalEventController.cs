@@ -1,0 +1,83 @@
+using UnityEngine;
+
+/// <summary>
+/// The race's events that reach past one object: pausing (the game stops and the HUD opens the
+/// pause menu, or only hides for a tutorial), the load and start barriers of a race (passed at once
+/// when no network session is open), the end-of-race times of each car, and the ways out of a
+/// multiplayer race (restart, back to the menu).
+/// </summary>
+public static class GlobalEventController
+{
+    public static bool isGamePaused;
+    public static bool isEveryoneLoaded;
+    public static bool isEveryoneReadyToStart;
+    /// <summary>Resume is blocked (multiplayer, once the options were shown).</summary>
+    public static bool blockOptions;
+    /// <summary>Per car: best lap and race time, as sent at its finish.</summary>
+    public static float[] lapStore = new float[Consts.MAX_NUM_CARS];
+    public static float[] raceStore = new float[Consts.MAX_NUM_CARS];
+
+    /// <summary>Pauses (true) or resumes (false) the race; a second pause or resume does nothing.</summary>
+    public static void PauseGame(bool pause)
+    {
+        if (pause == isGamePaused) return;
+        SetPaused(pause);
+        if (pause)
+        {
+            Base_GameLogic_NEW.Script__GameUIHandler.pauseUI();
+        }
+        else
+        {
+            blockOptions = false;
+            Base_GameLogic_NEW.Script__GameUIHandler.unpauseUI();
+        }
+    }
+
+    /// <summary>Pauses for a tutorial page: the HUD hides, no pause menu opens.</summary>
+    public static void PauseGameInTutorialMode()
+    {
+        SetPaused(true);
+        Base_GameLogic_NEW.Script__GameUIHandler.pauseUIForTutorial();
+    }
+
+    static void SetPaused(bool pause)
+    {
+        isGamePaused = pause;
+        GameManager.game_IsPaused = pause;
+        Time.timeScale = pause ? 0f : 1f;
+    }
+
+    public static void OnLocalPlayerLoaded()
+    {
+        isEveryoneLoaded = !NetService.isConnected;
+    }
+
+    public static void OnLocalPlayerReadyToStart()
+    {
+        isEveryoneReadyToStart = !NetService.isConnected;
+    }
+
+    public static void SendEndOfRaceEvent(int carNo, float raceTime, float bestLapTime)
+    {
+        lapStore[carNo] = bestLapTime;
+        raceStore[carNo] = raceTime;
+    }
+
+    public static void disable_Resume()
+    {
+        blockOptions = true;
+    }
+
+    /// <summary>Runs the multiplayer race again: the track loads anew.</summary>
+    public static void RestartMPRace()
+    {
+        Application.LoadLevel(Application.loadedLevel);
+    }
+
+    /// <summary>Leaves the multiplayer race: the session closes and the menu loads.</summary>
+    public static void MPBackToMenu()
+    {
+        NetService.CloseSession();
+        Application.LoadLevel("Track_Empty");
+    }
+}

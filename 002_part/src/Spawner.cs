@@ -1,0 +1,78 @@
+using UnityEngine;
+
+/// <summary>
+/// On the track's "Spawner" object: makes the race's cars. Car n (Car0, Car1...) is a copy of the
+/// car prefab on grid place n+1 ("RaceSpawn" + (n+1), or "RaceSpawn_Reverse" + (n+1) on a reversed
+/// race) with its racer's model and skin; car 0 is the player's car (in two-player mode car 1 is
+/// player B's, the car chosen as "P2_carType"), the others go to the computer with the cars after
+/// the player's in the car list. It also sets the lap markers in driving order (marker 0, the
+/// start line, stays first when the race is reversed), and puts the skins back on the cars when the
+/// game returns from the background on Android.
+/// </summary>
+[System.Serializable]
+public class Spawner : MonoBehaviour
+{
+    public GameObject carPrefab;
+    /// <summary>The model of each car type (Resources).</summary>
+    public string[] carResourceName;
+
+    private Renderer[] carBodies = new Renderer[0];
+    private Texture2D[] carSkins = new Texture2D[0];
+
+    public virtual void spawnCars()
+    {
+        Transform[] markers = GameManager.lapMarkerTransform;
+        for (int i = 0; i < markers.Length; i++)
+        {
+            int marker = GameManager.race_Reverse ? (markers.Length - i) % markers.Length : i;
+            markers[i] = GameObject.Find("LapMarker" + marker).transform;
+        }
+        int numCars = GameManager.race_NumCars;
+        carBodies = new Renderer[numCars];
+        carSkins = new Texture2D[numCars];
+        for (int n = 0; n < numCars; n++)
+        {
+            bool human = n == 0 || (n == 1 && GameManager.twoPlayerMode);
+            MPPlayer racer = GameManager.MPplayer[n];
+            if (n == 0)
+            {
+                racer.carType = GameManager.localPlayer.carType;
+                racer.carSkin = GameManager.localPlayer.carSkin;
+            }
+            else if (human)
+            {
+                racer.carType = P31Prefs.GetInt("P2_carType", 0);
+                racer.carSkin = P31Prefs.GetInt("P2_QRSkinTemp", 0);
+            }
+            else
+            {
+                racer.carType = (GameManager.localPlayer.carType + n) % carResourceName.Length;
+                racer.carSkin = 0;
+            }
+            racer.username = !human ? "CPU " + n : GameManager.twoPlayerMode ? (n == 0 ? "Player A" : "Player B") : "Player";
+
+            Transform grid = GameObject.Find((GameManager.race_Reverse ? "RaceSpawn_Reverse" : "RaceSpawn") + (n + 1)).transform;
+            GameObject car = (GameObject)Instantiate(carPrefab, grid.position, grid.rotation);
+            car.name = "Car" + n;
+            Transform body = (Transform)Instantiate(Resources.Load(carResourceName[racer.carType], typeof(Transform)));
+            body.parent = car.transform;
+            body.localPosition = Vector3.zero;
+            body.localRotation = Quaternion.identity;
+            carBodies[n] = body.GetComponentInChildren<Renderer>();
+            carSkins[n] = (Texture2D)Resources.Load(carResourceName[racer.carType] + "_Skin" + racer.carSkin, typeof(Texture2D));
+
+            CarBaseLogic logic = (CarBaseLogic)car.GetComponent(typeof(CarBaseLogic));
+            logic.carNum = n;
+            logic.race_Position = n + 1;
+            logic.isLocalPlayer = human;
+            logic.attachControllerOfType(human ? typeof(CarController_UserInput) : typeof(CarController_AI));
+        }
+        AtlasGameObjectTextures();
+    }
+
+    /// <summary>Puts each car's skin on its body's material.</summary>
+    public virtual void AtlasGameObjectTextures()
+    {
+        for (int n = 0; n < carBodies.Length; n++) carBodies[n].material.mainTexture = carSkins[n];
+    }
+}
