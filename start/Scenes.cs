@@ -12,6 +12,7 @@ public static partial class Scenes
 		RegisterToolScenes();
 		RegisterRacingScenes();
 		RegisterNetScenes();
+		RegisterPlaneScenes();
 		RegisterTrackScenes();
 	}
 

@@ -2,7 +2,8 @@
 // share one plain layout: a rectangular loop of road with thirteen lap markers, a starting grid for
 // each direction, pickup zones and the intro and end cameras) and the prefabs that a race loads:
 // the race car (the game's Spawner makes the cars from it), the HUD, the start sound, the results
-// screens and the pause menu.
+// screens, the pause menu, the controls tutorial of a first race and the pairing screen of a
+// two-player race.
 using UnityEngine;
 
 public static partial class Scenes
@@ -31,6 +32,53 @@ public static partial class Scenes
 		Engine.RegisterPrefab("Race-Results", () => BuildResults("Race-Results", typeof(RaceResults_EZ)));
 		Engine.RegisterPrefab("Race-ResultsCup", () => BuildResults("Race-ResultsCup", typeof(CupResults_EZ)));
 		Engine.RegisterPrefab("Pause-Menu_iPhone", BuildPauseMenu);
+		Engine.RegisterPrefab("tutorial_controls", () =>
+		{
+			GameObject tutorial = Make("tutorial_controls", null);
+			RaceOverlay("Page", tutorial.transform, "tutorial_controls_page", 0.5f, 512, 384);
+			RaceOverlay("Button", tutorial.transform, "tutorial_button_continue", 0.15f, 128, 64);
+			return tutorial.transform;
+		});
+		Engine.RegisterPrefab("tutorial_Pairing", BuildPairing);
+	}
+
+	/// <summary>A page or button of a tutorial overlay: a GUITexture with TutorialHandler, centred
+	/// across at height y (a screen fraction).</summary>
+	static TutorialHandler RaceOverlay(string name, Transform parent, string texture, float y, int width, int height)
+	{
+		GameObject overlay = Make(name, parent, typeof(GUITexture), typeof(TutorialHandler));
+		overlay.transform.position = new Vector3(0.5f, y, 0f);
+		overlay.guiTexture.texture = new Texture2D(width, height) { name = texture };
+		return overlay.GetComponent<TutorialHandler>();
+	}
+
+	/// <summary>The pairing screen of a two-player race: player B picks the pad (key 4) or the remote
+	/// (key 5), and the same key again pairs it; the screen shows both devices, the chosen one lit.</summary>
+	static Object BuildPairing()
+	{
+		GameObject tutorial = Make("tutorial_Pairing", null);
+		TutorialHandler page = RaceOverlay("Page", tutorial.transform, "tutorial_pairing_page", 0.5f, 512, 384);
+		page.multiplayerPairing = true;
+		PairingHandler pairing = (PairingHandler)page.gameObject.AddComponent(typeof(PairingHandler));
+		pairing.mobileImage = Make("MobileImage", tutorial.transform, typeof(GUITexture));
+		pairing.mobileImage.transform.position = new Vector3(0.3f, 0.55f, 0f);
+		pairing.mobileImage.guiTexture.texture = new Texture2D(246, 395) { name = "pairing_mobile" };
+		pairing.remoteImage = Make("RemoteImage", tutorial.transform, typeof(GUITexture));
+		pairing.remoteImage.transform.position = new Vector3(0.7f, 0.55f, 0f);
+		pairing.remoteImage.guiTexture.texture = new Texture2D(246, 395) { name = "pairing_remote" };
+		pairing.mobileTitle = RaceLabel("MobileTitle", tutorial.transform, 0.3f, 0.9f);
+		pairing.remoteTitle = RaceLabel("RemoteTitle", tutorial.transform, 0.7f, 0.9f);
+		pairing.mobileDescription = RaceLabel("MobileDescription", tutorial.transform, 0.3f, 0.25f);
+		pairing.remoteDescription = RaceLabel("RemoteDescription", tutorial.transform, 0.7f, 0.25f);
+		pairing.instructions = RaceLabel("Instructions", tutorial.transform, 0.4f, 0.08f);
+		return tutorial.transform;
+	}
+
+	static GUIText RaceLabel(string name, Transform parent, float x, float y)
+	{
+		GameObject label = Make(name, parent, typeof(GUIText));
+		label.transform.position = new Vector3(x, y, 0f);
+		return label.guiText;
 	}
 
 	static void BuildTrack()
@@ -195,9 +243,11 @@ public static partial class Scenes
 		GameObject inputs = Make("UI_hud_Inputs", root, typeof(UIUserInputs));
 		ui.UI_object_Inputs = inputs;
 		foreach (string control in new[] { "UI_button_Accelerator", "UI_button_AnalogueSlider", "UI_button_DirectionalWheel",
-			"UI_button_Nitro", "UI_button_Nitro2", "UI_button_Pause", "UI_button_TurnLeft", "UI_button_TurnRight",
-			"UI_hud_SliderBar", "UI_hud_NitrosGone", "UI_hud_NitrosGone2", "UI_hud_NitroBoltsLeft", "UI_hud_NitroBoltsRight" })
+			"UI_button_Nitro2", "UI_button_Pause", "UI_button_TurnLeft", "UI_button_TurnRight",
+			"UI_hud_SliderBar", "UI_hud_NitrosGone2", "UI_hud_NitroBoltsLeft", "UI_hud_NitroBoltsRight" })
 			Make(control, inputs.transform, typeof(MeshRenderer));
+		RaceDigit("UI_button_Nitro", inputs.transform, new Vector3(-14f, 2.875f, 0f));
+		RaceDigit("UI_hud_NitrosGone", inputs.transform, new Vector3(-14f, 2.875f, 0f));
 		RaceDigit("UI_hud_NitroGauge", inputs.transform, new Vector3(-20f, -12f, 0f)).renderer.material.mainTexture = new Texture2D(256, 256) { name = "NitroGauge" };
 		RaceDigit("UI_hud_NitroGaugeSlots", inputs.transform, new Vector3(-20f, -12f, 0f));
 		RaceDigit("UI_hud_NitroNumber", inputs.transform, new Vector3(-18f, -12f, 0f));

@@ -4,10 +4,11 @@ using UnityEngine;
 /// On the track's "Spawner" object: makes the race's cars. Car n (Car0, Car1...) is a copy of the
 /// car prefab on grid place n+1 ("RaceSpawn" + (n+1), or "RaceSpawn_Reverse" + (n+1) on a reversed
 /// race) with its racer's model and skin; car 0 is the player's car (in two-player mode car 1 is
-/// player B's, the car chosen as "P2_carType"), the others go to the computer with the cars after
-/// the player's in the car list. It also sets the lap markers in driving order (marker 0, the
-/// start line, stays first when the race is reversed), and puts the skins back on the cars when the
-/// game returns from the background on Android.
+/// player B's, and the players' cars are those the menu saved as "P1_carType" and "P2_carType"),
+/// the others go to the computer with the cars after the player's in the car list. It also sets
+/// the lap markers in driving order (marker 0, the start line, stays first when the race is
+/// reversed), and puts the skins back on the cars when the game returns from the background on
+/// Android.
 /// </summary>
 [System.Serializable]
 public class Spawner : MonoBehaviour
@@ -34,15 +35,16 @@ public class Spawner : MonoBehaviour
         {
             bool human = n == 0 || (n == 1 && GameManager.twoPlayerMode);
             MPPlayer racer = GameManager.MPplayer[n];
-            if (n == 0)
+            if (human && GameManager.twoPlayerMode)
             {
-                racer.carType = GameManager.localPlayer.carType;
-                racer.carSkin = GameManager.localPlayer.carSkin;
+                string player = n == 0 ? "P1_" : "P2_";
+                racer.carType = P31Prefs.GetInt(player + "carType", 0);
+                racer.carSkin = P31Prefs.GetInt(player + "QRSkinTemp", 0);
             }
             else if (human)
             {
-                racer.carType = P31Prefs.GetInt("P2_carType", 0);
-                racer.carSkin = P31Prefs.GetInt("P2_QRSkinTemp", 0);
+                racer.carType = GameManager.localPlayer.carType;
+                racer.carSkin = GameManager.localPlayer.carSkin;
             }
             else
             {

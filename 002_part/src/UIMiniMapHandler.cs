@@ -3,14 +3,14 @@ using UnityEngine;
 
 /// <summary>
 /// The HUD's minimap: the track's map (art "MiniMap" + number; a day and a night track share one)
-/// on its renderer, and a blip for each car linked to it, kept at the car's place on the map (x
-/// and z scaled by mapScale); the local player's blip is drawn larger.
+/// on its renderer, and a blip (a sprite) for each car linked to it, kept at the car's place on the
+/// map (x and z scaled by mapScale); the local player's blip is drawn twice as large.
 /// </summary>
 [System.Serializable]
 public class UIMiniMapHandler : MonoBehaviour
 {
-    public float mapScale = 0.05f;
-    public float blipSize = 0.4f;
+    public float mapScale = 0.1f;
+    public float blipSize = 1f;
 
     private List<Transform> cars = new List<Transform>();
     private List<Transform> blips = new List<Transform>();
@@ -24,7 +24,8 @@ public class UIMiniMapHandler : MonoBehaviour
     {
         GameObject blip = new GameObject("MiniMap_Car" + car);
         blip.transform.parent = transform;
-        blip.transform.localScale = Vector3.one * (local ? blipSize * 2f : blipSize);
+        float size = local ? blipSize * 2f : blipSize;
+        ((SpriteRoot)blip.AddComponent(typeof(SpriteRoot))).SetSize(size, size);
         cars.Add(tf);
         blips.Add(blip.transform);
         LateUpdate();

@@ -28,11 +28,22 @@ public class RaceTests
 		P31Prefs.SetInt("hasSeenControlsTutorial", 1);
 		if (seed != null) seed();
 		p.Host.Start("Init");
-		p.Run("frames 3");
+		p.Run("frames 40");
+		if (mode == gameMode.none) return p;
 		GameManager.initGame(mode, track, laps, 1, 6, true);
 		Application.LoadLevel(GameManager.levelFileNameString(track));
 		p.Run("frames 1");
 		return p;
+	}
+
+	/// <summary>Boots as a returning player and waits in the main menu, as a race from the menu starts.</summary>
+	static Player Menu(Action seed = null)
+	{
+		return Race(gameMode.none, 0, 0, () =>
+		{
+			P31Prefs.SetInt("tutorialQuickrace", 1);
+			if (seed != null) seed();
+		});
 	}
 
 	static GameObject Car(int n) { return GameObject.Find("Car" + n); }
@@ -78,10 +89,13 @@ public class RaceTests
 	[Fact]
 	public void RaceStart()
 	{
-		Player p = Race(gameMode.quickRace, 1, 3);
+		Player p = Menu();
+		p.Run("send MenuLogic gotoQuickRace", "frames 60", "send MenuLogic confirmQuickCarSelect", "frames 30",
+			"send MenuLogic QuickRaceTrackSelectRightArrow", "frames 30", "send MenuLogic StartQuickRace", "frames 37");
+		Assert.Equal("Track1_Night", Application.loadedLevelName);
 		p.Run("axis PlayerOneAccelerate 1", "frames 70");
 		Assert.Contains("\"3\"", Line(p, "UI_hud_RaceCountdown"));
-		Assert.Contains("uv 0.3,0", Line(p, "UI_hud_LapCounter_TotalLaps"));
+		Assert.Contains("uv 0.5,0", Line(p, "UI_hud_LapCounter_TotalLaps"));
 		Assert.Equal(6, GameObject.FindGameObjectsWithTag("Car").Length);
 		for (int n = 0; n < 6; n++)
 		{
@@ -206,9 +220,9 @@ public class RaceTests
 		Assert.Equal(record, GameManager.bestQRLapTimeForTrack[0]);
 		Assert.DoesNotContain("Text_LapRecord [-500,-7 0x0] \"" + Utils.ReturnTimeFloatAsFormattedString(record) + "\" color", p.Screen());
 
-		p.Run("send \"Race-Results(Clone)/Result-Logic\" gotoNewRace", "frames 32");
-		Assert.True(GameManager.mainMenu_LaunchAtQuickRaceTrackSelect);
-		Assert.Contains("[level] Track_Empty", p.Log);
+		p.Run("send \"Race-Results(Clone)/Result-Logic\" gotoNewRace", "frames 80");
+		Assert.Equal(2, GameObject.Find("MenuLogic").GetComponent<MenuLogic>().droidTrack);
+		Assert.Contains("Panel Panel-QuickRace-TrackSelect", p.Screen());
 	}
 
 	[Fact]
@@ -219,7 +233,6 @@ public class RaceTests
 		p.Run("frames " + Countdown, "axis PlayerOneAccelerate 1");
 		Drive(p, () => Finished(0), 900, 0);
 		p.Run("frames 95");
-		GameManager.cupRaceWinningsMultiplier = 1f;
 		int rank = Array.IndexOf(GameManager.race_PlayerInFinishedPosition, 0) + 1;
 		int prize = rank == 1 ? 500 : (int)((500 * (rank == 2 ? 0.5f : rank == 3 ? 0.25f : 0.125f) + 2.5f) / 5) * 5;
 		Assert.Equal(rank, GameManager.cupRaceProgressNewRank[0][2]);
@@ -230,9 +243,11 @@ public class RaceTests
 		Assert.Matches("\" *\\$" + prize * 2 + " \\+ +\\$0 = +\\$" + prize * 2 + "\"", Line(p, "Text_PrizeMoney"));
 		Assert.Contains("\"Track 2\"", Line(p, "Text_Trackname"));
 
-		p.Run("send \"Race-ResultsCup(Clone)/Result-Logic\" gotoMenu", "frames 2");
-		Assert.True(GameManager.mainMenu_LaunchAtCareerCupSelect);
-		Assert.Contains("[level] Track_Empty", p.Log);
+		// Continue: the cup page, where the menu pays what the results screen showed.
+		p.Run("send \"Race-ResultsCup(Clone)/Result-Logic\" gotoMenu", "frames 200");
+		GameManager.cupRaceWinningsMultiplier = 1f;
+		Assert.Equal(9, GameObject.Find("MenuLogic").GetComponent<MenuLogic>().droidTrack);
+		Assert.Equal(prize * 2, GameManager.careerCash);
 	}
 
 	[Fact]
@@ -265,22 +280,26 @@ public class RaceTests
 		p.Run("key Escape", "send " + menu + " restartLevel", "frames 2");
 		Assert.Equal(2, p.Log.Count(l => l == "[level] Track1"));
 		Assert.False(GlobalEventController.isGamePaused);
-		p.Run("frames " + Countdown, "key Escape", "send " + menu + " touchExit", "frames 32");
-		Assert.True(GameManager.mainMenu_LaunchAtQuickRaceTrackSelect);
+		p.Run("frames " + Countdown, "key Escape", "send " + menu + " touchExit", "frames 80");
 		Assert.Contains("[level] Track_Empty", p.Log);
+		Assert.Equal(2, GameObject.Find("MenuLogic").GetComponent<MenuLogic>().droidTrack);
 	}
 
 	[Fact]
 	public void LocalTwoPlayerRace()
 	{
-		Player p = Race(gameMode.quickRace, 1, 1, () =>
-		{
-			P31Prefs.SetInt("P2_carType", 2);
-			GameManager.twoPlayerMode = true;
-			GameManager.secondPlayerAndroid = true;
-			GameManager.secondPlayerMMRC = false;
-		});
-		p.Run("frames 2");
+		// The pairing screen: player B picks the pad, then pairs it; A and B choose their cars.
+		Player p = Menu();
+		p.Run("send MenuLogic gotoMultiplayer", "frames 60");
+		Assert.Contains("\"Player B, please select your device\"", p.Screen());
+		p.Run("key 4");
+		Assert.Contains("\"Mobile selected.\"", p.Screen());
+		p.Run("key 4", "frames 30", "send MenuLogic confirmQuickCarSelect", "frames 10",
+			"send MenuLogic QuickRaceCarSelectRightArrow", "send MenuLogic QuickRaceCarSelectRightArrow", "frames 10",
+			"send MenuLogic confirmQuickCarSelect", "frames 30");
+		Assert.True(GameManager.secondPlayerAndroid);
+		p.Run("send MenuLogic StartQuickRace", "frames 40");
+		Assert.Equal("Track1", Application.loadedLevelName);
 		Assert.Equal("UI_InGame_P2", Base_GameLogic_NEW.Script__GameUIHandler_P2.name);
 		Assert.Equal(new Rect(0.5f, 0f, 0.5f, 1f), GameObject.Find("SecondPlayerCamera").camera.rect);
 		Assert.Equal("Player B", GameManager.MPplayer[1].username);
@@ -288,13 +307,13 @@ public class RaceTests
 		Assert.IsType<CarController_UserInput>(Car(1).GetComponent<CarControllerLogic>());
 
 		// Each player drives their own car: player B's pad moves and steers car 1 only.
-		p.Run("frames " + (Countdown - 2), "axis PlayerTwoAccelerate 1", "frames 20");
+		p.Run("frames " + (Countdown - 4), "axis PlayerTwoAccelerate 1", "frames 20");
 		Assert.Equal(0f, Logic(0).carCurrentSpeed);
 		Assert.True(Logic(1).carCurrentSpeed > 0f);
 		p.Run("axis PlayerOneAccelerate 1", "frames 20", "axis PlayerTwoRightSteer 1", "frames 10");
 		Assert.InRange(Car(0).transform.eulerAngles.y, 89.9f, 90.1f);
 		Assert.True(Car(1).transform.eulerAngles.y > 95f);
-		Drive(p, () => Finished(0) && Finished(1), 1200, 0, 1);
+		Drive(p, () => Finished(0) && Finished(1), 3600, 0, 1);
 		p.Run("frames 100");
 		string screen = p.Screen();
 		Assert.Contains("\"Player A\" color 1,0.8,0.4,1", screen);
@@ -304,6 +323,31 @@ public class RaceTests
 		Assert.NotNull(GameObject.Find("Button_RaceAgain"));
 		GameManager.twoPlayerMode = false;
 		GameManager.secondPlayerAndroid = false;
+	}
+
+	[Fact]
+	public void FirstRaceTutorial()
+	{
+		Player p = Race(gameMode.quickRace, 1, 1, () => P31Prefs.removeObjectForKey("hasSeenControlsTutorial"));
+		p.Run("frames 40");
+		Assert.Contains("<tutorial_controls_page>", Line(p, "Page"));
+		Assert.Contains("<tutorial_button_continue>", Line(p, "Button"));
+		Assert.True(GlobalEventController.isGamePaused);
+		Assert.Equal(1, P31Prefs.GetInt("hasSeenControlsTutorial"));
+		p.Run("frames 300");
+		Assert.DoesNotContain("UI_hud_RaceCountdown", p.Screen());
+		Assert.False(Base_GameLogic_NEW.pauseReady);
+
+		p.Run("key Escape");
+		Assert.False(GlobalEventController.isGamePaused);
+		Assert.Null(GameObject.Find("tutorial_controls(Clone)"));
+		p.Run("frames " + Countdown, "axis PlayerOneAccelerate 1", "frames 10");
+		Assert.True(Logic(0).carCurrentSpeed > 0f);
+
+		// The next race starts without it.
+		p.Run("key Escape", "send \"Pause-Menu_iPhone(Clone)/Pause-Logic\" restartLevel", "frames 60");
+		Assert.Null(GameObject.Find("tutorial_controls(Clone)"));
+		Assert.False(GlobalEventController.isGamePaused);
 	}
 
 	/// <summary>A race restarted from the pause menu starts with no best laps.</summary>
