@@ -18,6 +18,10 @@ public class RaceTests
 		GlobalEventController.isGamePaused = false;
 		GlobalEventController.blockOptions = false;
 		GameManager.twoPlayerMode = false;
+		GameManager.secondPlayerAndroid = false;
+		GameManager.secondPlayerMMRC = false;
+		GameManager.cupRaceWinningsMultiplier = 1f;
+		Input.GetGyro(0).userAcceleration = Vector3.zero;
 		Base_GameLogic_NEW.Script__GameUIHandler_P2 = null;
 		GameManager.localPlayer.carType = 0;
 		GameManager.cupRaceWinnings = 0;
@@ -245,7 +249,6 @@ public class RaceTests
 
 		// Continue: the cup page, where the menu pays what the results screen showed.
 		p.Run("send \"Race-ResultsCup(Clone)/Result-Logic\" gotoMenu", "frames 200");
-		GameManager.cupRaceWinningsMultiplier = 1f;
 		Assert.Equal(9, GameObject.Find("MenuLogic").GetComponent<MenuLogic>().droidTrack);
 		Assert.Equal(prize * 2, GameManager.careerCash);
 	}
@@ -322,7 +325,6 @@ public class RaceTests
 		Assert.NotNull(GameObject.Find("Race-Results-Droid_P2"));
 		Assert.NotNull(GameObject.Find("Button_RaceAgain"));
 		GameManager.twoPlayerMode = false;
-		GameManager.secondPlayerAndroid = false;
 	}
 
 	[Fact]
@@ -398,7 +400,6 @@ public class RaceTests
 		Player p = Race(gameMode.quickRace, 1, 2);
 		Input.GetGyro(0).userAcceleration = new Vector3(0f, 1.6f, 1.6f);
 		p.Run("frames " + (Countdown + 30));
-		Input.GetGyro(0).userAcceleration = Vector3.zero;
 		Assert.Equal(1, Logic(0).carNitrosRemaining);
 	}
 
