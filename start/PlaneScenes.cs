@@ -24,6 +24,7 @@ public static partial class Scenes
 	static void RegisterPlaneScenes()
 	{
 		Engine.RegisterBuild(s_plane_build);
+		RegisterPlaneMenuScenes();
 		for (int i = 0; i < s_plane_worlds.Length; i++)
 		{
 			int mission = i;
@@ -170,7 +171,7 @@ public static partial class Scenes
 		pc.joystick_scr = joystick;
 
 		GameObject pause = Make("gui_pause_menu", null, typeof(gui_settings), typeof(gui_pause_menu));
-		Engine.FillBlanks(pause.GetComponent<gui_settings>());
+		PlaneSettings(pause.GetComponent<gui_settings>(), true);
 		Engine.FillBlanks(pause.GetComponent<gui_pause_menu>());
 		pc.gui_pause_menu = pause;
 		Engine.FillBlanks(pc);
@@ -180,6 +181,9 @@ public static partial class Scenes
 		pc.gui_info_texture.transform.localScale = new Vector3(0.6f, 0.08f, 1f);
 		Engine.FillBlanks(Make("gui_game_over", null, typeof(gui_game_over)).GetComponent<gui_game_over>());
 		Engine.FillBlanks(Make("gui_victory", null, typeof(gui_victory)).GetComponent<gui_victory>());
+		gui_shop shop = Make("gui_shop", null, typeof(gui_shop)).GetComponent<gui_shop>();
+		shop.shop_icons = PlaneTextures("shop_icon", 11);
+		Engine.FillBlanks(shop);
 
 		// Bonuses: one template a kind (no coins of their own: the kind gives them).
 		BonusManager bonuses = Make("BonusManager", null, typeof(BonusManager)).GetComponent<BonusManager>();

@@ -37,12 +37,12 @@ public class PlatformUtils : MonoBehaviour
 
 	public static bool IsPerformanceOptionEnabled()
 	{
-		return false;
+		return true;
 	}
 
 	public static bool IsOnlineScoreEnabled()
 	{
-		return false;
+		return true;
 	}
 
 	public static bool IsIPhoneOrIPad()

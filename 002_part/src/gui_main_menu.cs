@@ -146,7 +146,7 @@ public class gui_main_menu : MonoBehaviour {
 		DTV.SetPointerAsMouse(0);
 		DTV.SetPointerTexture("pointing_finger", Vector2.zero);
 		Time.timeScale = 1;
-		s_continue_enabled = PlayerPrefs.HasKey("level_ix");
+		s_continue_enabled = globals.LoadCheckpointLevelIndex(eGameMode.GM_ARCADE) != -1 || globals.LoadCheckpointLevelIndex(eGameMode.GM_SURVIVE) != -1;
 		// Difficulty and game mode fall back to 0 and to arcade when they have never been saved.
 		// These values index score[mode,difficulty] arrays sized 2 by 3.
 		globals.s_difficulty = !PlayerPrefs.HasKey("MissionSelectDifficulty") ? 0 : PlayerPrefs.GetInt("MissionSelectDifficulty", (int) 0);
@@ -1353,7 +1353,7 @@ public class gui_main_menu : MonoBehaviour {
 			www_request = globals.GetOnlineScoreLink() + "get_pos.php?score_id=" + 
 				globals.GetOnlineTotalScoreID(s_online_score_game_mode, s_online_score_diff) + "&" +
 				"score=" + m_online_score_my_score + "&" +
-				"player_name=" + "Jamie"
+				"player_name=" + s_player_name_online
 			;
 			WWW www_position = new WWW(www_request);
 			yield return www_position;

@@ -429,7 +429,16 @@ public class gui_pause_menu : MonoBehaviour
 				}
 			}
 
-		if (m_gui_my.Button(PlatformUtils.GuiRect(50, 240, 220, 50), "Settings") && m_state == 2)
+		if (m_gui_my.Button(PlatformUtils.GuiRect(50, 185, 220, 50), "Shop") && m_state == 2)
+		{
+			// The shop takes over the paused world; closing it resumes the level.
+			AdsUtils.HideAds();
+			m_state = 6;
+			gameObject.active = false;
+			gui_shop.s_instance.gameObject.active = true;
+			gui_shop.s_instance.OnShowShop();
+		}
+		else if (m_gui_my.Button(PlatformUtils.GuiRect(50, 240, 220, 50), "Settings") && m_state == 2)
 		{
 			AdsUtils.HideAds();
 			m_menu_type = ePauseMenuType.PAUSE_MENU_SETTINGS;

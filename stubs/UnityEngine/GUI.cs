@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's immediate-mode GUI (UnityEngine.GUI and its styles): nothing is
 // rendered; every Label, Box, Button, DrawTexture, ... is recorded for the frame with its screen
 // rect (after GUI.matrix, groups and scroll views) and its text or texture name, so the host can
-// print the screen. A control returns true in the frame in which a click lands inside its rect.
+// print the screen (one drawn while GUI.enabled is false is marked disabled). A control returns
+// true in the frame in which a click lands inside its rect.
 using System.Collections.Generic;
 using System.Text;
 
@@ -102,7 +103,7 @@ namespace UnityEngine
 		static Rect Record(string kind, Rect position, string text, Texture image)
 		{
 			Rect screen = ToScreen(position);
-			s_frame.Add(new GUIRecord { kind = kind, rect = screen, text = text, texture = image == null ? null : image.name });
+			s_frame.Add(new GUIRecord { kind = enabled ? kind : kind + "[disabled]", rect = screen, text = text, texture = image == null ? null : image.name });
 			return screen;
 		}
 

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.WWW, WWWForm, Caching): a real request. file:// URLs
 // are read from disk at once; http(s) requests run in the background and a coroutine that yields
-// the WWW resumes when it is done. Images are not decoded; a loaded texture keeps its size.
+// the WWW resumes when it is done; a request to a host that a stand-in serves on this machine
+// (Hosts) goes there and is answered before the call returns. Images are not decoded; a loaded
+// texture keeps its size.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +15,10 @@ namespace UnityEngine
 	public sealed class WWW : Engine.IAsyncWait, IDisposable
 	{
 		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
+		/// <summary>Hosts that a stand-in serves on this machine, as a hosts file: name to "address:port".</summary>
+		public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
 		readonly Task<byte[]> m_task;
 		readonly string m_url;
 		string m_error;
@@ -26,7 +32,14 @@ namespace UnityEngine
 		WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_url = url;
-			m_task = Fetch(url, postData, headers);
+			Uri uri;
+			string local;
+			if (Uri.TryCreate(url, UriKind.Absolute, out uri) && Hosts.TryGetValue(uri.Host, out local))
+			{
+				m_task = Fetch(uri.Scheme + "://" + local + uri.PathAndQuery, postData, headers);
+				m_task.Wait(TimeSpan.FromSeconds(10));
+			}
+			else m_task = Fetch(url, postData, headers);
 		}
 
 		async Task<byte[]> Fetch(string url, byte[] postData, Dictionary<string, string> headers)
