@@ -428,7 +428,13 @@ public class PlaneScreensTests : IDisposable
 		p.Run("key Escape", "frames 20");
 		Assert.True(player_controller.s_paused);
 		Tap(p, "Settings");
-		p.Find("Calibrate");
+		// A layout chosen in a level moves the HUD's buttons at once.
+		Tap(p, "Buttons\nLayout");
+		ClickAt(p, Drawn(r => r.texture == "buttons_layout_0"));
+		Tap(p, "On");
+		Assert.False(Pilot().gui_bomb_btn.Visible);
+		Tap(p, "Back");
+		Assert.True(Pilot().gui_bomb_btn.Visible);
 		Tap(p, "Back");
 		Tap(p, "Exit to menu");
 		Assert.Contains("Exit to menu?", p.Screen());
