@@ -71,7 +71,7 @@ namespace UnityEngine
 	public class MeshFilter : Component, IScreenItem
 	{
 		Mesh m_shared = new Mesh();
-		bool m_own;
+		[System.NonSerialized] bool m_own;
 
 		/// <summary>As in Unity, the first read gives the filter its own copy of the shared mesh.</summary>
 		public Mesh mesh
