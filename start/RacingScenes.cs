@@ -31,6 +31,7 @@ public static partial class Scenes
 			Make("JumpToMenu", null, typeof(JumpToMenu));
 		});
 		Engine.RegisterScene("MainMenu_EZGui", BuildMainMenu);
+		Engine.RegisterScene("Track_Credits", BuildCredits);
 		foreach (string car in s_carResourceNames)
 		{
 			string name = car;
@@ -123,7 +124,7 @@ public static partial class Scenes
 		menu.upgradePrices = new SpriteText[4];
 		for (int i = 0; i < 4; i++) menu.upgradePrices[i] = Text("Text_Price" + stats[i], menu.upgradesTextContainer.transform);
 		menu.winningsTextContainer = Hidden("WinningsText", null);
-		menu.winningsText = Text("Text_Winnings", menu.winningsTextContainer.transform);
+		menu.winningsText = Text("Text_Winnings", Make("Mid-Panel", menu.winningsTextContainer.transform, typeof(StoreToggle)).transform);
 		menu.panelConfirm = Panel("Panel-Confirm", ui);
 
 		// Quick race: the cars on their turntable and the track select.
@@ -229,6 +230,7 @@ public static partial class Scenes
 		Make("Audio_Ambience", null, typeof(AudioSource));
 		Make("CareerRaceScreen", null);
 		Make("QuickRaceScreen", null);
+		MenuParts(menu, ui);
 
 		// What the scene still leaves blank is placeholder art, and objects that start hidden, as
 		// they sit in their dismissed panels.

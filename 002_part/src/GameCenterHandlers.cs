@@ -56,11 +56,6 @@ public class GameCenterHandlers : MonoBehaviour
             // The leaderboard ID is the level name, with "_pad" added on HD. The main menu shows
             // the default leaderboard instead.
             var levelName = string.Empty + Application.loadedLevelName;
-            if (GameManager.isHD)
-            {
-                levelName = levelName + "_pad";
-            }
-
             Debug.Log(("Attempt to display a leaderboard <" + levelName) + ">");
             if (levelName == "MainMenu_EZGui")
             {
@@ -68,6 +63,10 @@ public class GameCenterHandlers : MonoBehaviour
             }
             else
             {
+                if (GameManager.isHD)
+                {
+                    levelName = levelName + "_pad";
+                }
                 GameCenterBinding.showLeaderboardWithTimeScopeAndLeaderboard(GameCenterLeaderboardTimeScope.AllTime, levelName);
             }
         }

@@ -545,7 +545,20 @@ public partial class MenuLogic : MonoBehaviour {
         }
     }
     
-    public virtual void UpdateLoginPanelButtonStatus() {
+    /// <summary>
+    /// Runs while the login panel is up: shows the online choice that fits, the Game Center
+    /// sign-in while the player is not signed in, the version notice while this version is not
+    /// the live one, else the online panel button.
+    /// </summary>
+    public virtual IEnumerator UpdateLoginPanelButtonStatus() {
+        while (true) {
+            bool signedIn = GameCenterBinding.isPlayerAuthenticated();
+            bool liveVersion = GameManager.gameVersion == GameManager.currentLiveVersionDTV;
+            onlineSignInGameCenterButtonObject.active = !signedIn;
+            onlineVersionMissmatchButtonObject.active = signedIn && !liveVersion;
+            onlinePanelButton.gameObject.active = signedIn && liveVersion;
+            yield return new WaitForSeconds(0.5f);
+        }
     }
 
     public virtual void MissmatchNotification() {
@@ -553,7 +566,16 @@ public partial class MenuLogic : MonoBehaviour {
         ShowMPError("Online Play requires v" + currentLiveDTVersion + ", you currently have v" + GameManager.gameVersion + ".");
     }
 
-    public virtual void UpdateCarrierConnectivity() {
+    /// <summary>
+    /// Runs while the online panel is up: warns while the device plays over its carrier's data
+    /// network, and covers the online choices while there is no network at all.
+    /// </summary>
+    public virtual IEnumerator UpdateCarrierConnectivity() {
+        while (true) {
+            onlineCarrierWarning.active = Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork;
+            onlineDisabledButton.active = Application.internetReachability == NetworkReachability.NotReachable;
+            yield return new WaitForSeconds(0.5f);
+        }
     }
 
     public virtual void leaveJoinPanel() {

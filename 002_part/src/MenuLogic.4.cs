@@ -57,7 +57,17 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 		MPMenuNewState( menuToChangeTo);
 	}
 
-	public virtual void  ResourceCleanup(  float delay  ) {}
+	/// <summary>
+	/// Frees the assets that the screen just left no longer uses (the cars' paint textures), once
+	/// the camera has moved away from them.
+	/// </summary>
+	public virtual void  ResourceCleanup(  float delay  ) { StartCoroutine( unloadUnusedAssets( delay ) ); }
+
+	public virtual global::System.Collections.IEnumerator unloadUnusedAssets( float delay )
+	{
+		yield return new global::UnityEngine.WaitForSeconds( delay );
+		global::UnityEngine.Resources.UnloadUnusedAssets();
+	}
 
 	public virtual void leaveQuickRace()
 	{

@@ -383,10 +383,10 @@ public partial class MenuLogic : MonoBehaviour
 		print("chosen page " + (GameManager.currentlySelectedCupPage + 1) + ", race " + raceChosen + string.Empty);
 		print("       track num: " + trackNum + " (" + GameManager.levelDisplayNameString(trackNum) + ")");
 		var laps = GameManager.cupRaceLaps[GameManager.cupCurrentChampionship][GameManager.cupCurrentRace[GameManager.cupCurrentChampionship]];
-		// The car comes from P31Prefs and the skin from PlayerPrefs. UnlockSecretCar writes both
-		// keys, and the two must stay in step.
+		// The car comes from P31Prefs and the skin from the career paint (1-based, as changePaint
+		// saves it; the race takes it 0-based).
 		GameManager.localPlayer.carType = P31Prefs.GetInt("careerCar");
-		GameManager.localPlayer.carSkin = PlayerPrefs.GetInt("careerCar" + GameManager.localPlayer.carType + "Skin");
+		GameManager.localPlayer.carSkin = PlayerPrefs.GetInt("P1_car_" + GameManager.localPlayer.carType + "_presentSkin", 1) - 1;
 		GameManager.initGame(gameMode.career, trackNum, laps, 1, 6, true);
 		P31Prefs.SetInt("inQuickRace", 1);
 		// The page index is stored so the cup page can be found again after the race.

@@ -477,8 +477,6 @@ public partial class MenuLogic : MonoBehaviour {
 			// between could pay twice.
 			if (!P31Prefs.HasKey ( "giftedForSocial" )) {
 				GameManager.careerCash += 200;
-				// Facebook stores cash through CryptoManager, while Twitter and Google write plain
-				// P31Prefs under the same "careerCash" key.
 				CryptoManager.SetInt("careerCash",GameManager.careerCash);
 				P31Prefs.SetInt ( "giftedForSocial" , 1 );
 			}
@@ -486,14 +484,14 @@ public partial class MenuLogic : MonoBehaviour {
 		} else if (intent == "Twitter" ) {
 			if (!P31Prefs.HasKey ( "giftedForSocial" )) {
 				GameManager.careerCash = GameManager.careerCash + 200;
-				P31Prefs.SetInt ( "careerCash" , GameManager.careerCash );
+				CryptoManager.SetInt ( "careerCash" , GameManager.careerCash );
 				P31Prefs.SetInt ( "giftedForSocial" , 1 );
 			}
 			Application.OpenURL ( "http://twitter.com/#!/RalmeVan" );
 		} else if (intent == "Google" ) {
 			if (!P31Prefs.HasKey ( "giftedForSocial" )) {
 				GameManager.careerCash = GameManager.careerCash + 200;
-				P31Prefs.SetInt ( "careerCash" , GameManager.careerCash );
+				CryptoManager.SetInt ( "careerCash" , GameManager.careerCash );
 				P31Prefs.SetInt ( "giftedForSocial" , 1 );
 			}
 			Application.OpenURL ( "https://plus.google.com/000000000000000000000/posts" );

@@ -10,9 +10,8 @@ public class PlatformControl : MonoBehaviour {
 	public void  Awake () {
 		Platforms currentPlatform = default(Platforms);
 		currentPlatform = DeterminePlatform(currentPlatform);
-		// Only Android or IOS is ever returned, so a component left on Auto never matches and is
-		// always removed.
-		if (currentPlatform != platform) {
+		// A component left on Auto stays on every platform.
+		if (platform != Platforms.Auto && currentPlatform != platform) {
 			// Set before Destroy so OnDestroy logs only removals made here.
 			wrongPlatform = true;
 			Destroy(gameObject);

@@ -1,6 +1,6 @@
 // Stand-in for the Prime31 Game Center plugins (the device's Game Center account service): the
-// service is there but the player is never signed in, and no match is ever found. Each call the
-// game makes is recorded in GameCenterBinding.calls.
+// service is there but the player is never signed in (only a test may sign in), and no match is
+// ever found. Each call the game makes is recorded in GameCenterBinding.calls.
 using System.Collections.Generic;
 
 public enum GameCenterLeaderboardTimeScope { Today, Week, AllTime }
@@ -14,7 +14,10 @@ public static class GameCenterBinding
 
 	public static void authenticateLocalPlayer() { calls.Add("authenticateLocalPlayer"); }
 
-	public static bool isPlayerAuthenticated() { return false; }
+	/// <summary>Whether the player is signed in: never, unless a test signs in.</summary>
+	public static bool playerAuthenticated;
+
+	public static bool isPlayerAuthenticated() { return playerAuthenticated; }
 
 	/// <summary>The signed-in player's id: none, as nobody signs in.</summary>
 	public static string playerIdentifier() { return string.Empty; }

@@ -15,6 +15,7 @@ public class RacingMenuTests
 		Player p = new Player(null);
 		GameManager.currentlySelectedCupPage = 0;
 		GameManager.cupCurrentChampionship = 0;
+		GameManager.cup_tracer = 0;
 		GameManager.twoPlayerMode = false;
 		if (seed != null) seed();
 		p.Host.Start("Init");
