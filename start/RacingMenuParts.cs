@@ -52,8 +52,8 @@ public static partial class Scenes
 		return (UIStateToggleBtn)Make(name, parent, typeof(UIStateToggleBtn)).GetComponent(typeof(UIStateToggleBtn));
 	}
 
-	/// <summary>The credits roll: the main camera plays it (CreditHandler), then fades to the
-	/// LoadingScreen image and loads the menu.</summary>
+	/// <summary>The credits roll: the main camera plays it (CreditHandler), then fades out on the
+	/// loading screen that the boot scene keeps (GameManager/LoadingScreen) and loads the menu.</summary>
 	static void BuildCredits()
 	{
 		GameObject camera = MainCamera("Main Camera");
@@ -62,8 +62,5 @@ public static partial class Scenes
 		roll.AddClip(new AnimationClip { name = "Credits", length = 90f }, "Credits");
 		roll.clip = roll.GetClip("Credits");
 		camera.AddComponent(typeof(CreditHandler));
-		GameObject fade = Make("LoadingScreen", null, typeof(GUITexture));
-		fade.transform.position = new Vector3(0.5f, 0.5f, 0f);
-		fade.guiTexture.texture = new Texture2D(1, 1) { name = "Black" };
 	}
 }
