@@ -192,21 +192,10 @@ public static partial class Scenes
 			bonuses.bonus_prefabs[(int)t] = item.GetComponent<bonus>();
 		}
 
-		// Enemies: the pools and the attacks that the camera's triggers start, then a checkpoint.
+		// Enemies: the pools that the attacks draw on; then the level's flow (PlaneFlowScenes.cs).
 		EnemyManager planes = PlaneEnemyPool("enemy_planes", PlaneEnemyPlane(player), eEnemyType.ET_FORMATION, 12);
 		EnemyManager turrets = PlaneEnemyPool("enemy_turrets", PlaneTurret(enemy_bullet), eEnemyType.ET_TURRET, 6);
-		cm.trigger_list = new Transform[]
-		{
-			PlaneAttack("attack_planes_1", 40f, planes, 3, new Vector3(-20f, 0f, 200f), new Vector3(20f, 0f, 0f)).transform,
-			PlaneAttack("attack_turrets_1", 100f, turrets, 2, new Vector3(-30f, -40f, 150f), new Vector3(60f, 0f, 0f)).transform,
-			PlaneCheckpoint("checkpoint_1", 300f).transform,
-			PlaneAttack("attack_planes_2", 400f, planes, 4, new Vector3(-30f, 0f, 200f), new Vector3(20f, 0f, 0f)).transform,
-			PlaneAttack("attack_turrets_2", 500f, turrets, 3, new Vector3(-40f, -40f, 150f), new Vector3(40f, 0f, 0f)).transform,
-		};
-		// Survival: its own waves, picked from the attack templates under it.
-		GameObject survival = Make("GameplaySurvival", null, typeof(GameplaySurvival));
-		PlaneAttack("survival_planes", 0f, planes, 5, new Vector3(-40f, 0f, 200f), new Vector3(20f, 0f, 0f)).transform.parent = survival.transform;
-		PlaneAttack("survival_turrets", 0f, turrets, 3, new Vector3(-40f, -40f, 150f), new Vector3(40f, 0f, 0f)).transform.parent = survival.transform;
+		PlaneLevelFlow(cm, player, planes, turrets, explosions);
 	}
 
 	/// <summary>A child object at its parent's place, as the scene file holds children.</summary>

@@ -36,6 +36,8 @@ public class EnemyInfo : MonoBehaviour
 
 	private destroyable m_destroyable;
 
+	private SplineControllerEx m_spline_controller;
+
 	/// <summary>
 	/// Readies the pool's template before it is cloned: a WeaponsDef mounts its weapon set's
 	/// weapons on this unit's cannons.
@@ -59,6 +61,7 @@ public class EnemyInfo : MonoBehaviour
 	{
 		m_weapons = (weapons)GetComponentInChildren(typeof(weapons));
 		m_destroyable = (destroyable)GetComponent(typeof(destroyable));
+		m_spline_controller = (SplineControllerEx)GetComponent(typeof(SplineControllerEx));
 		m_enemy_ix = -1;
 		m_unit_ix = -1;
 	}
@@ -105,6 +108,10 @@ public class EnemyInfo : MonoBehaviour
 
 	public virtual void UpdateInternal()
 	{
+		if ((bool)m_spline_controller)
+		{
+			m_spline_controller.UpdateInternal();
+		}
 		if (transform.position.z < camera_movement.s_camera_pos.z - despawn_distance)
 		{
 			Leave();

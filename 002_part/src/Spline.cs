@@ -60,6 +60,15 @@ public class Spline : MonoBehaviour
         this.SetupSplineInterpolator();
     }
 
+    /// <summary>
+    /// A path in the level's trigger list is a camera move: when the camera reaches it, the
+    /// camera's SplineControllerEx takes it.
+    /// </summary>
+    public virtual void OnTriggerEnterMy()
+    {
+        ((SplineControllerEx)camera_movement.s_camera_transform.GetComponent(typeof(SplineControllerEx))).StartSpline(this, Vector3.zero);
+    }
+
     public virtual void OnDrawGizmos()
     {
         this.DrawGizmoInternal(Vector3.zero, false, (GameObject)null);

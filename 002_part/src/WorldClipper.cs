@@ -68,8 +68,9 @@ public class WorldClipper : MonoBehaviour
 
 	public virtual void SetObjectVisible( bool _visible )
 	{
-		// Layers 18 and 22 toggle the parent rather than the object itself. Layer 22 needs a
-		// parent, otherwise this throws.
+		// Layers 18 and 22 toggle the parent rather than the object itself; layer 22 shows only the
+		// parent and this object again, not the parent's other children. Layer 22 needs a parent,
+		// otherwise this throws.
 		if (obj_renderer.m_object.layer == 18)
 		{
 			Transform go_to_set = obj_renderer.m_object.transform;
@@ -81,7 +82,10 @@ public class WorldClipper : MonoBehaviour
 		else if (obj_renderer.m_object.layer == 22)
 		{
 			if (_visible)
+			{
 				obj_renderer.m_object.transform.parent.gameObject.active = _visible;
+				obj_renderer.m_object.SetActiveRecursively( _visible );
+			}
 			else
 				obj_renderer.m_object.transform.parent.gameObject.SetActiveRecursively( false );
 		}

@@ -6,8 +6,9 @@ using UnityEngine;
 /// An attack of the level: when the camera reaches its trigger (arcade) or the survival director
 /// picks it, it spawns attacker_count units from the attacker's EnemyManager pool at spawn_position
 /// from its place, spawn_interval seconds apart and spawn_offset apart, armed with its weapon strength, shot
-/// count and shoot delay, then starts its child attacks. It tells GameplaySurvival when all its
-/// attackers are gone.
+/// count and shoot delay, then starts its child attacks. With a spline, each unit flies that path
+/// (moved by spawn_offset and by as much as the attack itself has moved since the level began). It
+/// tells GameplaySurvival when all its attackers are gone.
 /// </summary>
 [Serializable]
 public class attack_spline : MonoBehaviour
@@ -34,6 +35,11 @@ public class attack_spline : MonoBehaviour
 	public bool arcade = true;
 
 	public attack_spline[] childs_attacks;
+
+	/// <summary>
+	/// The path of its attackers (their SplineControllerEx follows it); none: they fly on their own.
+	/// </summary>
+	public Spline spline;
 
 	public float shoot_delay;
 
@@ -63,9 +69,12 @@ public class attack_spline : MonoBehaviour
 
 	private int m_attackers_in_play;
 
+	private Vector3 m_start_pos;
+
 	public virtual void Awake()
 	{
 		m_attacker_count = attacker_count;
+		m_start_pos = transform.position;
 	}
 
 	public virtual void OnTriggerEnterMy()
@@ -132,6 +141,11 @@ public class attack_spline : MonoBehaviour
 			{
 				m_attackers_in_play++;
 				enemy.Spawn(transform.position + spawn_position + spawn_offset * i, transform.rotation, this);
+				SplineControllerEx path = (SplineControllerEx)enemy.GetComponent(typeof(SplineControllerEx));
+				if ((bool)spline && (bool)path)
+				{
+					path.StartSpline(spline, transform.position - m_start_pos + spawn_offset * i);
+				}
 			}
 		}
 		for (int i = 0; i < childs_attacks.Length; i++)

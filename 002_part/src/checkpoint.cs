@@ -19,6 +19,14 @@ public class checkpoint : MonoBehaviour
 		if (globals.IsArcade() && !arcade) return;
 
 		m_trigerred = true;
+		// The level's end is won: the mode's win sequence saves the level end itself.
+		if (level_end) {
+			if (globals.IsSurvival() && GameplaySurvival.s_instance)
+				GameplaySurvival.s_instance.StartCoroutine_Auto(GameplaySurvival.s_instance.OnLevelWin());
+			else
+				player_controller.s_instance.StartCoroutine_Auto(player_controller.s_instance.OnLevelWin());
+			return;
+		}
 		player_controller.SaveCheckpointStatic( level_end );
 	}
 }

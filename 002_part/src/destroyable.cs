@@ -108,6 +108,24 @@ public class destroyable : MonoBehaviour
 			}
 		}
 		gameObject.SendMessage("OnDestroyMy", SendMessageOptions.DontRequireReceiver);
+		// A part tells the structures above it, which count their lost parts (destroyed_counter,
+		// destroyed_counter2).
+		if ((bool)transform.parent)
+		{
+			transform.parent.SendMessageUpwards("OnPathDestroy", null, SendMessageOptions.DontRequireReceiver);
+			transform.parent.SendMessageUpwards("OnObjectDestroyed", null, SendMessageOptions.DontRequireReceiver);
+		}
 		gameObject.SetActiveRecursively(false);
+	}
+
+	/// <summary>
+	/// Sent by a destroyed_counter2 when the parts that it counts are gone: it dies at once.
+	/// </summary>
+	public virtual void OnForcedDestroy()
+	{
+		if (!m_destroyed)
+		{
+			OnKilled();
+		}
 	}
 }
