@@ -17,9 +17,9 @@ public static partial class Scenes
 
 		// Paths of the attacks, laid where the camera is when their trigger fires: from ahead on the
 		// right, past the player, to behind on the left.
-		attack_spline path_1 = PlaneAttack("attack_path_1", 180f, path_planes, 4, Vector3.zero, Vector3.zero);
+		attack_spline path_1 = PlaneAttack("attack_path_1", 600f, path_planes, 4, Vector3.zero, Vector3.zero);
 		path_1.spline = PlanePath("attack_path_1_path", path_1.transform, path_1.transform.position, 5f, false,
-			new Vector3(60f, 40f, 420f), new Vector3(30f, 40f, 380f), new Vector3(0f, 40f, 330f), new Vector3(-30f, 40f, 260f), new Vector3(-60f, 40f, 120f));
+			new Vector3(60f, 40f, 840f), new Vector3(30f, 40f, 800f), new Vector3(0f, 40f, 750f), new Vector3(-30f, 40f, 680f), new Vector3(-60f, 40f, 540f));
 		attack_spline path_2 = PlaneAttack("attack_path_2", 720f, path_planes, 4, Vector3.zero, Vector3.zero);
 		path_2.spline = PlanePath("attack_path_2_path", path_2.transform, path_2.transform.position, 5f, false,
 			new Vector3(-60f, 40f, 960f), new Vector3(-30f, 40f, 920f), new Vector3(0f, 40f, 870f), new Vector3(30f, 40f, 800f), new Vector3(60f, 40f, 660f));
@@ -46,10 +46,10 @@ public static partial class Scenes
 		{
 			PlaneAttack("attack_planes_1", 40f, planes, 3, new Vector3(-20f, 0f, 200f), new Vector3(20f, 0f, 0f)).transform,
 			PlaneAttack("attack_turrets_1", 100f, turrets, 2, new Vector3(-30f, -40f, 150f), new Vector3(60f, 0f, 0f)).transform,
-			path_1.transform,
 			PlaneCheckpoint("checkpoint_1", 300f).transform,
 			camera_path.transform,
 			PlaneAttack("attack_planes_2", 560f, planes, 4, new Vector3(-30f, 0f, 200f), new Vector3(20f, 0f, 0f)).transform,
+			path_1.transform,
 			PlaneAttack("attack_turrets_2", 640f, turrets, 3, new Vector3(-40f, -40f, 150f), new Vector3(40f, 0f, 0f)).transform,
 			path_2.transform,
 			PlaneCheckpoint("checkpoint_2", 800f).transform,

@@ -24,6 +24,7 @@ public static partial class Scenes
 	static void RegisterPlaneScenes()
 	{
 		Engine.RegisterBuild(s_plane_build);
+		RegisterPlaneMenuScenes();
 		for (int i = 0; i < s_plane_worlds.Length; i++)
 		{
 			int mission = i;
@@ -142,10 +143,15 @@ public static partial class Scenes
 		sphere.special_weapon_gos = new GameObject[] { PlaneFireball("sphere", player.transform, typeof(SphereCollider), new Vector3(0f, 0f, 12f)) };
 		((SphereCollider)sphere.special_weapon_gos[0].collider).radius = 8f;
 		pc.plane_models_list[2].player_special_weapon = sphere;
+		// A plane's own weapon comes with the plane: not bought, not saved.
+		sphere.upgrade = 1;
+		sphere.game_state_name = string.Empty;
 		PlayerSpecialWeaponTrail trail = (PlayerSpecialWeaponTrail)PlaneSpecialWeapon("sw_trail", player, typeof(PlayerSpecialWeaponTrail), eSpecialWeaponType.SW_TRAIL, eSpecialWeaponType.SW_LIGHTING, hud);
 		trail.special_weapon_gos = new GameObject[] { PlaneFireball("trail", player.transform, typeof(BoxCollider), new Vector3(0f, 0f, -20f)) };
 		((BoxCollider)trail.special_weapon_gos[0].collider).size = new Vector3(6f, 10f, 30f);
 		pc.plane_models_list[3].player_special_weapon = trail;
+		trail.upgrade = 1;
+		trail.game_state_name = string.Empty;
 
 		pc.turret_player = PlaneChild("turret_player", player.transform, typeof(turret_controller), typeof(weapons));
 		turret_controller player_turret = pc.turret_player.GetComponent<turret_controller>();
@@ -161,7 +167,7 @@ public static partial class Scenes
 		GameObject stick = Make("joystick", null, typeof(Joystick_2));
 		Joystick_2 joystick = stick.GetComponent<Joystick_2>();
 		joystick.gui_texture = stick.guiTexture;
-		joystick.gui_texture_outline = Make("joystick_outline", null, typeof(GUITexture)).guiTexture;
+		joystick.gui_texture_outline = PlaneChild("joystick_outline", stick.transform, typeof(GUITexture)).guiTexture;
 		foreach (GUITexture t in new[] { joystick.gui_texture, joystick.gui_texture_outline })
 		{
 			t.transform.localScale = Vector3.zero;
@@ -170,7 +176,7 @@ public static partial class Scenes
 		pc.joystick_scr = joystick;
 
 		GameObject pause = Make("gui_pause_menu", null, typeof(gui_settings), typeof(gui_pause_menu));
-		Engine.FillBlanks(pause.GetComponent<gui_settings>());
+		PlaneSettings(pause.GetComponent<gui_settings>(), true);
 		Engine.FillBlanks(pause.GetComponent<gui_pause_menu>());
 		pc.gui_pause_menu = pause;
 		Engine.FillBlanks(pc);
@@ -180,6 +186,9 @@ public static partial class Scenes
 		pc.gui_info_texture.transform.localScale = new Vector3(0.6f, 0.08f, 1f);
 		Engine.FillBlanks(Make("gui_game_over", null, typeof(gui_game_over)).GetComponent<gui_game_over>());
 		Engine.FillBlanks(Make("gui_victory", null, typeof(gui_victory)).GetComponent<gui_victory>());
+		gui_shop shop = Make("gui_shop", null, typeof(gui_shop)).GetComponent<gui_shop>();
+		shop.shop_icons = PlaneTextures("shop_icon", 11);
+		Engine.FillBlanks(shop);
 
 		// Bonuses: one template a kind (no coins of their own: the kind gives them).
 		BonusManager bonuses = Make("BonusManager", null, typeof(BonusManager)).GetComponent<BonusManager>();
@@ -327,6 +336,7 @@ public static partial class Scenes
 		hits.sendCollisionMessage = true;
 		hits.collidesWith = 1 << PlaneLayerEnemy;
 		go.GetComponent<particle_damage_SwFlamethrower>().damage = 5f;
+		go.active = false;
 		return emitter;
 	}
 

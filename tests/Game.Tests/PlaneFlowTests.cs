@@ -8,16 +8,24 @@ using Xunit;
 /// at z fires after about 1.5 z frames.</summary>
 public class PlaneFlowTests
 {
+	/// <summary>A new start of mission 1 in the game mode: the last test's objects go (as at the end
+	/// of the program), the statics that a new process starts with are set.</summary>
 	static Player Level(int game_mode)
 	{
+		EndProgram();
 		globals.s_game_mode = game_mode;
 		globals.s_load_check_point = false;
 		gui_main_menu.s_initialized = false;
 		PlayerSpecialWeapon.s_special_weapons_flags = 0;
-		// A new start of the program: the achievement table is built again from PlayerPrefs.
+		return new Player("plane_mission_1");
+	}
+
+	static void EndProgram()
+	{
+		foreach (GameObject go in Engine.Objects())
+			if (go && go.transform.parent == null) UnityEngine.Object.DestroyImmediate(go);
 		Achievements.s_achievements = null;
 		Achievements.s_instance = null;
-		return new Player("plane_mission_1");
 	}
 
 	static int Spawned(string pool) { return GameObject.Find(pool).GetComponent<EnemyManager>().GetSpawnedCount(); }
@@ -47,29 +55,27 @@ public class PlaneFlowTests
 		Assert.Equal(0, Spawned("enemy_turrets"));
 		p.Run("frames 100");
 		Assert.True(Spawned("enemy_turrets") > 0);
-		Assert.Equal(0, Spawned("enemy_path_planes"));
-
-		// The first path attack: its planes fly in from the right, past the player, to the left.
-		p.Run("frames 90");
-		GameObject path_plane = Enemies("enemy_path_plane")[0];
-		Vector3 before = path_plane.transform.position;
-		p.Run("frames 10");
-		Assert.True(path_plane.transform.position.x < before.x - 3f && path_plane.transform.position.z < before.z);
-		Assert.False(camera_movement.s_spline_cam);
 
 		// The camera move: out to the right on its path, then on along the level again.
-		p.Run("frames 350");
+		p.Run("frames 450");
 		Assert.True(camera_movement.s_spline_cam);
 		Assert.True(Camera().x > 30f);
 		p.Run("frames 200");
 		Assert.False(camera_movement.s_spline_cam);
 		Assert.Equal(0f, Camera().x, 1);
 		Assert.True(Camera().z > 500f);
+		Assert.Equal(0, Spawned("enemy_path_planes"));
 
-		// The level's end: the win, the level end saved, the victory screen asked for.
-		p.Run("frames 770");
-		Assert.Equal("plane_empty", Application.loadedLevelName);
-		Assert.Equal(globals.s_victory_level_ix, gui_empty_scene.s_load_level_ix);
+		// The path attack: its planes fly in from the right, past the player, to the left.
+		p.Run("frames 60");
+		GameObject path_plane = Enemies("enemy_path_plane")[0];
+		Vector3 before = path_plane.transform.position;
+		p.Run("frames 10");
+		Assert.True(path_plane.transform.position.x < before.x - 3f && path_plane.transform.position.z < before.z);
+
+		// The level's end: the win, the level end saved, the victory screen.
+		p.Run("frames 700");
+		Assert.Equal("plane_victory", Application.loadedLevelName);
 		Assert.Equal(8, PlayerPrefs.GetInt("level_ix"));
 		Assert.Equal(1, PlayerPrefs.GetInt("MissionUnlockedIx"));
 		Assert.DoesNotContain(p.Log, l => l.Contains("Exception"));
@@ -165,8 +171,7 @@ public class PlaneFlowTests
 		Assert.DoesNotContain("Bombarder", p.Screen());
 
 		// The program starts again: the achievement is still done and no longer open.
-		Achievements.s_achievements = null;
-		Achievements.s_instance = null;
+		EndProgram();
 		new Host(s => { }).Start("plane_mission_1");
 		Assert.True(Achievements.s_achievements.First(a => a.identifier == "bombarder_1").done);
 		Assert.Equal(2, Achievements.s_level_achs_count);
@@ -177,7 +182,7 @@ public class PlaneFlowTests
 	public void PercentageAchievementsOfWeaponKills()
 	{
 		Player p = Level(0);
-		particle_damage_SwFlamethrower flame = GameObject.Find("flame").GetComponent<particle_damage_SwFlamethrower>();
+		particle_damage_SwFlamethrower flame = Object("flame").GetComponent<particle_damage_SwFlamethrower>();
 		// The flamethrower burns every attacker that comes (the particle collisions that the
 		// engine delivers), until the circling planes near the level's end.
 		for (int frame = 0; frame < 1400; frame += 10)
