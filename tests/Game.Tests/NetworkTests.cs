@@ -9,6 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The LAN session base: NetService, NetConnectionUnityNetwork, the car sync scripts.</summary>
+[FreshProgram]
 public class NetworkTests
 {
 	/// <summary>This test run's ports, apart from other runs on the machine.</summary>

@@ -6,6 +6,7 @@ using Xunit;
 /// level's end, checkpoints, survival waves, achievements, world streaming and level scripts. The
 /// camera scrolls 20 units a second from z -53 and fires a trigger 53 units ahead of it: a trigger
 /// at z fires after about 1.5 z frames.</summary>
+[FreshProgram]
 public class PlaneFlowTests
 {
 	/// <summary>A new start of mission 1 in the game mode: the last test's objects go (as at the end
@@ -16,6 +17,7 @@ public class PlaneFlowTests
 		globals.s_game_mode = game_mode;
 		globals.s_load_check_point = false;
 		gui_main_menu.s_initialized = false;
+		gui_main_menu.s_mission_unlocked_ix = 0;
 		PlayerSpecialWeapon.s_special_weapons_flags = 0;
 		return new Player("plane_mission_1");
 	}

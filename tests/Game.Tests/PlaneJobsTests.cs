@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The plane title's flying and fighting, in mission 1 as the start host builds it.</summary>
+[FreshProgram]
 public class PlaneJobsTests
 {
 	/// <summary>A new game: the last test's objects go (as at a scene change), the statics that only

@@ -6,6 +6,7 @@ using Xunit;
 
 /// <summary>The plane title's screens: splash, main menu, settings, shop, pause, victory, game over
 /// and loading, driven as the start host does.</summary>
+[FreshProgram]
 public class PlaneScreensTests : IDisposable
 {
 	public PlaneScreensTests()

@@ -5,6 +5,7 @@ using Xunit;
 
 /// <summary>The racing title's race: a track loaded as the menu loads it (initGame, then the level),
 /// driven through the start host.</summary>
+[FreshProgram]
 public class RaceTests
 {
 	/// <summary>Frames from the level load until the countdown releases the cars (5.8 s).</summary>

@@ -5,6 +5,7 @@ using Xunit;
 
 /// <summary>The racing menu's championships and cups, the return from a career race, quick race,
 /// options, store, social links, exit, credits and Game Center, driven as the start host does.</summary>
+[FreshProgram]
 public class RacingCupsTests
 {
 	static MenuLogic Menu() { return (MenuLogic)GameObject.Find("MenuLogic").GetComponent(typeof(MenuLogic)); }

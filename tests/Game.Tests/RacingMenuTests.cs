@@ -5,6 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The racing title's boot and the main menu's car screens, driven as the start host does.</summary>
+[FreshProgram]
 public class RacingMenuTests
 {
 	static MenuLogic Menu() { return (MenuLogic)GameObject.Find("MenuLogic").GetComponent(typeof(MenuLogic)); }

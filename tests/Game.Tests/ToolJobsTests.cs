@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+[FreshProgram]
 public class ToolJobsTests
 {
 	[Fact]
