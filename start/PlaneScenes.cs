@@ -24,6 +24,7 @@ public static partial class Scenes
 	static void RegisterPlaneScenes()
 	{
 		Engine.RegisterBuild(s_plane_build);
+		RegisterPlaneMenuScenes();
 		for (int i = 0; i < s_plane_worlds.Length; i++)
 		{
 			int mission = i;
@@ -175,7 +176,7 @@ public static partial class Scenes
 		pc.joystick_scr = joystick;
 
 		GameObject pause = Make("gui_pause_menu", null, typeof(gui_settings), typeof(gui_pause_menu));
-		Engine.FillBlanks(pause.GetComponent<gui_settings>());
+		PlaneSettings(pause.GetComponent<gui_settings>(), true);
 		Engine.FillBlanks(pause.GetComponent<gui_pause_menu>());
 		pc.gui_pause_menu = pause;
 		Engine.FillBlanks(pc);
@@ -185,6 +186,9 @@ public static partial class Scenes
 		pc.gui_info_texture.transform.localScale = new Vector3(0.6f, 0.08f, 1f);
 		Engine.FillBlanks(Make("gui_game_over", null, typeof(gui_game_over)).GetComponent<gui_game_over>());
 		Engine.FillBlanks(Make("gui_victory", null, typeof(gui_victory)).GetComponent<gui_victory>());
+		gui_shop shop = Make("gui_shop", null, typeof(gui_shop)).GetComponent<gui_shop>();
+		shop.shop_icons = PlaneTextures("shop_icon", 11);
+		Engine.FillBlanks(shop);
 
 		// Bonuses: one template a kind (no coins of their own: the kind gives them).
 		BonusManager bonuses = Make("BonusManager", null, typeof(BonusManager)).GetComponent<BonusManager>();
@@ -197,21 +201,10 @@ public static partial class Scenes
 			bonuses.bonus_prefabs[(int)t] = item.GetComponent<bonus>();
 		}
 
-		// Enemies: the pools and the attacks that the camera's triggers start, then a checkpoint.
+		// Enemies: the pools that the attacks draw on; then the level's flow (PlaneFlowScenes.cs).
 		EnemyManager planes = PlaneEnemyPool("enemy_planes", PlaneEnemyPlane(player), eEnemyType.ET_FORMATION, 12);
 		EnemyManager turrets = PlaneEnemyPool("enemy_turrets", PlaneTurret(enemy_bullet), eEnemyType.ET_TURRET, 6);
-		cm.trigger_list = new Transform[]
-		{
-			PlaneAttack("attack_planes_1", 40f, planes, 3, new Vector3(-20f, 0f, 200f), new Vector3(20f, 0f, 0f)).transform,
-			PlaneAttack("attack_turrets_1", 100f, turrets, 2, new Vector3(-30f, -40f, 150f), new Vector3(60f, 0f, 0f)).transform,
-			PlaneCheckpoint("checkpoint_1", 300f).transform,
-			PlaneAttack("attack_planes_2", 400f, planes, 4, new Vector3(-30f, 0f, 200f), new Vector3(20f, 0f, 0f)).transform,
-			PlaneAttack("attack_turrets_2", 500f, turrets, 3, new Vector3(-40f, -40f, 150f), new Vector3(40f, 0f, 0f)).transform,
-		};
-		// Survival: its own waves, picked from the attack templates under it.
-		GameObject survival = Make("GameplaySurvival", null, typeof(GameplaySurvival));
-		PlaneAttack("survival_planes", 0f, planes, 5, new Vector3(-40f, 0f, 200f), new Vector3(20f, 0f, 0f)).transform.parent = survival.transform;
-		PlaneAttack("survival_turrets", 0f, turrets, 3, new Vector3(-40f, -40f, 150f), new Vector3(40f, 0f, 0f)).transform.parent = survival.transform;
+		PlaneLevelFlow(cm, player, planes, turrets, explosions);
 	}
 
 	/// <summary>A child object at its parent's place, as the scene file holds children.</summary>

@@ -13,6 +13,7 @@ public static partial class Scenes
 		RegisterRacingScenes();
 		RegisterNetScenes();
 		RegisterPlaneScenes();
+		RegisterTrackScenes();
 	}
 
 	/// <summary>A scene object with its components, as the scene file would hold it.</summary>

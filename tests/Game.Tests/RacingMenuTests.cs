@@ -5,6 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The racing title's boot and the main menu's car screens, driven as the start host does.</summary>
+[FreshProgram]
 public class RacingMenuTests
 {
 	static MenuLogic Menu() { return (MenuLogic)GameObject.Find("MenuLogic").GetComponent(typeof(MenuLogic)); }
@@ -15,6 +16,7 @@ public class RacingMenuTests
 		Player p = new Player(null);
 		GameManager.currentlySelectedCupPage = 0;
 		GameManager.cupCurrentChampionship = 0;
+		GameManager.cup_tracer = 0;
 		GameManager.twoPlayerMode = false;
 		if (seed != null) seed();
 		p.Host.Start("Init");
