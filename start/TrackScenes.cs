@@ -31,6 +31,7 @@ public static partial class Scenes
 		});
 		Engine.RegisterPrefab("Race-Results", () => BuildResults("Race-Results", typeof(RaceResults_EZ)));
 		Engine.RegisterPrefab("Race-ResultsCup", () => BuildResults("Race-ResultsCup", typeof(CupResults_EZ)));
+		Engine.RegisterPrefab("Race-ResultsMP", () => BuildResults("Race-ResultsMP", typeof(MPRaceResults_EZ)));
 		Engine.RegisterPrefab("Pause-Menu_iPhone", BuildPauseMenu);
 		Engine.RegisterPrefab("tutorial_controls", () =>
 		{
@@ -289,7 +290,7 @@ public static partial class Scenes
 		foreach (string button in new[] { "Button_Leaderboards", "Button_Menu", "Button_NewRace", "Button_RaceAgain" })
 			Make(button, t, typeof(UIButton));
 		foreach (string toggle in new[] { "Position", "Trophy", "TimeOfDay", "Reverse" })
-			if (toggle != "Position" || results == typeof(RaceResults_EZ)) Make(toggle, t, typeof(UIStateToggleBtn));
+			if (toggle != "Position" || results != typeof(CupResults_EZ)) Make(toggle, t, typeof(UIStateToggleBtn));
 		RaceText("Text_Trackname", t, 14f);
 		Make("Text_LowerPosition", t).transform.localPosition = new Vector3(0f, 13f, 0f);
 		for (int row = 1; row <= 8; row++)

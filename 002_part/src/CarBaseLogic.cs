@@ -113,7 +113,9 @@ public class CarBaseLogic : MonoBehaviour
         return carNum;
     }
 
-    /// <summary>"carID;markers": the car's progress, handed on to the race's ranking.</summary>
+    /// <summary>"carID;markers": the car's progress, handed on to the race's ranking; in a multiplayer
+    /// race its owner sends it to every peer.</summary>
+    [RPC]
     public virtual void SetCarRaceProgress(string progress)
     {
         string[] parts = progress.Split(';');

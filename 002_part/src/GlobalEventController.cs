@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The race's events that reach past one object: pausing (the game stops and the HUD opens the
 /// pause menu, or only hides for a tutorial), the load and start barriers of a race (passed at once
-/// when no network session is open), the end-of-race times of each car, and the ways out of a
-/// multiplayer race (restart, back to the menu).
+/// when no network session is open, else once every peer has reached them), the end-of-race times of
+/// each car (sent to every peer), and the ways out of a multiplayer race (restart, back to the menu).
 /// </summary>
 public static class GlobalEventController
 {
@@ -50,17 +50,28 @@ public static class GlobalEventController
     public static void OnLocalPlayerLoaded()
     {
         isEveryoneLoaded = !NetService.isConnected;
+        if (!isEveryoneLoaded) TellEveryone("OnRacerLoaded", NetService.netID);
     }
 
     public static void OnLocalPlayerReadyToStart()
     {
         isEveryoneReadyToStart = !NetService.isConnected;
+        if (!isEveryoneReadyToStart) TellEveryone("OnRacerReadyToStart", NetService.netID);
     }
 
     public static void SendEndOfRaceEvent(int carNo, float raceTime, float bestLapTime)
     {
         lapStore[carNo] = bestLapTime;
         raceStore[carNo] = raceTime;
+        if (NetService.isConnected)
+            TellEveryone("OnRacerFinished", carNo + ";" + raceTime.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + ";" + bestLapTime.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    /// <summary>Multiplayer: a race event for every peer (itself too), through the lobby that the race
+    /// keeps from the menu.</summary>
+    static void TellEveryone(string message, string data)
+    {
+        NetService.BroadcastMessageToEveryone((MultiplayerGUI)Object.FindObjectOfType(typeof(MultiplayerGUI)), message, data, true);
     }
 
     public static void disable_Resume()
@@ -68,10 +79,11 @@ public static class GlobalEventController
         blockOptions = true;
     }
 
-    /// <summary>Runs the multiplayer race again: the track loads anew.</summary>
+    /// <summary>Runs the multiplayer race again: the track loads anew, on every peer of the session.</summary>
     public static void RestartMPRace()
     {
-        Application.LoadLevel(Application.loadedLevel);
+        if (NetService.isConnected) TellEveryone("RestartLobbyRace", "");
+        else Application.LoadLevel(Application.loadedLevel);
     }
 
     /// <summary>Leaves the multiplayer race: the session closes and the menu loads.</summary>

@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -8,7 +10,9 @@ using UnityEngine;
 /// lobby entry and the race settings in step over the session, and calls MenuLogic back to show
 /// them (MPMenuNewState, SetMPEntry, ClearMPEntry, ChangeAllReadyStatus, SetRaceSettings). When the
 /// host begins the race, every peer sets it up and loads the track; this object, with the NetService
-/// object under it, is kept across that load.
+/// object under it, is kept across that load, and carries the race's events between the peers (who
+/// has loaded and is ready to start, finish times, a restart); a race that loses its session goes
+/// back to the menu.
 /// </summary>
 public class MultiplayerGUI : MonoBehaviour
 {
@@ -39,6 +43,9 @@ public class MultiplayerGUI : MonoBehaviour
     /// <summary>Host: players connected whose lobby entry hasn't arrived yet.</summary>
     private int _joining;
     private bool _racing;
+    /// <summary>The race's barriers: the peers that have loaded the track, and that are ready to start.</summary>
+    private readonly List<string> _loaded = new List<string>();
+    private readonly List<string> _readyToStart = new List<string>();
     private MultiplayerGUIState _shownState = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode;
     private MenuLogic _menu;
 
@@ -174,16 +181,37 @@ public class MultiplayerGUI : MonoBehaviour
             NetService.BroadcastMessageToEveryone(this, "RemoveLobbyEntry", netID, true);
         else if (_joining > 0)
             _joining--;
+        if (_racing && players.Count < 2) QuitRace();
     }
 
     /// <summary>The session ended: by this player leaving, or else the player is told.</summary>
     private void OnDisconnectedFromServer()
     {
-        if (state != MultiplayerGUIState.Lobby || _racing) return;
+        if (state != MultiplayerGUIState.Lobby) return;
+        if (_racing)
+        {
+            QuitRace();
+            return;
+        }
         if (menu != null && menu.inLobby) menu.ShowMPError("Connection lost.");
         state = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode;
         players.Clear();
         ShowLobby();
+    }
+
+    /// <summary>The race has lost its session: back to the menu, as after any network drop.</summary>
+    private void QuitRace()
+    {
+        state = MultiplayerGUIState.EnterPlayerNameAndChooseNetworkMode;
+        StartCoroutine(QuitRaceUnlessLeaving());
+    }
+
+    /// <summary>A player who leaves the race ends this object with it, in this frame.</summary>
+    private IEnumerator QuitRaceUnlessLeaving()
+    {
+        yield return null;
+        GameUIHandler hud = Base_GameLogic_NEW.Script__GameUIHandler;
+        if (hud) hud.StartCoroutine(hud.QuitToMainAndDisconnect());
     }
 
     private void SendLocalEntry()
@@ -246,12 +274,66 @@ public class MultiplayerGUI : MonoBehaviour
             if (player != null) grid.Add(player);
         }
         players = grid;
+        for (int n = 0; n < players.Count; n++)
+        {
+            MPPlayer racer = GameManager.MPplayer[n];
+            racer.netID = players[n].netID;
+            racer.username = players[n].name;
+            racer.carType = players[n].carType;
+            racer.carSkin = players[n].carSkin;
+        }
+        _loaded.Clear();
+        _readyToStart.Clear();
         GameManager.localPlayer.carType = localCarType;
         GameManager.localPlayer.carSkin = localCarSkin;
         GameManager.initGame(gameMode.multiplayer, _raceSettingsTrack, _raceSettingsNumLaps, _raceSettingsDifficulty, players.Count, false);
         _racing = true;
         DontDestroyOnLoad(gameObject);
         menu.StartCoroutine(menu.loadLevel(_raceSettingsTrack));
+    }
+
+    /// <summary>Another level than the race's track: the player has left the race, and with it the
+    /// session; the lobby kept for the race goes.</summary>
+    void OnLevelWasLoaded(int level)
+    {
+        if (!_racing || Application.loadedLevelName == GameManager.levelFileNameString(GameManager.race_Track)) return;
+        EndSession();
+        Destroy(gameObject);
+    }
+
+    /// <summary>A peer has loaded the track.</summary>
+    [RPC]
+    public void OnRacerLoaded(string netID)
+    {
+        if (!_loaded.Contains(netID)) _loaded.Add(netID);
+        GlobalEventController.isEveryoneLoaded = _loaded.Count >= players.Count;
+    }
+
+    /// <summary>A peer's race is ready for the countdown.</summary>
+    [RPC]
+    public void OnRacerReadyToStart(string netID)
+    {
+        if (!_readyToStart.Contains(netID)) _readyToStart.Add(netID);
+        GlobalEventController.isEveryoneReadyToStart = _readyToStart.Count >= players.Count;
+    }
+
+    /// <summary>A car has finished: "carNo;raceTime;bestLapTime".</summary>
+    [RPC]
+    public void OnRacerFinished(string data)
+    {
+        string[] f = data.Split(';');
+        int carNo = int.Parse(f[0]);
+        GlobalEventController.raceStore[carNo] = float.Parse(f[1], CultureInfo.InvariantCulture);
+        GlobalEventController.lapStore[carNo] = float.Parse(f[2], CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Everyone races the track again.</summary>
+    [RPC]
+    public void RestartLobbyRace(string data)
+    {
+        _loaded.Clear();
+        _readyToStart.Clear();
+        Application.LoadLevel(Application.loadedLevel);
     }
 
     /// <summary>The race settings as they travel: "track;laps;upgrades".</summary>

@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -102,10 +104,12 @@ public class LobbyTests
 		readonly Process m_process;
 		readonly StringBuilder m_output = new StringBuilder();
 
+		/// <summary>Its PlayerPrefs file, written when it quits.</summary>
+		public static readonly string Prefs = Path.Combine(Path.GetTempPath(), "lobby-test-" + NetworkTests.PortOffset + ".prefs");
+
 		public Guest()
 		{
-			string prefs = Path.Combine(Path.GetTempPath(), "lobby-test-" + NetworkTests.PortOffset + ".prefs");
-			File.WriteAllText(prefs, "s\tplayerName\tBen\n");
+			File.WriteAllText(Prefs, "s\tplayerName\tBen\n");
 			ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Start.dll") + "\" Init")
 			{
 				RedirectStandardInput = true,
@@ -114,7 +118,7 @@ public class LobbyTests
 			};
 			psi.Environment["NET_LOCAL_IP"] = "127.0.0.2";
 			psi.Environment["NET_PORT_OFFSET"] = NetworkTests.PortOffset;
-			psi.Environment["PLAYERPREFS"] = prefs;
+			psi.Environment["PLAYERPREFS"] = Prefs;
 			m_process = Process.Start(psi);
 			m_process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_output) m_output.Append(e.Data).Append('\n'); };
 			m_process.BeginOutputReadLine();
@@ -129,12 +133,12 @@ public class LobbyTests
 		}
 
 		/// <summary>Both play on, each at its own pace (frames keep to real time on both), until done holds.</summary>
-		public void Play(Player host, Func<bool> done, string what)
+		public void Play(Player host, Func<bool> done, string what, int seconds = 40)
 		{
 			Stopwatch clock = Stopwatch.StartNew();
 			while (!done())
 			{
-				Assert.True(clock.Elapsed.TotalSeconds < 40, "never: " + what + "\nguest:\n" + Output + "\nhost:\n" + string.Join("\n", host.Log));
+				Assert.True(clock.Elapsed.TotalSeconds < seconds, "never: " + what + "\nguest:\n" + Output + "\nhost:\n" + string.Join("\n", host.Log));
 				Run("frames 5");
 				host.Run("frames 5");
 			}
@@ -167,48 +171,87 @@ public class LobbyTests
 		}
 	}
 
-	/// <summary>Job 2, then 3: the guest searches, finds the host and joins it; both lobbies show both
-	/// players; the host's race settings and each player's car, paint and ready reach the other;
-	/// once both are ready the host starts the race and both load the track.</summary>
+	/// <summary>The first two rows of the results screen on a printed screen: name, car, fastest
+	/// lap, total time of the first, then of the second.</summary>
+	static string[] ResultRows(string screen)
+	{
+		return Regex.Matches(screen, @"^SpriteText Text_\w+ \[-(?:500|494|488|482),[79] 0x0\] (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray();
+	}
+
+	/// <summary>Jobs 2 to 6 in one walk of two start hosts. The guest searches, finds the host and
+	/// joins it (2); the host's race settings and each player's car and ready reach the other, the
+	/// host starts and both load the track (3); the pause menu's restart, as the results' race again,
+	/// loads it anew on both (5); each drives its car, the other's car moves on its screen under its
+	/// name, both finish (4); both show the same results and count them (5); the guest leaves the
+	/// results, which ends the session: the host is told and goes back to the menu (6).</summary>
 	[Fact]
-	public void JoinALanGameThenLobbySettingsAndReady()
+	public void JoinRaceAndResultsOverLan()
 	{
 		Player host = Boot();
 		Host(host);
 		using (Guest guest = Join(host))
 		{
+			// Job 2: the guest found the host and passed the version check; both lobbies show both players.
 			Assert.Contains("OnServerAvailable. server IP = 127.0.0.1", guest.Output);
-			// Job 2: the guest has passed the version check; both lobbies show both players.
 			guest.Play(host, () => host.Log.Exists(l => l.Contains("reply to VerifyClientVersionCompatibility from client 1.7")), "the version check");
 			Assert.Contains("SpriteText Text_Name [0,1 0x0] \"Ben\"", host.Screen());
 			guest.ScreenWith(host, "SpriteText Text_Name [0,3 0x0] \"Anna\"", "SpriteText Text_Name [0,1 0x0] \"Ben\"", "Label_Laps [0,0 1x1] state 1");
 
-			// Job 3: the host's settings and the players' cars reach the other peer.
+			// Job 3: the host's settings and the players' cars reach the other peer; the start waits
+			// for everyone's ready.
 			host.Run("send MenuLogic mpTrackChangeRight", "send MenuLogic mpTrackChangeRight",
-				"send UI-Container/Panel-Multiplayer-Host/Button_Laps SetToggleState 2", "send MenuLogic toggleMpLaps",
+				"send UI-Container/Panel-Multiplayer-Host/Button_Laps SetToggleState 0", "send MenuLogic toggleMpLaps",
 				"send UI-Container/Panel-Multiplayer-Host/Button_Upgrades SetToggleState 1", "send MenuLogic toggleMpUpgrades",
 				"send MenuLogic toggleMpCarSkin", "frames 10");
 			guest.Run("send MenuLogic toggleMpCarModel", "frames 10");
-			guest.ScreenWith(host, "SpriteText Text_Track [0,0 0x0] \"Track 2 (Day)\"", "Label_Laps [0,0 1x1] state 2", "Label_Upgrades [0,0 1x1] state 1",
+			guest.ScreenWith(host, "SpriteText Text_Track [0,0 0x0] \"Track 2 (Day)\"", "Label_Laps [0,0 1x1] state 0", "Label_Upgrades [0,0 1x1] state 1",
 				"SpriteText Text_Paint [0,3 0x0] \"Skin 2\"", "SpriteText Text_Car [0,1 0x0] \"Car 2\"");
-			guest.Play(host, () => host.Screen().Contains("Text_Car [0,1 0x0] \"Car 2\""), "Text_Car [0,1 0x0] \"Car 2\"");
-
-			// Ready: the start shows on the host once both are.
+			guest.Play(host, () => host.Screen().Contains("Text_Car [0,1 0x0] \"Car 2\""), "the guest's car on the host");
 			host.Run("send MenuLogic setHostReady", "frames 5");
 			Assert.DoesNotContain("Button_Start", host.Screen());
 			guest.Run("send MenuLogic setHostReady", "frames 10");
-			guest.Play(host, () => host.Screen().Contains("Text_Status [0,1 0x0] \"READY\""), "Text_Status [0,1 0x0] \"READY\"");
-			Assert.Contains("Button_Start", host.Screen());
-			guest.ScreenWith(host, "Text_Status [0,3 0x0] \"READY\"", "Text_Status [0,1 0x0] \"READY\"");
-
-			host.Run("send MenuLogic beginHostedGame", "frames 45");
+			guest.Play(host, () => host.Screen().Contains("Button_Start"), "the start button once both are ready");
+			host.Run("send MenuLogic beginHostedGame");
+			guest.Play(host, () => Application.loadedLevelName == "Track2" && guest.Output.Contains("[level] Track2"), "both load the track");
 			Assert.Equal(gameMode.multiplayer, GameManager.game_Mode);
-			Assert.Equal(3, GameManager.race_Track);
-			Assert.Equal(5, GameManager.race_NumLaps);
+			Assert.Equal(1, GameManager.race_NumLaps);
 			Assert.Equal(2, GameManager.race_NumCars);
-			Assert.Contains("Level 'Track2'", string.Join("\n", host.Log));
-			guest.WaitFor(host, "Level 'Track2'");
+
+			// Job 5, race again (the pause menu's restart calls the same): both load the track anew.
+			guest.Play(host, () => Base_GameLogic_NEW.pauseReady, "the cars released");
+			host.Run("key Escape", "send \"Pause-Menu_iPhone(Clone)/Pause-Logic\" restartLevel", "frames 2");
+			guest.Play(host, () => host.Log.Count(l => l == "[level] Track2") == 2 && guest.Output.Split('\n').Count(l => l == "[level] Track2") == 2, "both race again");
+
+			// Job 4: each drives its car; the other's car moves under its name label; both finish.
+			host.Run("axis PlayerOneAccelerate 1");
+			guest.Run("axis PlayerOneAccelerate 1");
+			guest.Play(host, () => Base_GameLogic_NEW.pauseReady, "the cars released");
+			Vector3 ben = GameObject.Find("Car1").transform.position;
+			string label = host.Screen().Split('\n').First(l => l.StartsWith("GUIText PlayerName_Ben"));
+			guest.Play(host, () => Vector3.Distance(GameObject.Find("Car1").transform.position, ben) > 20f, "the guest's car moves on the host");
+			Assert.NotEqual(label, host.Screen().Split('\n').First(l => l.StartsWith("GUIText PlayerName_Ben")));
+			Assert.True(GameObject.Find("Car1").rigidbody.isKinematic);
+			guest.ScreenWith(host, "GUIText PlayerName_Anna");
+
+			// Job 5: both show the same results, in the order they finished, with names, cars and times.
+			guest.Play(host, () => ResultRows(host.Screen()).Length == 8, "the host's results", 120);
+			string[] rows = ResultRows(host.Screen());
+			Assert.Equal(new[] { "\"Anna\"", "\"Ben\"" }, new[] { rows[0], rows[4] }.OrderBy(n => n));
+			Assert.Equal(rows[0] == "\"Anna\"" ? "\"Car 1\"" : "\"Car 2\"", rows[1]);
+			Assert.All(rows.Where((r, i) => i % 4 >= 2), t => Assert.Matches("^\"0:[1-9][0-9]\\.[0-9][0-9]\"$", t));
+			string seen = guest.ScreenWith(host, rows);
+			Assert.Equal(rows, ResultRows(seen));
+			Assert.Contains("Button_RaceAgain", seen);
+			Assert.Contains("Button_NewRace", host.Screen());
+			Assert.Equal(1, P31Prefs.GetInt("Track2_mpResults"));
+
+			// Job 6: the guest leaves its results; the host, told, goes back to the menu.
+			guest.Run("send \"Race-ResultsMP(Clone)/Result-Logic\" gotoMenu");
+			guest.Play(host, () => host.Log.Count(l => l == "[level] MainMenu_EZGui") == 2, "the host back in the menu");
+			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+			guest.WaitFor(host, "[level] Track_Empty");
 		}
+		Assert.Contains("Track2_mpResults\t1\n", File.ReadAllText(Guest.Prefs));
 	}
 
 	/// <summary>Job 6: a player who closes the lobby leaves the session; the other is told: the host
