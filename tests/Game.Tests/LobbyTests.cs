@@ -98,6 +98,32 @@ public class LobbyTests
 		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
 	}
 
+	/// <summary>The cars of a race of the session: the local player's is driven here; another
+	/// player's follows its owner's state, under its name;
+	/// the state goes by NetworkRigidbody16, by NetworkRigidbody15 once the session is held to 1.5.</summary>
+	[Theory]
+	[InlineData("1.7", typeof(NetworkRigidbody16))]
+	[InlineData("1.5", typeof(NetworkRigidbody15))]
+	public void NetworkCarsFollowTheSessionVersion(string minVersion, Type sync)
+	{
+		Player p = Boot();
+		Host(p);
+		p.Run("send MultiplayerMenu SetLobbyEntry \"127.0.0.9;Zed;2;1;1\"");
+		VersionInformation.minClientVersion = minVersion;
+		p.Run("send MultiplayerMenu StartLobbyRace \"1;1;0;127.0.0.9,127.0.0.1\"", "frames 60");
+		Assert.Equal("Track1", Application.loadedLevelName);
+		GameObject local = GameObject.Find("Car1"), remote = GameObject.Find("Car0");
+		Assert.True(local.GetComponent<CarBaseLogic>().isLocalPlayer);
+		Assert.NotNull(local.GetComponent<CarController_UserInput>());
+		Assert.False(remote.GetComponent<CarBaseLogic>().isLocalPlayer);
+		Assert.False(remote.GetComponent<CarBaseLogic>().enabled);
+		Assert.True(remote.rigidbody.isKinematic);
+		Assert.Same(remote.GetComponent(sync), remote.networkView.observed);
+		Assert.Same(local.GetComponent(sync), local.networkView.observed);
+		Assert.Equal("Zed", GameManager.MPplayer[0].username);
+		Assert.Contains("GUIText PlayerName_Zed", p.Screen());
+	}
+
 	/// <summary>A second start host on 127.0.0.2 as a player called Ben, driven line by line.</summary>
 	sealed class Guest : IDisposable
 	{
