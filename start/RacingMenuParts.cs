@@ -1,6 +1,6 @@
 // Objects of the racing main menu for the championship choice, the options, the store, the social
-// links, the exit confirm and Game Center; and the credits scene (Track_Credits) that the menu
-// loads after the last cup.
+// links, the exit confirm, Game Center and the options' credits; and the credits scene
+// (Track_Credits) that the menu loads after the last cup.
 using UnityEngine;
 
 public static partial class Scenes
@@ -22,6 +22,10 @@ public static partial class Scenes
 		menu.optionsButtonAutoAccel = Toggle("Toggle_AutoAccel", controls);
 		menu.optionsShakeToggle = Toggle("Toggle_Shake", controls);
 		menu.optionsSelectionObject = Make("OptionsSelection", menu.panelOptions.transform).transform;
+		// The options' credits tab (gotoCreditOptions): its own camera over the roll, which
+		// CreditsHandler scrolls.
+		menu.creditContainer = Hidden("Credits", null);
+		CreditsRoll(menu.creditContainer, Make("CreditsCamera", menu.creditContainer.transform, typeof(Camera)).transform);
 
 		// The store: its screen on the sponsor panel, and the buttons that open it, shown only
 		// where the build has a store.
@@ -62,5 +66,25 @@ public static partial class Scenes
 		roll.AddClip(new AnimationClip { name = "Credits", length = 90f }, "Credits");
 		roll.clip = roll.GetClip("Credits");
 		camera.AddComponent(typeof(CreditHandler));
+		CreditsRoll(Make("Credits", null), camera.transform);
+	}
+
+	/// <summary>The credits' scroller (CreditsHandler) on the object given, scrolling scrollCam: a
+	/// drag is read on a touch box before a fixed camera of its own, away from the scene's other
+	/// colliders; Escape goes to the close button CreditButton (TutorialHandler), which ends the
+	/// roll.</summary>
+	static void CreditsRoll(GameObject credits, Transform scrollCam)
+	{
+		CreditsHandler roll = (CreditsHandler)credits.AddComponent(typeof(CreditsHandler));
+		roll.scrollCam = scrollCam;
+		roll.rayCam = (Camera)Make("TouchCamera", credits.transform, typeof(Camera)).GetComponent(typeof(Camera));
+		roll.rayCam.transform.position = new Vector3(0f, 0f, -100f);
+		roll.hitBox = Make("TouchBox", roll.rayCam.transform, typeof(BoxCollider)).transform;
+		roll.hitBox.localPosition = new Vector3(0f, 0f, 5f);
+		roll.hitBox.localScale = new Vector3(10f, 6f, 1f);
+		GameObject close = Make("CreditButton", credits.transform, typeof(GUITexture), typeof(TutorialHandler));
+		close.transform.position = new Vector3(0.9f, 0.1f, 0f);
+		close.transform.localScale = new Vector3(0.12f, 0.1f, 1f);
+		close.guiTexture.texture = new Texture2D(128, 64) { name = "credits_button_close" };
 	}
 }

@@ -1,6 +1,7 @@
 // Scenes of the racing title: the boot scene (the GameManager object with its loading screen), the
 // bridge back to the menu, the main menu with the objects that MenuLogic's fields name, and the
-// prefabs that the menu loads (the garage cars).
+// prefabs that the menu loads (the garage cars, the first-visit tutorials of career car select,
+// quick race and the garage).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -41,6 +42,11 @@ public static partial class Scenes
 				Make("CarBody", model.transform, typeof(MeshFilter), typeof(MeshRenderer));
 				return model.transform;
 			});
+		}
+		foreach (string tutorial in new[] { "tutorial_Career", "tutorial_QuickRace", "tutorial_Upgrades" })
+		{
+			string name = tutorial;
+			Engine.RegisterPrefab(name, () => Tutorial(name));
 		}
 	}
 

@@ -32,14 +32,18 @@ public static partial class Scenes
 		Engine.RegisterPrefab("Race-Results", () => BuildResults("Race-Results", typeof(RaceResults_EZ)));
 		Engine.RegisterPrefab("Race-ResultsCup", () => BuildResults("Race-ResultsCup", typeof(CupResults_EZ)));
 		Engine.RegisterPrefab("Pause-Menu_iPhone", BuildPauseMenu);
-		Engine.RegisterPrefab("tutorial_controls", () =>
-		{
-			GameObject tutorial = Make("tutorial_controls", null);
-			RaceOverlay("Page", tutorial.transform, "tutorial_controls_page", 0.5f, 512, 384);
-			RaceOverlay("Button", tutorial.transform, "tutorial_button_continue", 0.15f, 128, 64);
-			return tutorial.transform;
-		});
+		Engine.RegisterPrefab("tutorial_controls", () => Tutorial("tutorial_controls"));
 		Engine.RegisterPrefab("tutorial_Pairing", BuildPairing);
+	}
+
+	/// <summary>A tutorial: its page and its continue button; closing either goes on (in the menu
+	/// MenuLogic.killTutorial, in a race the game unpaused).</summary>
+	static Object Tutorial(string name)
+	{
+		GameObject tutorial = Make(name, null);
+		RaceOverlay("Page", tutorial.transform, name + "_page", 0.5f, 512, 384);
+		RaceOverlay("Button", tutorial.transform, "tutorial_button_continue", 0.15f, 128, 64);
+		return tutorial.transform;
 	}
 
 	/// <summary>A page or button of a tutorial overlay: a GUITexture with TutorialHandler, centred

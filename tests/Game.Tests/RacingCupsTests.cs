@@ -228,13 +228,45 @@ public class RacingCupsTests
 		Assert.Single(EtceteraBinding.calls);
 		Assert.Equal(1, PlayerPrefs.GetInt("askedForReview"));
 
+		// The roll scrolls on its own; the wheel doesn't move it here; Escape ends it.
 		p.Run("frames 60");
 		Assert.Equal("Track_Credits", Application.loadedLevelName);
-		p.Run("send \"Main Camera\" endCredits", "frames 20");
+		Transform camera = Camera.main.transform;
+		float y = camera.position.y;
+		Assert.True(y < -1f);
+		p.Run("axis \"Mouse ScrollWheel\" -1", "axis \"Mouse ScrollWheel\" 0");
+		Assert.Equal(y - 2 * 2f / 30, camera.position.y, 3);
+		p.Run("key Escape", "frames 20");
 		Assert.True(AudioListener.volume < 0.5f);
 		p.Run("frames 20");
 		Assert.Equal("MainMenu_EZGui", Application.loadedLevelName);
 		Assert.Equal(1, AudioListener.volume);
+	}
+
+	/// <summary>The options' credits tab: the roll scrolls on its own, a drag and the wheel move it
+	/// (kept below its top), auto scrolling waits 3 s after them, and Escape leaves the options.</summary>
+	[Fact]
+	public void CreditsFromOptions()
+	{
+		Player p = Boot(null);
+		MenuLogic m = Menu();
+		p.Run("send MenuLogic gotoOptions", "frames 60", "send MenuLogic gotoCreditOptions", "frames 30");
+		Transform roll = GameObject.Find("Credits/CreditsCamera").transform;
+		Assert.Equal(-1f, roll.position.y, 1);
+		p.Run("drag 480 400 480 200");
+		float y = roll.position.y;
+		Assert.True(y < -4f);
+		p.Run("frames 60");
+		Assert.Equal(y, roll.position.y);
+		p.Run("axis \"Mouse ScrollWheel\" -1", "axis \"Mouse ScrollWheel\" 0");
+		Assert.Equal(y - 5f, roll.position.y, 3);
+		p.Run("axis \"Mouse ScrollWheel\" 1", "axis \"Mouse ScrollWheel\" 1", "axis \"Mouse ScrollWheel\" 0");
+		Assert.Equal(0f, roll.position.y);
+		p.Run("frames 100");
+		Assert.True(roll.position.y < 0f);
+		p.Run("key Escape", "frames 30");
+		Assert.False(m.creditContainer.active);
+		Assert.Equal(0, m.droidTrack);
 	}
 
 	[Fact]
@@ -254,9 +286,10 @@ public class RacingCupsTests
 		Assert.Equal(1, m.droidTrack);
 		Assert.False(P31Prefs.HasKey("P1_QRSkinTemp"));
 
-		// Two players: the first confirm hands the choice to player B, who can't take A's paint.
+		// Two players (the multiplayer button, player B's pad paired): the first confirm hands the
+		// choice to player B, who can't take A's paint.
 		for (int i = 0; i < 4; i++) p.Run("send MenuLogic QuickRaceCarSelectLeftArrow");
-		GameManager.twoPlayerMode = true;
+		p.Run("send MenuLogic leaveQuickRace", "frames 60", "send MenuLogic gotoMultiplayer", "frames 60", "key 4", "key 4", "frames 30");
 		p.Run("send MenuLogic confirmQuickCarSelect", "frames 5");
 		Assert.Equal(1, P31Prefs.GetInt("P1_QRSkinTemp"));
 		Assert.True(m.secondPlayerSelection);
@@ -267,7 +300,6 @@ public class RacingCupsTests
 			p.Run("send MenuLogic changeQuickCarMaterial");
 		}
 		p.Run("send MenuLogic confirmQuickCarSelect", "frames 30");
-		GameManager.twoPlayerMode = false;
 		Assert.Equal(1, P31Prefs.GetInt("P2_carType"));
 		Assert.NotEqual(1, P31Prefs.GetInt("P2_QRSkinTemp"));
 		Assert.Equal(2, m.droidTrack);

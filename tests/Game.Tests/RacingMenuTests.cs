@@ -279,6 +279,44 @@ public class RacingMenuTests
 		Assert.False(PlayerPrefs.HasKey("car2Tires"));
 	}
 
+	/// <summary>A first visit to career car select, the garage and quick race plays the screen's
+	/// tutorial over the held menu; closing it (Escape, or its continue button) brings the screen
+	/// up and marks the tutorial seen.</summary>
+	[Fact]
+	public void FirstVisitTutorials()
+	{
+		Player p = Boot(null);
+		MenuLogic m = Menu();
+		p.Run("send MenuLogic gotoCareer", "frames 60");
+		Assert.NotNull(GameObject.Find("tutorial_Career(Clone)"));
+		Assert.True(MenuLogic.isBusy);
+		Assert.False(m.carSelectPanel.IsShowing);
+		p.Run("key Escape", "frames 10");
+		Assert.Null(GameObject.Find("tutorial_Career(Clone)"));
+		Assert.True(m.carSelectPanel.IsShowing);
+		Assert.Equal(7, m.droidTrack);
+		Assert.Equal(1, P31Prefs.GetInt("tutorialCareer"));
+
+		p.Run("send MenuLogic gotoGarage", "frames 60");
+		Assert.Contains("<tutorial_Upgrades_page>", p.Screen());
+		Assert.False(m.garagePanel.IsShowing);
+		p.Run("click 480 544", "frames 10");
+		Assert.Null(GameObject.Find("tutorial_Upgrades(Clone)"));
+		Assert.True(m.garagePanel.IsShowing);
+		Assert.True(m.upgradesPanel.IsShowing);
+		Assert.Equal(1, P31Prefs.GetInt("tutorialUpgrades"));
+
+		p = Boot(null);
+		m = Menu();
+		p.Run("send MenuLogic gotoQuickRace", "frames 60");
+		Assert.NotNull(GameObject.Find("tutorial_QuickRace(Clone)"));
+		Assert.False(m.quickRacePanel.IsShowing);
+		p.Run("key Escape", "frames 10");
+		Assert.True(m.quickRacePanel.IsShowing);
+		Assert.Equal(1, m.droidTrack);
+		Assert.Equal(1, P31Prefs.GetInt("tutorialQuickrace"));
+	}
+
 	[Fact]
 	public void GarageOfALockedCarLeavesTheMenuUsable()
 	{
