@@ -45,10 +45,10 @@ public class RacingCupsTests
 
 	static string CareerArt() { return GameObject.Find("CareerArt").renderer.material.mainTexture.name; }
 
-	/// <summary>The level the game asked for: loaded, or refused while the host has no such scene.</summary>
+	/// <summary>The game asked for the level and it loaded.</summary>
 	static bool Requested(Player p, string level)
 	{
-		return p.Log.Any(l => l == "[level] " + level || l.StartsWith("Error: Level '" + level + "'"));
+		return p.Log.Contains("[level] " + level);
 	}
 
 	[Fact]
