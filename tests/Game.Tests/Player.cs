@@ -80,7 +80,13 @@ public class FreshProgramAttribute : Xunit.Sdk.BeforeAfterTestAttribute
 
 	static object Copy(object v)
 	{
-		if (v is Array) return ((Array)v).Clone();
+		if (v is Array)
+		{
+			Array copy = (Array)((Array)v).Clone();
+			if (copy.Rank == 1 && copy.GetType().GetElementType().IsArray)
+				for (int i = 0; i < copy.Length; i++) copy.SetValue(Copy(copy.GetValue(i)), i);
+			return copy;
+		}
 		if (v is IList || v is IDictionary)
 		{
 			ConstructorInfo copy = v.GetType().GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType != typeof(int) && c.GetParameters()[0].ParameterType.IsInstanceOfType(v));
