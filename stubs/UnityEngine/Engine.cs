@@ -183,10 +183,14 @@ namespace UnityEngine
 		/// <summary>The scene's objects, in the order they were made.</summary>
 		public static List<GameObject> Objects() { return SceneObjects(); }
 
+		/// <summary>A copy of the scene's objects, for loops whose work may make or destroy objects.</summary>
 		internal static List<GameObject> SceneObjects()
 		{
 			return s_objects.Where(o => !o.m_destroyed).ToList();
 		}
+
+		/// <summary>The scene's own list, for the finds that only read it (no copy per call).</summary>
+		internal static List<GameObject> LiveObjects { get { return s_objects; } }
 
 		static List<MonoBehaviour> Behaviours()
 		{

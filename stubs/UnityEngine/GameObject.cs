@@ -197,7 +197,7 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(name)) return null;
 			bool rooted = name.StartsWith("/");
 			string[] parts = name.Trim('/').Split('/');
-			foreach (GameObject go in Engine.SceneObjects())
+			foreach (GameObject go in Engine.LiveObjects)
 			{
 				if (!go.m_active || go.name != parts[0]) continue;
 				if (rooted && go.transform.parent != null) continue;
@@ -219,7 +219,7 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects())
+			foreach (GameObject go in Engine.LiveObjects)
 				if (go.m_active && go.m_tag == tag) found.Add(go);
 			return found.ToArray();
 		}

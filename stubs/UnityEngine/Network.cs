@@ -496,7 +496,7 @@ namespace UnityEngine
 
 		static NetworkView FindView(int id)
 		{
-			foreach (GameObject go in Engine.SceneObjects())
+			foreach (GameObject go in Engine.LiveObjects)
 				foreach (Component c in go.m_components)
 					if (c is NetworkView && !c.m_destroyed && ((NetworkView)c).viewID.m_id == id) return (NetworkView)c;
 			return null;

@@ -86,7 +86,7 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
-			foreach (GameObject go in Engine.SceneObjects())
+			foreach (GameObject go in Engine.LiveObjects)
 			{
 				if (!go.active) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);

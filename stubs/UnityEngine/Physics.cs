@@ -245,7 +245,7 @@ namespace UnityEngine
 		static List<Collider> Live()
 		{
 			List<Collider> list = new List<Collider>();
-			foreach (GameObject go in Engine.SceneObjects())
+			foreach (GameObject go in Engine.LiveObjects)
 				if (go.active)
 					foreach (Component c in go.m_components)
 						if (c is Collider && ((Collider)c).enabled && !c.m_destroyed) list.Add((Collider)c);
