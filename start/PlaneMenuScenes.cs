@@ -47,10 +47,9 @@ public static partial class Scenes
 		Engine.FillBlanks(splash);
 	}
 
-	/// <summary>The settings screen's inspector values: a picture for each HUD buttons layout.</summary>
+	/// <summary>The settings screen's inspector values.</summary>
 	static gui_settings PlaneSettings(gui_settings settings, bool in_game)
 	{
-		settings.buttons_layout_list = PlaneTextures("buttons_layout", (int)eButtonLayout.BL_LANDSCAPE + 1);
 		settings.in_game = in_game;
 		Engine.FillBlanks(settings);
 		return settings;

@@ -37,12 +37,12 @@ public class PlatformUtils : MonoBehaviour
 
 	public static bool IsPerformanceOptionEnabled()
 	{
-		return true;
+		return false;
 	}
 
 	public static bool IsOnlineScoreEnabled()
 	{
-		return true;
+		return false;
 	}
 
 	public static bool IsIPhoneOrIPad()

@@ -229,37 +229,6 @@ public class gui_settings : MonoBehaviour
 		{
 			gui_settings.ClearSettings();
 		}
-		globals.ShadowTextSmall(PlatformUtils.GuiRect(0f, 75f, 320f, 30f), "Buttons Layout", new Color(2f, 2f, 2f, 1f), eTextAlign.TA_CENTER);
-		// One picture a layout, three a row; a tap picks it and the check mark shows the one in use.
-		for (int i = 0; i < this.buttons_layout_list.Length; i++)
-		{
-			Rect rect = PlatformUtils.GuiRect(10f + (float)(i % 3) * 102f, 105f + (float)(i / 3) * 102f, 96f, 96f);
-			GUI.DrawTexture(rect, this.buttons_layout_list[i], ScaleMode.ScaleToFit);
-			if (i == gui_settings.s_buttons_layout)
-			{
-				GUIMy.Rectangle(rect);
-				GUI.DrawTexture(PlatformUtils.GuiRect(74f + (float)(i % 3) * 102f, 105f + (float)(i / 3) * 102f, 32f, 32f), this.check_mark);
-			}
-			if (GUIMy.ButtonStatic(rect, string.Empty, "button_hidden_icon"))
-			{
-				gui_settings.s_buttons_layout = i;
-			}
-		}
-		GUI.DrawTexture(PlatformUtils.GuiRect(10f, 320f, 64f, 64f), this.bomb_btn_texture, ScaleMode.ScaleToFit);
-		globals.ShadowTextSmall(PlatformUtils.GuiRect(80f, 320f, 100f, 64f), "Bomb button", new Color(2f, 2f, 2f, 1f), eTextAlign.TA_CENTER);
-		gui_settings.s_bomb_btn_visible = GUI.SelectionGrid(PlatformUtils.GuiRect(180f, 330f, 130f, 44f), (!gui_settings.s_bomb_btn_visible) ? 1 : 0, gui_settings.s_bomb_btn_visibility_texts, 2, new GUIStyle("button_small_grid")) == 0;
-		if (this.m_gui_my.ButtonCancel(PlatformUtils.GuiRect(40f, 425f, 240f, 50f), "Back", (!globals.s_chinese_version) ? "button_small" : "button"))
-		{
-			// Saved for the orientation in use, where ReadButtonsLayout reads it back.
-			PlayerPrefs.SetInt((!PlatformUtils.IsLandscape()) ? "buttons_layout" : "buttons_layout_landscape", gui_settings.s_buttons_layout);
-			PlayerPrefs.SetInt("bomb_btn_visible", (!gui_settings.s_bomb_btn_visible) ? 0 : 1);
-			// In a level the HUD buttons move to their new places at once.
-			if (this.in_game)
-			{
-				player_controller.s_instance.RecalcAllSpecialWeaponTextures((eButtonLayout)gui_settings.s_buttons_layout);
-			}
-			this.m_menu_type = eSettingsMenuType.SMT_MAIN;
-		}
 	}
 
 	public virtual void GUIQuality()
@@ -500,11 +469,6 @@ public class gui_settings : MonoBehaviour
 			if (globals.s_debug)
 			{
 				globals.ShadowTextSmall(PlatformUtils.GuiRect(185f, 197f, 120f, 32f), gui_settings.s_gyro_sensitivity.ToString("f2"), new Color(2f, 2f, 2f, 1f), eTextAlign.TA_CENTER);
-			}
-			if (GUIMy.ButtonStatic(PlatformUtils.GuiRect(85f, 197f, 150f, 40f), "Calibrate", "button_small"))
-			{
-				this.m_menu_type = eSettingsMenuType.SMT_CALIBRATION;
-				return;
 			}
 		}
 		if (PlatformUtils.IsPerformanceOptionEnabled())

@@ -1353,7 +1353,7 @@ public class gui_main_menu : MonoBehaviour {
 			www_request = globals.GetOnlineScoreLink() + "get_pos.php?score_id=" + 
 				globals.GetOnlineTotalScoreID(s_online_score_game_mode, s_online_score_diff) + "&" +
 				"score=" + m_online_score_my_score + "&" +
-				"player_name=" + s_player_name_online
+				"player_name=" + "Jamie"
 			;
 			WWW www_position = new WWW(www_request);
 			yield return www_position;

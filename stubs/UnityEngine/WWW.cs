@@ -16,9 +16,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-		/// <summary>Hosts that a stand-in serves on this machine, as a hosts file: name to "address:port".</summary>
-		public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-
 		readonly Task<byte[]> m_task;
 		readonly string m_url;
 		string m_error;
@@ -32,14 +29,7 @@ namespace UnityEngine
 		WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_url = url;
-			Uri uri;
-			string local;
-			if (Uri.TryCreate(url, UriKind.Absolute, out uri) && Hosts.TryGetValue(uri.Host, out local))
-			{
-				m_task = Fetch(uri.Scheme + "://" + local + uri.PathAndQuery, postData, headers);
-				m_task.Wait(TimeSpan.FromSeconds(10));
-			}
-			else m_task = Fetch(url, postData, headers);
+			m_task = Fetch(url, postData, headers);
 		}
 
 		async Task<byte[]> Fetch(string url, byte[] postData, Dictionary<string, string> headers)

@@ -13,7 +13,6 @@ public class PlaneScreensTests : IDisposable
 	{
 		gui_main_menu.s_initialized = false;
 		gui_main_menu.s_game_over = false;
-		gui_main_menu.s_player_name_online = string.Empty;
 		gui_main_menu.s_mission_selected_ix = 0;
 		gui_main_menu.s_notification_try_load_texture = false;
 		typeof(gui_main_menu).GetField("m_list_scroll_pos", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Vector2.zero);
@@ -26,18 +25,12 @@ public class PlaneScreensTests : IDisposable
 		gui_shop.s_shop_data = null;
 		Achievements.s_achievements = null;
 		Achievements.s_instance = null;
-		gui_settings.s_buttons_layout = 0;
-		gui_settings.s_bomb_btn_visible = false;
-		gui_settings.s_quality = eQuality.QUALITY_NORMAL;
 		gui_victory_level.s_show_full_version_info = false;
 		gui_victory_finished_game_level.s_from_main_menu = false;
-		ScoreServer.Clear();
 	}
 
 	public void Dispose()
 	{
-		// The online scores cache the device id of this store.
-		typeof(PlatformUtils).GetField("s_device_id", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
 		gui_main_menu.s_initialized = false;
 		globals.s_load_check_point = false;
 		globals.s_debug = false;
@@ -181,6 +174,8 @@ public class PlaneScreensTests : IDisposable
 			"mission_score_high_surv_medium1", 640, "achcleaner_1", 1);
 		Tap(p, "High Scores");
 		string easy = p.Screen();
+		// The TV build offers no online scores.
+		Assert.DoesNotContain(" Online", easy);
 		Assert.Contains("\"1200\"", easy);
 		Assert.Contains("\"87%\"", easy);
 		Assert.DoesNotContain("\"640\"", easy);
@@ -193,50 +188,6 @@ public class PlaneScreensTests : IDisposable
 		Assert.Contains("Destroy 80 % of enemies in 'Green Fox - Castle' with Flamethrower", list);
 		Assert.Contains("<icon_95_percent_enemies>", list);
 		Assert.Contains("<achievement_locked_icon>", list);
-	}
-
-	// ------------------------------------------------------------------ 5. online scores
-
-	[Fact]
-	public void OnlineScores()
-	{
-		Player p = Start("plane_main_menu", "mission_score_high0", 1200, "mission_score_high1", 800);
-		Tap(p, "High Scores");
-		Tap(p, " Online");
-		Assert.Contains("TextField", p.Screen());
-		p.Run("type \"Ace Pilot\"");
-		Tap(p, "OK");
-		p.Run("frames 5");
-		string board = p.Screen();
-		Assert.Contains("\"Ace_Pilot\"", board);
-		Assert.Contains("\"2000\"", board);
-		Assert.Contains("All players: 1", board);
-		Assert.Equal("Ace_Pilot", PlayerPrefs.GetString("PlayerNameOnline"));
-
-		Tap(p, "Change name");
-		p.Run("type Maverick");
-		Tap(p, "OK");
-		p.Run("frames 5");
-		Assert.Contains("\"Maverick\"", p.Screen());
-		Assert.DoesNotContain("Ace_Pilot", p.Screen());
-		Assert.Contains("All players: 1", p.Screen());
-	}
-
-	[Fact]
-	public void OnlineRankOfPlayerBeyondTheLoadedRowsIsAskedByName()
-	{
-		Player p = Start("plane_main_menu", "missions_total", 2000);
-		for (int i = 0; i < 21; i++) new WWW(globals.GetOnlineScoreLink() + "post_score.php?n=P" + i + "&s=" + (5000 + i) + "&d=dev" + i + "&sid=0&u=0");
-		new WWW(globals.GetOnlineScoreLink() + "post_score.php?n=Rival&s=2000&d=rival&sid=0&u=0");
-		gui_main_menu.s_player_name_online = "Ace";
-		Tap(p, "High Scores");
-		Tap(p, " Online");
-		p.Run("frames 5");
-		string board = p.Screen();
-		Assert.Contains("All players: 23", board);
-		// The player's row: 21 better scores and an equal one posted before it.
-		Assert.Contains("\"23.\"", board);
-		Assert.DoesNotContain("\"22.\"", board);
 	}
 
 	// ------------------------------------------------------------------ 6. help, tutorial, about
@@ -269,34 +220,32 @@ public class PlaneScreensTests : IDisposable
 	{
 		Player p = Start("plane_main_menu");
 		Tap(p, "Settings");
+		// The TV build hides the calibration, performance and buttons layout pages.
+		string page = p.Screen();
+		Assert.DoesNotContain("Calibrate", page);
+		Assert.DoesNotContain("Performance", page);
+		Assert.DoesNotContain("Buttons", page);
 		Tap(p, "Pointer");
+		ClickAt(p, Drawn(r => r.kind == "Slider", 0), 0.75f);
+		ClickAt(p, Drawn(r => r.kind == "Slider", 1), 0.5f);
 		ClickAt(p, Drawn(r => r.kind == "Slider", 2), 0.25f);
-		Tap(p, "Buttons\nLayout");
-		ClickAt(p, Drawn(r => r.texture == "buttons_layout_1"));
-		Tap(p, "On");
-		Tap(p, "Back");
-		Tap(p, "Performance /\nBattery");
-		ClickAt(p, Drawn(r => r.kind.StartsWith("Toggle")));
-		Tap(p, "Back");
 		Tap(p, "Back");
 		p.Find("New Game");
 		Assert.Equal(5, PlayerPrefs.GetInt("controlls_type"));
-		Assert.Equal(1, PlayerPrefs.GetInt("buttons_layout_landscape"));
-		Assert.Equal(1, PlayerPrefs.GetInt("bomb_btn_visible"));
-		Assert.Equal(0, PlayerPrefs.GetInt("graphic_quality_new"));
+		float sensitivity = PlayerPrefs.GetFloat("relative_sensitivity");
+		Assert.True(sensitivity > 1f);
+		float music = PlayerPrefs.GetFloat("music_volume");
+		Assert.InRange(music, 0.45f, 0.55f);
 		float volume = PlayerPrefs.GetFloat("sound_volume");
 		Assert.InRange(volume, 0.2f, 0.3f);
 
 		// The next start reads them back.
-		gui_settings.s_buttons_layout = 0;
-		gui_settings.s_bomb_btn_visible = false;
-		gui_settings.s_quality = eQuality.QUALITY_NORMAL;
 		player_controller.SetControllsType(0);
+		gui_settings.s_relative_sensitivity = 1f;
 		new Host(p.Log.Add).Start("plane_main_menu");
-		Assert.Equal(1, gui_settings.s_buttons_layout);
-		Assert.True(gui_settings.s_bomb_btn_visible);
-		Assert.Equal(eQuality.QUALITY_LOW, gui_settings.s_quality);
 		Assert.Equal(5, player_controller.s_controlls_type);
+		Assert.Equal(sensitivity, gui_settings.s_relative_sensitivity);
+		Assert.Equal(music, gui_settings.GetMusicVolume());
 		Assert.Equal(gui_settings.s_volume_ratio * volume, AudioListener.volume, 4);
 	}
 
@@ -308,32 +257,6 @@ public class PlaneScreensTests : IDisposable
 		ClickAt(p, Drawn(r => r.kind == "Slider", 2), 0.5f);
 		Assert.InRange(AudioListener.volume, gui_settings.s_volume_ratio * 0.45f, gui_settings.s_volume_ratio * 0.55f);
 		Assert.True(GameObject.Find("button_sound").audio.isPlaying);
-	}
-
-	[Fact]
-	public void CalibrationSetsTheZeroPosition()
-	{
-		Player p = Start("plane_main_menu");
-		Tap(p, "Settings");
-		Tap(p, "Calibrate");
-		Assert.Contains("Hold Your Device at Desired Playing Angle", p.Screen());
-		Tap(p, "Done");
-		Tap(p, "Back");
-		float zero = PlayerPrefs.GetFloat("controlls_zero_pos");
-		Assert.NotEqual(-0.5f, zero);
-		Assert.InRange(zero, -0.95f, 0.1f);
-	}
-
-	[Fact]
-	public void DebugBuildClearsSettingsAndDeviceId()
-	{
-		globals.s_debug = true;
-		Player p = Start("plane_main_menu", "aig_device_id", "0123456789ABCDEF", "buttons_layout_landscape", 2);
-		Tap(p, "Settings");
-		Tap(p, "Buttons\nLayout");
-		Tap(p, "Clear Settings");
-		Assert.False(PlayerPrefs.HasKey("aig_device_id"));
-		Assert.False(PlayerPrefs.HasKey("buttons_layout_landscape"));
 	}
 
 	// ------------------------------------------------------------------ 8. shop
@@ -429,13 +352,6 @@ public class PlaneScreensTests : IDisposable
 		p.Run("key Escape", "frames 20");
 		Assert.True(player_controller.s_paused);
 		Tap(p, "Settings");
-		// A layout chosen in a level moves the HUD's buttons at once.
-		Tap(p, "Buttons\nLayout");
-		ClickAt(p, Drawn(r => r.texture == "buttons_layout_0"));
-		Tap(p, "On");
-		Assert.False(Pilot().gui_bomb_btn.Visible);
-		Tap(p, "Back");
-		Assert.True(Pilot().gui_bomb_btn.Visible);
 		Tap(p, "Back");
 		Tap(p, "Exit to menu");
 		Assert.Contains("Exit to menu?", p.Screen());
