@@ -1,35 +1,38 @@
 // Stand-in for the Prime31 GameKit plugin (the device's peer-to-peer GameKit service): no peers
-// are ever found. Each call the game makes is recorded in GameKitBinding.calls.
+// are ever found. Each call the game makes is printed as a "[gamekit] ..." line.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class GameKitBinding
 {
-	/// <summary>What the game asked of the service, in order.</summary>
-	public static readonly List<string> calls = new List<string>();
+	/// <summary>Prints what the game asked of the service.</summary>
+	static void Report(string call)
+	{
+		Engine.Log("[gamekit] " + call);
+	}
 
 	public static void showPeerPicker(bool includeOnlineChooser)
 	{
-		calls.Add("showPeerPicker " + includeOnlineChooser);
+		Report("peer picker shown" + (includeOnlineChooser ? ", with the online chooser" : ""));
 	}
 
 	public static void invalidateSession()
 	{
-		calls.Add("invalidateSession");
+		Report("session invalidated");
 		GameKitManager.connectedPeers.Clear();
 	}
 
 	/// <summary>Sends bytes to every connected peer: there are none here, so none receive them.</summary>
 	public static int sendRawDataToPeers(byte[] data)
 	{
-		calls.Add("sendRawData " + data.Length + " bytes to " + GameKitManager.connectedPeers.Count + " peers");
+		Report("raw send of " + data.Length + " bytes to " + GameKitManager.connectedPeers.Count + " peers");
 		return GameKitManager.connectedPeers.Count;
 	}
 
 	/// <summary>Sends bytes to one connected peer: false, as no peer is ever connected here.</summary>
 	public static bool sendRawDataToPeer(string peerId, byte[] data, bool reliable)
 	{
-		calls.Add("sendRawData " + data.Length + " bytes to " + peerId);
+		Report("raw send of " + data.Length + " bytes to " + peerId);
 		return GameKitManager.connectedPeers.Contains(peerId);
 	}
 }

@@ -63,7 +63,6 @@ namespace UnityEngine
 			Application.Reset();
 			Physics.Reset();
 			Random.Reset();
-			GameKitBinding.calls.Clear();
 			GameKitManager.connectedPeers.Clear();
 			GameCenterBinding.calls.Clear();
 			EtceteraBinding.calls.Clear();

@@ -73,6 +73,17 @@ public class PlaneJobsTests
 		p.Run("drag 200 400 300 400 20");
 		Assert.True(X > x0 + 10f);
 
+		// The gyro (type 0, the default): the device's tilt sets the aim point.
+		p = Mission();
+		p.Run("frames 150");
+		Vector3 level = Pc.GetRelPos();
+		p.Run("tilt 0 0 30", "frames 150");
+		Assert.True(Pc.GetRelPos().x < level.x - 10f);
+		p.Run("tilt 0 0 -30", "frames 150");
+		Assert.True(Pc.GetRelPos().x > level.x + 10f);
+		p.Run("tilt 20 0 0", "frames 150");
+		Assert.True(Pc.GetRelPos().z > level.z + 10f);
+
 		// Touch (type 6) steers to the finger; the gyro (type 0) does not follow it.
 		foreach (int type in new[] { 6, 0 })
 		{

@@ -84,11 +84,13 @@ public class ToolJobsTests
 		p.Click("Show Peer Picker");
 		p.Click("Send Raw Data to Peers");
 		p.Click("Invalidate Session");
-		Assert.Equal("showPeerPicker True", GameKitBinding.calls[0]);
-		Assert.Matches("^sendRawData [0-9]+ bytes to 0 peers$", GameKitBinding.calls[1]);
-		Assert.Equal("invalidateSession", GameKitBinding.calls[2]);
+		string[] calls = p.Log.Where(l => l.StartsWith("[gamekit] ")).ToArray();
+		Assert.Equal(3, calls.Length);
+		Assert.Equal("[gamekit] peer picker shown, with the online chooser", calls[0]);
+		Assert.Matches("^\\[gamekit\\] raw send of [0-9]+ bytes to 0 peers$", calls[1]);
+		Assert.Equal("[gamekit] session invalidated", calls[2]);
 		p.Click("Back to First Scene");
-		Assert.Equal("invalidateSession", GameKitBinding.calls.Last());
+		Assert.Equal("[gamekit] session invalidated", p.Log.Last(l => l.StartsWith("[gamekit] ")));
 		Assert.Equal(2, p.Log.Count(l => l == "[level] GameKitTestScene"));
 	}
 }
