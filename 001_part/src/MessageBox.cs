@@ -24,7 +24,7 @@ public class MessageBox : MonoBehaviour {
 		// runs automatically.
 		Awake();//get the gameobject
 		type = setType;
-		if(!initialized){//if we have not already made this messagebox/popup
+		if(!initialized || messageGO.transform.Find("Button") == null){//if we have not already made this messagebox/popup
 			if(type == messageType.error){
 				//Notification Camera: Must be created before button to allow the canvas to work
 				Camera messageCamera = messageGO.AddComponent(typeof(Camera)) as Camera; 

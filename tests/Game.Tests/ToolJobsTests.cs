@@ -16,6 +16,11 @@ public class ToolJobsTests
 		Assert.DoesNotContain("Quit", Engine.Recorded);
 		Assert.NotNull(GameObject.Find("Notification"));
 
+		// After a scene change the pop-up is built again.
+		Application.LoadLevel("MessageBox");
+		p.Run("frames 1", "send Popup Init OK Again Window Button notification");
+		Assert.Contains("\"Again\"", p.Screen());
+
 		p.Run("send Popup Init OK Fatal Window Button error");
 		Assert.Contains("\"Fatal\"", p.Screen());
 		p.Run("click 480 460", "frames 5");
