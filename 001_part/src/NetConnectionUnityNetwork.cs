@@ -352,8 +352,8 @@ public class NetConnectionUnityNetwork : NetConnection {
     void OnServerInitialized()
     {
         Debug.Log("OnServerInitialized");
-        // Allocated only once, so a second server init keeps the same view id already announced to
-        // peers.
+        // Allocated only when unset. The id is cleared on disconnect, so each new session gets a
+        // fresh one.
         if (_localNVID == NetworkViewID.unassigned)
         {
             _localNVID = Network.AllocateViewID();
@@ -585,6 +585,7 @@ public class NetConnectionUnityNetwork : NetConnection {
         Debug.Log("OnDisconnectedFromServer");
         _isConnected = false;
         _serverIP = string.Empty;
+        _localNVID = NetworkViewID.unassigned;
         try
         {
             // Can throw after the link is gone. Failure is logged and cleanup continues so the
