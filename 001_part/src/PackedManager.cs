@@ -168,11 +168,11 @@ public static class PackedManager {
 		case bundleGroups.AudioMusic://audio Music
 			AudioClip game = Resources.Load(rawPackagedResources + bundleGroupNames[(int)type] + "/Music_" + audioName) as AudioClip;
 			// Fallback when there is no music for the name. On the credits level it uses Track8;
-			// otherwise it strips the _Night suffix. Substring throws if the name has no _Night.
+			// otherwise it strips the _Night suffix when the name has one.
 			if(game == null){//some tracks inc night like trk9_night, this changes it to trk9 for the music
 				if(Application.loadedLevelName == "Track_Credits"){
 					audioName = "Track8";
-				} else {
+				} else if(audioName.Contains("_Night")) {
 					audioName = audioName.Substring(0, audioName.IndexOf("_Night"));
 				}
 				game = Resources.Load(rawPackagedResources + bundleGroupNames[(int)type] + "/Music_" + audioName) as AudioClip;
