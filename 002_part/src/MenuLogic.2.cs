@@ -266,7 +266,7 @@ public partial class MenuLogic : MonoBehaviour
     {
         // Setting time, enabling the state and calling Sample() puts the camera in that clip's
         // pose without playing it.
-        mainCamera.animation["Start-To-Quick"].time = mainCamera.animation["Garage-To-Cups"].length;
+        mainCamera.animation["Start-To-Quick"].time = mainCamera.animation["Start-To-Quick"].length;
         mainCamera.animation["Start-To-Quick"].enabled = true;
         mainCamera.animation.Sample();
         animated3DButtons.animation.Stop();
