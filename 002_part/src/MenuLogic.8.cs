@@ -350,7 +350,7 @@ public partial class MenuLogic : MonoBehaviour
 						return false;
 					}
 				}
-				menu.mainCamera.animation["Start-To-Quick"].time = menu.mainCamera.animation["Garage-To-Cups"].length;
+				menu.mainCamera.animation["Start-To-Quick"].time = menu.mainCamera.animation["Start-To-Quick"].length;
 				menu.mainCamera.animation["Start-To-Quick"].enabled = true;
 				menu.mainCamera.animation.Sample();
 				menu.animated3DButtons.animation.Stop();
