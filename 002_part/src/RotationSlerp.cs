@@ -33,8 +33,8 @@ public class RotationSlerp : MonoBehaviour
             this.default_start_rot = this.animated_object.rotation;
             this.StartMovement();
         }
-        // Without an animated_object, anim_time is still zeroed, so Update will try to rotate a
-        // missing transform.
+        // Without an animated_object, anim_time is still zeroed, so Update only waits out the
+        // animation length.
         this.anim_time = 0;
     }
 
@@ -44,7 +44,10 @@ public class RotationSlerp : MonoBehaviour
         {
             // SmoothStep eases both ends; with anim_length 1 and anim_time 0.5 the blend is
             // exactly halfway.
-            this.animated_object.rotation = Quaternion.Slerp(this.start_rot, this.end_rot, Mathf.SmoothStep((float)0, 1, this.anim_time / this.anim_length));
+            if (((UnityEngine.Object)this.animated_object))
+            {
+                this.animated_object.rotation = Quaternion.Slerp(this.start_rot, this.end_rot, Mathf.SmoothStep((float)0, 1, this.anim_time / this.anim_length));
+            }
             this.anim_time += Time.deltaTime;
         }
         else
