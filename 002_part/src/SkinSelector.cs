@@ -20,6 +20,8 @@ public class SkinSelector : MonoBehaviour
 	
 	private int presentSkin;
 	
+	private bool randomSkinSteps;
+	
 	public bool chooseSkinOnBoot = false;
 	
 	public bool isMenu = false;
@@ -41,7 +43,7 @@ public class SkinSelector : MonoBehaviour
 		if (!isMenu)
 		{
 			// Outside the menu, car 1 and car 2 first shift by -0.25 and -0.75, then take 0 to 3
-			// random skin steps.
+			// random skin steps unless the saved career skin is restored below.
 			Mesh__CarBody = ((MeshFilter) ((Component)this).transform.Find("CarBody").gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
 			if (car == 1)
 			{
@@ -51,11 +53,13 @@ public class SkinSelector : MonoBehaviour
 			{
 				skinCar(-0.75f);
 			}
-			int num = UnityEngine.Random.Range(0, 4);
+			int num = (P31Prefs.GetInt("careerCar") == car && chooseSkinOnBoot) ? 0 : UnityEngine.Random.Range(0, 4);
+			randomSkinSteps = true;
 			for (int i = 0; i < num; i++)
 			{
 				incrementSkin();
 			}
+			randomSkinSteps = false;
 		}
 		else
 		{
@@ -188,7 +192,10 @@ public class SkinSelector : MonoBehaviour
 			presentSkin++;
 			skinCar(0.25f);
 		}
-		P31Prefs.SetInt("careerSkin", presentSkin);
+		if (!randomSkinSteps)
+		{
+			P31Prefs.SetInt("careerSkin", presentSkin);
+		}
 		print(RuntimeServices.op_Addition("Skin set as ", presentSkin));
 	}
 	
