@@ -51,8 +51,8 @@ public class uv_shift_tiled : MonoBehaviour {
 				m_frame = 0;
 		
 			m_u_pos 		= u_offset + ((m_frame % u_tiles) * m_u_tile_shift);
-			// Rows run down from the top: frame 2 on a 2 by 2 sheet gives u 0, v 1 - 0.5 = 0.5.
-			m_v_pos 		= v_offset + 1.0f - (((m_frame /u_tiles)) * m_v_tile_shift);
+			// Rows run down from the top: frame 2 on a 2 by 2 sheet gives u 0, v 1 - 1 = 0.
+			m_v_pos 		= v_offset + 1.0f - (((m_frame /u_tiles) + 1) * m_v_tile_shift);
 		}
 				
 		renderer.sharedMaterial.mainTextureOffset = new Vector2(m_u_pos, m_v_pos);
