@@ -32,7 +32,9 @@ public class PositionLerp : MonoBehaviour {
 
         // Time fraction 0 to 1; with anim_length 2 and anim_time 0.5, the object sits a quarter of
         // the way.
-        animated_object.position = Vector3.Lerp(start_pos, end_pos, (anim_time / anim_length));
+        if(animated_object != null) {
+            animated_object.position = Vector3.Lerp(start_pos, end_pos, (anim_time / anim_length));
+        }
 
         anim_time += Time.deltaTime;
     }
