@@ -336,7 +336,7 @@ public partial class MenuLogic : MonoBehaviour
     }
 
 	/// <summary>
-	/// Sets the blend weights, then runs the menu start-up routine (cm in MenuLogic.8.cs) as a
+	/// Sets the blend weights, then runs the menu start-up routine (cm in MenuLogic.BooGenerators.cs) as a
 	/// coroutine.
 	/// </summary>
 	public virtual IEnumerator Start()
