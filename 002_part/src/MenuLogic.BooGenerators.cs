@@ -4,36 +4,35 @@ using System.Collections;
 public partial class MenuLogic : MonoBehaviour
 {
 	[System.Serializable]
-	internal sealed partial class cm : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed partial class StartGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal MenuLogic menu;
 		
-		public cm(MenuLogic self_)
+		public StartGenerator(MenuLogic self_)
 		{
 			menu = self_;
 		}
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new MenuLogic.cm.cn(menu);
+			return new MenuLogic.StartGenerator.StartEnumerator(menu);
 		}
 		
 		[System.Serializable]
-		internal sealed partial class cn : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed partial class StartEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
-			internal MenuLogic pr;
-			internal int pj;
-			internal UIButton pk;
-			internal string pl;
-			internal string pm;
-			internal float pn;
-			internal UnityEngine.Vector3 po;
-			internal float pp;
-			internal UnityEngine.Vector3 pq;
+			internal MenuLogic menu;
+			internal int i;
+			internal UIButton pipTemplate;
+			internal string loginPanelName;
+			internal string playerName;
+			internal float spawnHeight;
+			internal UnityEngine.Vector3 spawnPosition;
+			internal UnityEngine.Vector3 lapRecordPosition;
 			
-			public cn(MenuLogic self_)
+			public StartEnumerator(MenuLogic self_)
 			{
-				pr = self_;
+				menu = self_;
 			}
 			
 			/// <summary>
@@ -55,7 +54,7 @@ public partial class MenuLogic : MonoBehaviour
 					
 					case 2: 
 					{
-						pr.StartCoroutine_Auto(pr.jumpToCups());
+						menu.StartCoroutine_Auto(menu.jumpToCups());
 						return false;
 					}
 				}
@@ -71,137 +70,134 @@ public partial class MenuLogic : MonoBehaviour
 					UnityEngine.Camera.main.audio.enabled = true;
 				}
 				UnityEngine.Debug.Log(UnityEngine.Application.systemLanguage);
-				pr.versionDisplay.text = "Version 1.7.1";
+				menu.versionDisplay.text = "Version 1.7.1";
 				if (GameManager.isPC)
 				{
 					// On PC careerCash is overwritten on every start, before the price colouring
 					// compares against it.
 					GameManager.careerCash = 50000;
 				}
-				pr.currentCar = P31Prefs.GetInt("careerCar", 0);
+				menu.currentCar = P31Prefs.GetInt("careerCar", 0);
 				// Brings an out-of-range saved index back to 0 and saves that, so later reads
 				// agree.
-				if (pr.currentCar >= pr.carResourceName.Length || pr.currentCar < 0)
+				if (menu.currentCar >= menu.carResourceName.Length || menu.currentCar < 0)
 				{
-					pr.currentCar = 0;
-					P31Prefs.SetInt("careerCar", pr.currentCar);
+					menu.currentCar = 0;
+					P31Prefs.SetInt("careerCar", menu.currentCar);
 				}
-				pr.restorePaint();
-				pr.LockCars();
-				pr.buildSelectPips();
-				pr.syncPips();
-				pr.hidePips();
-				pr.buildTrackSelectPips();
-				pr.syncTrackPips();
-				pr.hideTrackPips();
-				pr.buildQRCarPips();
-				pr.syncQRCarPips();
-				pr.hideQRPips();
-				pr.syncroniseOptions();
+				menu.restorePaint();
+				menu.LockCars();
+				menu.buildSelectPips();
+				menu.syncPips();
+				menu.hidePips();
+				menu.buildTrackSelectPips();
+				menu.syncTrackPips();
+				menu.hideTrackPips();
+				menu.buildQRCarPips();
+				menu.syncQRCarPips();
+				menu.hideQRPips();
+				menu.syncroniseOptions();
 				// This is cleared at the end, or earlier on the cup branch only when Credits is
 				// nonzero.
 				MenuLogic.isBusy = true;
 				if (GameManager.isHD)
 				{
-					pr.optionsSelectionObjectPos[0].x = pr.optionsSelectionObjectPos[0].x + 1;
-					pr.optionsSelectionObjectPos[2].x = pr.optionsSelectionObjectPos[2].x - 1;
+					menu.optionsSelectionObjectPos[0].x = menu.optionsSelectionObjectPos[0].x + 1;
+					menu.optionsSelectionObjectPos[2].x = menu.optionsSelectionObjectPos[2].x - 1;
 				}
 				// Records the floor positions once. Index 1 is the centre (visible) slot, and 0
 				// and 2 are where the lift travels. Later moves reset positions from these, not
 				// from the live floors.
-				pr.elevatorFloorReset = new UnityEngine.Vector3[pr.elevator.Length];
+				menu.elevatorFloorReset = new UnityEngine.Vector3[menu.elevator.Length];
 				// Slot 0 holds the car on view and slot 1 the incoming car during a lift move.
-				pr.loadedCars = new UnityEngine.Transform[2];
-				for (pj = 0; pj < pr.elevator.Length; ++pj)
+				menu.loadedCars = new UnityEngine.Transform[2];
+				for (i = 0; i < menu.elevator.Length; ++i)
 				{
-					pr.elevatorFloorReset[pj] = pr.elevator[pj].position;
+					menu.elevatorFloorReset[i] = menu.elevator[i].position;
 				}
-				pr.elevatorDummy.position = pr.elevatorFloorReset[1];
-				pr.loadedCars[0] = (UnityEngine.Transform)UnityEngine.Object.Instantiate((UnityEngine.Transform)UnityEngine.Resources.Load(pr.carResourceName[pr.currentCar], typeof(UnityEngine.Transform)));
-				pr.loadedCars[0].position = pr.elevator[1].position;
+				menu.elevatorDummy.position = menu.elevatorFloorReset[1];
+				menu.loadedCars[0] = (UnityEngine.Transform)UnityEngine.Object.Instantiate((UnityEngine.Transform)UnityEngine.Resources.Load(menu.carResourceName[menu.currentCar], typeof(UnityEngine.Transform)));
+				menu.loadedCars[0].position = menu.elevator[1].position;
 				// Cars sit this far below their floor's position. Example: floor y 5.0 gives car y
 				// 2.8104243.
-				pr.spawnOffset = 0 - 2.1895757F;
-				pn = pr.loadedCars[0].position.y + pr.spawnOffset;
+				menu.spawnOffset = 0 - 2.1895757F;
+				spawnHeight = menu.loadedCars[0].position.y + menu.spawnOffset;
 				// Transform.position returns a Vector3 struct, so it must be copied, changed and
 				// assigned back.
-				po = pr.loadedCars[0].position;
-				pp = pn;
-				po.y = pp;
-				pq = po;
-				pr.loadedCars[0].position = pq;
-				pr.GetUpgradeLevelsForCar(pr.currentCar);
-				pr.carName.Text = GameManager.carDisplayName[pr.currentCar];
-				pr.checkLockButtons(false);
+				spawnPosition = menu.loadedCars[0].position;
+				spawnPosition.y = spawnHeight;
+				menu.loadedCars[0].position = spawnPosition;
+				menu.GetUpgradeLevelsForCar(menu.currentCar);
+				menu.carName.Text = GameManager.carDisplayName[menu.currentCar];
+				menu.checkLockButtons(false);
 				// The price shows only when the cached unlock flag, keyed by display name plus
 				// "_unlocked", is 0 and the price is not -1. It is red when the price exceeds
 				// careerCash and green otherwise.
-				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(pr.cachedCarUnlocks[Boo.Lang.Runtime.RuntimeServices.op_Addition(GameManager.carDisplayName[pr.currentCar], "_unlocked")], 0) && GameManager.carPurchasePrice[pr.currentCar] != -1)
+				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(menu.cachedCarUnlocks[Boo.Lang.Runtime.RuntimeServices.op_Addition(GameManager.carDisplayName[menu.currentCar], "_unlocked")], 0) && GameManager.carPurchasePrice[menu.currentCar] != -1)
 				{
-					pr.textUnlockPrice.Text = Boo.Lang.Runtime.RuntimeServices.op_Addition("$", GameManager.carPurchasePrice[pr.currentCar]);
-					if (GameManager.carPurchasePrice[pr.currentCar] > GameManager.careerCash)
+					menu.textUnlockPrice.Text = Boo.Lang.Runtime.RuntimeServices.op_Addition("$", GameManager.carPurchasePrice[menu.currentCar]);
+					if (GameManager.carPurchasePrice[menu.currentCar] > GameManager.careerCash)
 					{
-						pr.textUnlockPrice.Color = new UnityEngine.Color(0.7764706F, 0.24313726F, 0.23137255F);
+						menu.textUnlockPrice.Color = new UnityEngine.Color(0.7764706F, 0.24313726F, 0.23137255F);
 					}
 					else
 					{
-						pr.textUnlockPrice.Color = new UnityEngine.Color(0.62352943F, 0.8980392F, 0.62352943F);
+						menu.textUnlockPrice.Color = new UnityEngine.Color(0.62352943F, 0.8980392F, 0.62352943F);
 					}
 				}
 				// Element 0 is the template. The loop replaces all 20 slots, slot 0 included, with
 				// inactive clones, so the array needs at least 20 entries.
-				pk = pr.carStatUpgradePip[0];
-				pk.transform.parent = pr.carStatUpgradePip[0].transform.parent;
-				pk.transform.position = pr.carStatUpgradePip[0].transform.position;
-				pk.transform.rotation = pr.carStatUpgradePip[0].transform.rotation;
-				for (pj = 0; pj < 20; ++pj)
+				pipTemplate = menu.carStatUpgradePip[0];
+				pipTemplate.transform.parent = menu.carStatUpgradePip[0].transform.parent;
+				pipTemplate.transform.position = menu.carStatUpgradePip[0].transform.position;
+				pipTemplate.transform.rotation = menu.carStatUpgradePip[0].transform.rotation;
+				for (i = 0; i < 20; ++i)
 				{
-					pr.carStatUpgradePip[pj] = (UIButton)UnityEngine.Object.Instantiate(pk, new UnityEngine.Vector3(0, 0, 0), UnityEngine.Quaternion.identity);
-					pr.carStatUpgradePip[pj].transform.parent = pk.transform.parent;
-					pr.carStatUpgradePip[pj].transform.position = pk.transform.position;
-					pr.carStatUpgradePip[pj].transform.rotation = pk.transform.rotation;
-					pr.carStatUpgradePip[pj].transform.localScale = new UnityEngine.Vector3(1, 1, 1);
-					pr.carStatUpgradePip[pj].gameObject.active = false;
+					menu.carStatUpgradePip[i] = (UIButton)UnityEngine.Object.Instantiate(pipTemplate, new UnityEngine.Vector3(0, 0, 0), UnityEngine.Quaternion.identity);
+					menu.carStatUpgradePip[i].transform.parent = pipTemplate.transform.parent;
+					menu.carStatUpgradePip[i].transform.position = pipTemplate.transform.position;
+					menu.carStatUpgradePip[i].transform.rotation = pipTemplate.transform.rotation;
+					menu.carStatUpgradePip[i].transform.localScale = new UnityEngine.Vector3(1, 1, 1);
+					menu.carStatUpgradePip[i].gameObject.active = false;
 				}
 				// Only the template's renderer is hidden. Its object stays active.
-				pk.gameObject.renderer.enabled = false;
-				pr.careerRaceScreen = UnityEngine.GameObject.Find("CareerRaceScreen");
-				pr.quickRaceScreen = UnityEngine.GameObject.Find("QuickRaceScreen");
+				pipTemplate.gameObject.renderer.enabled = false;
+				menu.careerRaceScreen = UnityEngine.GameObject.Find("CareerRaceScreen");
+				menu.quickRaceScreen = UnityEngine.GameObject.Find("QuickRaceScreen");
 				UnityEngine.AudioListener.volume = 1;
-				pl = string.Empty;
+				loginPanelName = string.Empty;
 				if (GameManager.isDroid)
 				{
-					pl = "Panel-Login-Android";
+					loginPanelName = "Panel-Login-Android";
 				}
 				else
 				{
-					pl = "Panel-Login-IOS";
+					loginPanelName = "Panel-Login-IOS";
 				}
-				pr.loginPanel = (UIBistateInteractivePanel)UnityEngine.GameObject.Find(pl).GetComponent(typeof(UIBistateInteractivePanel));
-				pm = UnityEngine.PlayerPrefs.GetString("playerName", "Enter Name");
+				menu.loginPanel = (UIBistateInteractivePanel)UnityEngine.GameObject.Find(loginPanelName).GetComponent(typeof(UIBistateInteractivePanel));
+				playerName = UnityEngine.PlayerPrefs.GetString("playerName", "Enter Name");
 				// The panel is switched on only while its name text is set, and is left inactive
 				// afterwards. "Enter Name" shows when no name is saved.
-				pr.loginPanel.transform.gameObject.active = true;
-				((SpriteText)pr.loginPanel.transform.Find("Textbox/control_text").GetComponent(typeof(SpriteText))).Text = pm;
-				pr.loginPanel.transform.gameObject.active = false;
+				menu.loginPanel.transform.gameObject.active = true;
+				((SpriteText)menu.loginPanel.transform.Find("Textbox/control_text").GetComponent(typeof(SpriteText))).Text = playerName;
+				menu.loginPanel.transform.gameObject.active = false;
 				if (!GameManager.isHD)
 				{
 					// 10F makes the division floating point. With ints, 1024/768 would give 1.
 					// Example: 1024x768 gives 0.715 * 13.333 = 9.533.
-					pp = 0.715F * (10F * UnityEngine.Screen.width / UnityEngine.Screen.height);
-					pq = pr.quickRaceTrackLapRecord.gameObject.transform.localPosition;
-					pq.x = pp;
-					pr.quickRaceTrackLapRecord.gameObject.transform.localPosition = pq;
+					lapRecordPosition = menu.quickRaceTrackLapRecord.gameObject.transform.localPosition;
+					lapRecordPosition.x = 0.715F * (10F * UnityEngine.Screen.width / UnityEngine.Screen.height);
+					menu.quickRaceTrackLapRecord.gameObject.transform.localPosition = lapRecordPosition;
 				}
 				if (GameManager.mainMenu_LaunchAtQuickRaceTrackSelect)
 				{
 					GameManager.mainMenu_LaunchAtQuickRaceTrackSelect = false;
 					// race_Track is 1-based and currentQuickMap is 0-based.
-					pr.currentQuickMap = GameManager.race_Track - 1;
-					pr.currentQuickCar = GameManager.localPlayer.carType;
+					menu.currentQuickMap = GameManager.race_Track - 1;
+					menu.currentQuickCar = GameManager.localPlayer.carType;
 					// The stored skin is 0-based and quickCarSkin is 1-based.
-					pr.quickCarSkin = P31Prefs.GetInt("P1_QRSkinTemp", 0) + 1;
-					pr.StartCoroutine_Auto(pr.jumpToQRTrackSelect());
+					menu.quickCarSkin = P31Prefs.GetInt("P1_QRSkinTemp", 0) + 1;
+					menu.StartCoroutine_Auto(menu.jumpToQRTrackSelect());
 				}
 				else
 				{
@@ -212,31 +208,31 @@ public partial class MenuLogic : MonoBehaviour
 							MenuLogic.isBusy = false;
 						}
 						GameManager.mainMenu_LaunchAtCareerCupSelect = false;
-						pr.currentQuickMap = GameManager.race_Track - 1;
-						pr.currentQuickCar = GameManager.localPlayer.carType;
+						menu.currentQuickMap = GameManager.race_Track - 1;
+						menu.currentQuickCar = GameManager.localPlayer.carType;
 						return Yield(2, new UnityEngine.WaitForSeconds(0.2F));
 					}
 					// The flag is consumed once here. It skips the main-menu intro so a return to
 					// multiplayer does not replay it.
-					if (pr.mainMenu_LaunchAtMultiplayer)
+					if (menu.mainMenu_LaunchAtMultiplayer)
 					{
-						pr.mainMenu_LaunchAtMultiplayer = false;
+						menu.mainMenu_LaunchAtMultiplayer = false;
 					}
 					else
 					{
-						pr.StartCoroutine_Auto(pr.animMainMenu(0, 1.3F));
+						menu.StartCoroutine_Auto(menu.animMainMenu(0, 1.3F));
 					}
 				}
 				// The stored key makes the achievement fire at most once, and only while Game
 				// Center is active. carDisplayName needs at least 12 entries.
-				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(pr.cachedCarUnlocks[Boo.Lang.Runtime.RuntimeServices.op_Addition(GameManager.carDisplayName[11], "_unlocked")], 1) && !CryptoManager.HasKey("unlockedSanta") && SocialKit.isGameCenterActive)
+				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(menu.cachedCarUnlocks[Boo.Lang.Runtime.RuntimeServices.op_Addition(GameManager.carDisplayName[11], "_unlocked")], 1) && !CryptoManager.HasKey("unlockedSanta") && SocialKit.isGameCenterActive)
 				{
 					SocialKit.UnlockAchievement("HoHoHo");
 					CryptoManager.SetInt("unlockedSanta", 1);
 				}
 				MenuLogic.isBusy = false;
-				pr.WriteCarOwnershipToString();
-				pr.genericLock.active = false;
+				menu.WriteCarOwnershipToString();
+				menu.genericLock.active = false;
 				YieldDefault(1);
 				return false;
 			}
@@ -249,13 +245,13 @@ public partial class MenuLogic : MonoBehaviour
 	/// Waits delay seconds, then refreshes the car pips once.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class co : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class SyncPipsGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal float delay;
 		
 		internal MenuLogic menu;
 		
-		public co(float delay, MenuLogic self_)
+		public SyncPipsGenerator(float delay, MenuLogic self_)
 		{
 			this.delay = delay;
 			menu = self_;
@@ -263,17 +259,17 @@ public partial class MenuLogic : MonoBehaviour
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new MenuLogic.co.cp(delay, menu);
+			return new MenuLogic.SyncPipsGenerator.SyncPipsEnumerator(delay, menu);
 		}
 		
 		[System.Serializable]
-		internal sealed class cp : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class SyncPipsEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal float delay;
 			
 			internal MenuLogic menu;
 			
-			public cp(float delay, MenuLogic self_)
+			public SyncPipsEnumerator(float delay, MenuLogic self_)
 			{
 				this.delay = delay;
 				menu = self_;
@@ -307,26 +303,26 @@ public partial class MenuLogic : MonoBehaviour
 	/// animating it.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class cq : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class JumpToQRTrackSelectGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal MenuLogic menu;
 		
-		public cq(MenuLogic self_)
+		public JumpToQRTrackSelectGenerator(MenuLogic self_)
 		{
 			menu = self_;
 		}
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new MenuLogic.cq.cr(menu);
+			return new MenuLogic.JumpToQRTrackSelectGenerator.JumpToQRTrackSelectEnumerator(menu);
 		}
 		
 		[System.Serializable]
-		internal sealed class cr : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class JumpToQRTrackSelectEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal MenuLogic menu;
 			
-			public cr(MenuLogic self_)
+			public JumpToQRTrackSelectEnumerator(MenuLogic self_)
 			{
 				menu = self_;
 			}
@@ -369,26 +365,26 @@ public partial class MenuLogic : MonoBehaviour
 	/// Jumps straight to cup select with the camera posed at the end of Garage-To-Cups.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class cs : Boo.Lang.GenericGenerator<UnityEngine.Coroutine>
+	internal sealed class JumpToCupsGenerator : Boo.Lang.GenericGenerator<UnityEngine.Coroutine>
 	{
 		internal MenuLogic menu;
 		
-		public cs(MenuLogic self_)
+		public JumpToCupsGenerator(MenuLogic self_)
 		{
 			menu = self_;
 		}
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.Coroutine> GetEnumerator()
 		{
-			return new MenuLogic.cs.ct(menu);
+			return new MenuLogic.JumpToCupsGenerator.JumpToCupsEnumerator(menu);
 		}
 		
 		[System.Serializable]
-		internal sealed class ct : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.Coroutine>, System.Collections.IEnumerator
+		internal sealed class JumpToCupsEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.Coroutine>, System.Collections.IEnumerator
 		{
 			internal MenuLogic menu;
 			
-			public ct(MenuLogic self_)
+			public JumpToCupsEnumerator(MenuLogic self_)
 			{
 				menu = self_;
 			}
@@ -437,16 +433,16 @@ public partial class MenuLogic : MonoBehaviour
 	}
 	public virtual IEnumerator moveElevator(int dir)
 	{
-		return new dg(dir, this).GetEnumerator();
+		return new MoveElevatorGenerator(dir, this).GetEnumerator();
 	}
 	[System.Serializable]
-	internal sealed class dg : Boo.Lang.GenericGenerator<object>
+	internal sealed class MoveElevatorGenerator : Boo.Lang.GenericGenerator<object>
 	{
 		internal int dir;
 		
 		internal MenuLogic menu;
 		
-		public dg(int dir, MenuLogic self_)
+		public MoveElevatorGenerator(int dir, MenuLogic self_)
 		{
 			this.dir = dir;
 			menu = self_;
@@ -454,11 +450,11 @@ public partial class MenuLogic : MonoBehaviour
 		
 		public override System.Collections.Generic.IEnumerator<object> GetEnumerator()
 		{
-			return new MenuLogic.dg.dh(dir, menu);
+			return new MenuLogic.MoveElevatorGenerator.MoveElevatorEnumerator(dir, menu);
 		}
 		
 		[System.Serializable]
-		internal sealed class dh : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed class MoveElevatorEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			internal UnityEngine.Vector3 target;
 			
@@ -482,7 +478,7 @@ public partial class MenuLogic : MonoBehaviour
 			
 			internal MenuLogic menu;
 			
-			public dh(int dir, MenuLogic self_)
+			public MoveElevatorEnumerator(int dir, MenuLogic self_)
 			{
 				this.dir = dir;
 				menu = self_;
@@ -629,13 +625,13 @@ public partial class MenuLogic : MonoBehaviour
 	/// tutorialCareer is not written.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class di : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class OpenCareerPanelsGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal bool requireTute;
 		
 		internal MenuLogic menu;
 		
-		public di(bool requireTute, MenuLogic self_)
+		public OpenCareerPanelsGenerator(bool requireTute, MenuLogic self_)
 		{
 			this.requireTute = requireTute;
 			menu = self_;
@@ -643,17 +639,17 @@ public partial class MenuLogic : MonoBehaviour
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new MenuLogic.di.dj(requireTute, menu);
+			return new MenuLogic.OpenCareerPanelsGenerator.OpenCareerPanelsEnumerator(requireTute, menu);
 		}
 		
 		[System.Serializable]
-		internal sealed class dj : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class OpenCareerPanelsEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal bool requireTute;
 			
 			internal MenuLogic menu;
 			
-			public dj(bool requireTute, MenuLogic self_)
+			public OpenCareerPanelsEnumerator(bool requireTute, MenuLogic self_)
 			{
 				this.requireTute = requireTute;
 				menu = self_;
@@ -748,26 +744,26 @@ public partial class MenuLogic : MonoBehaviour
 	/// completes.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class dk : Boo.Lang.GenericGenerator<UnityEngine.Coroutine>
+	internal sealed class GotoColdStartFeedbackGenerator : Boo.Lang.GenericGenerator<UnityEngine.Coroutine>
 	{
 		internal MenuLogic menu;
 		
-		public dk(MenuLogic self_)
+		public GotoColdStartFeedbackGenerator(MenuLogic self_)
 		{
 			menu = self_;
 		}
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.Coroutine> GetEnumerator()
 		{
-			return new MenuLogic.dk.dl(menu);
+			return new MenuLogic.GotoColdStartFeedbackGenerator.GotoColdStartFeedbackEnumerator(menu);
 		}
 		
 		[System.Serializable]
-		internal sealed class dl : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.Coroutine>, System.Collections.IEnumerator
+		internal sealed class GotoColdStartFeedbackEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.Coroutine>, System.Collections.IEnumerator
 		{
 			internal MenuLogic menu;
 			
-			public dl(MenuLogic self_)
+			public GotoColdStartFeedbackEnumerator(MenuLogic self_)
 			{
 				menu = self_;
 			}
@@ -814,26 +810,26 @@ public partial class MenuLogic : MonoBehaviour
 	/// Waits one second, then picks the multiplayer feedback.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class dp : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class RetryChooseMultiplayerFeedbackGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal MenuLogic menu;
 		
-		public dp(MenuLogic self_)
+		public RetryChooseMultiplayerFeedbackGenerator(MenuLogic self_)
 		{
 			menu = self_;
 		}
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new MenuLogic.dp.dq(menu);
+			return new MenuLogic.RetryChooseMultiplayerFeedbackGenerator.RetryChooseMultiplayerFeedbackEnumerator(menu);
 		}
 		
 		[System.Serializable]
-		internal sealed class dq : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class RetryChooseMultiplayerFeedbackEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal MenuLogic menu;
 			
-			public dq(MenuLogic self_)
+			public RetryChooseMultiplayerFeedbackEnumerator(MenuLogic self_)
 			{
 				menu = self_;
 			}
@@ -865,13 +861,13 @@ public partial class MenuLogic : MonoBehaviour
 	/// Shows a lobby notice with UI input blocked for timeToWait seconds.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class dr : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class LockGUIBeforeConnectionGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal float timeToWait;
 		
 		internal MenuLogic menu;
 		
-		public dr(float timeToWait, MenuLogic self_)
+		public LockGUIBeforeConnectionGenerator(float timeToWait, MenuLogic self_)
 		{
 			this.timeToWait = timeToWait;
 			menu = self_;
@@ -879,17 +875,17 @@ public partial class MenuLogic : MonoBehaviour
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new MenuLogic.dr.ds(timeToWait, menu);
+			return new MenuLogic.LockGUIBeforeConnectionGenerator.LockGUIBeforeConnectionEnumerator(timeToWait, menu);
 		}
 		
 		[System.Serializable]
-		internal sealed class ds : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class LockGUIBeforeConnectionEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal float timeToWait;
 			
 			internal MenuLogic menu;
 			
-			public ds(float timeToWait, MenuLogic self_)
+			public LockGUIBeforeConnectionEnumerator(float timeToWait, MenuLogic self_)
 			{
 				this.timeToWait = timeToWait;
 				menu = self_;
@@ -923,34 +919,34 @@ public partial class MenuLogic : MonoBehaviour
 		
 	}
 	[System.Serializable]
-	internal sealed partial class dt : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed partial class DelayedMenuChangeGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
-		internal MultiplayerGUIState sf;
+		internal MultiplayerGUIState menuToChangeTo;
 		
-		internal MenuLogic sg;
+		internal MenuLogic menu;
 		
-		public dt(MultiplayerGUIState menuToChangeTo, MenuLogic self_)
+		public DelayedMenuChangeGenerator(MultiplayerGUIState menuToChangeTo, MenuLogic self_)
 		{
-			sf = menuToChangeTo;
-			sg = self_;
+			this.menuToChangeTo = menuToChangeTo;
+			menu = self_;
 		}
 		
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new MenuLogic.dt.du(sf, sg);
+			return new MenuLogic.DelayedMenuChangeGenerator.DelayedMenuChangeEnumerator(menuToChangeTo, menu);
 		}
 		
 		[System.Serializable]
-		internal sealed partial class du : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed partial class DelayedMenuChangeEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
-			internal MultiplayerGUIState sh;
+			internal MultiplayerGUIState menuToChangeTo;
 			
-			internal MenuLogic si;
+			internal MenuLogic menu;
 			
-			public du(MultiplayerGUIState menuToChangeTo, MenuLogic self_)
+			public DelayedMenuChangeEnumerator(MultiplayerGUIState menuToChangeTo, MenuLogic self_)
 			{
-				sh = menuToChangeTo;
-				si = self_;
+				this.menuToChangeTo = menuToChangeTo;
+				menu = self_;
 			}
 			
 			/// <summary>
@@ -967,7 +963,7 @@ public partial class MenuLogic : MonoBehaviour
 					
 					case 2: 
 					{
-						si.MPMenuNewState(sh);
+						menu.MPMenuNewState(menuToChangeTo);
 						YieldDefault(1);
 						return false;
 					}

@@ -336,13 +336,13 @@ public partial class MenuLogic : MonoBehaviour
     }
 
 	/// <summary>
-	/// Sets the blend weights, then runs the menu start-up routine (cm in MenuLogic.BooGenerators.cs) as a
-	/// coroutine.
+	/// Sets the blend weights, then runs the menu start-up routine (StartGenerator in
+	/// MenuLogic.BooGenerators.cs) as a coroutine.
 	/// </summary>
 	public virtual IEnumerator Start()
 	{
 		QualitySettings.blendWeights = BlendWeights.FourBones;
-		return new cm(this).GetEnumerator();
+		return new StartGenerator(this).GetEnumerator();
 	}
 
     /// <summary>
