@@ -31,12 +31,7 @@ public class CupResults_EZ : MonoBehaviour
         Script__GameUIHandler = (GameUIHandler)GameObject.Find("/UI_InGame(Clone)").GetComponent(typeof(GameUIHandler));
         GameLogic = GameObject.Find("/GameLogic").GetComponent(typeof(Base_GameLogic_NEW)) as Base_GameLogic_NEW;
 
-        GameObject tempObject = null;
-
-        int timesPlayed;
-
-
-        timesPlayed = CryptoManager.GetInt(string.Empty + Application.loadedLevelName + "_cupResults");
+        int timesPlayed = CryptoManager.GetInt(string.Empty + Application.loadedLevelName + "_cupResults");
         CryptoManager.SetInt(string.Empty + Application.loadedLevelName + "_cupResults", (timesPlayed + 1));
 
 
@@ -55,9 +50,7 @@ public class CupResults_EZ : MonoBehaviour
     public void setTrophy(int pos)
     {
 
-        string levelText = null;
-
-        levelText = string.Empty;
+        string levelText = string.Empty;
 
         if (pos == 0) levelText = "1st";
         if (pos == 1) levelText = "2nd";
@@ -254,8 +247,6 @@ public class CupResults_EZ : MonoBehaviour
     /// </summary>
     public IEnumerator RestartRace()
     {
-
-        int postRaceCountdown = -1;
 
         GameManager.showLoadingScreen(GameManager.levelLoadingScreenNameString(GameManager.race_Track));
 

@@ -153,10 +153,9 @@ public class GameUIHandler : MonoBehaviour
 
 	public virtual IEnumerator OnApplicationPause(bool paused)
 	{
-		bool flag = true;
 		// Pausing through the app going into the background is only done mid-race, once the game
 		// logic allows pausing.
-		if (!raceIsFinished && Base_GameLogic_NEW.pauseReady == flag && paused)
+		if (!raceIsFinished && Base_GameLogic_NEW.pauseReady && paused)
 		{
 			GlobalEventController.PauseGame(pause: true);
 		}
@@ -185,28 +184,28 @@ public class GameUIHandler : MonoBehaviour
 		UI_Root.localScale = new Vector3(UI_Root.localScale.x, zoomFactor, UI_Root.localScale.z);
 		// The y-rotation of the spawn's parent is truncated to an int, so only exact 0 or 180
 		// match those branches; all other angles fall into the last two cases.
-		int num = (int)GameObject.Find("RaceSpawn1").transform.parent.localEulerAngles.y;
-		if (GameManager.race_Reverse && num == 0)
+		int spawnParentAngleY = (int)GameObject.Find("RaceSpawn1").transform.parent.localEulerAngles.y;
+		if (GameManager.race_Reverse && spawnParentAngleY == 0)
 		{
 			controlWheelAngle = GameObject.Find("Main Camera").transform.localEulerAngles.y - (GameObject.Find("RaceSpawn_Reverse1").transform.localEulerAngles.y + 90f) - GameObject.Find("RaceSpawn_Reverse1").transform.parent.localEulerAngles.y - GameObject.Find("RaceSpawn_Reverse1").transform.parent.parent.localEulerAngles.y;
 		}
-		if (GameManager.race_Reverse && num == 180)
+		if (GameManager.race_Reverse && spawnParentAngleY == 180)
 		{
 			controlWheelAngle = GameObject.Find("Main Camera").transform.localEulerAngles.y - (GameObject.Find("RaceSpawn_Reverse1").transform.localEulerAngles.y + 90f) - GameObject.Find("RaceSpawn_Reverse1").transform.parent.localEulerAngles.y - GameObject.Find("RaceSpawn_Reverse1").transform.parent.parent.localEulerAngles.y;
 		}
-		if (!GameManager.race_Reverse && num == 0)
+		if (!GameManager.race_Reverse && spawnParentAngleY == 0)
 		{
 			controlWheelAngle = GameObject.Find("Main Camera").transform.localEulerAngles.y - (GameObject.Find("RaceSpawn1").transform.localEulerAngles.y + 90f) - GameObject.Find("RaceSpawn1").transform.parent.localEulerAngles.y - GameObject.Find("RaceSpawn_Reverse1").transform.parent.parent.localEulerAngles.y;
 		}
-		if (!GameManager.race_Reverse && num == 180)
+		if (!GameManager.race_Reverse && spawnParentAngleY == 180)
 		{
 			controlWheelAngle = GameObject.Find("Main Camera").transform.localEulerAngles.y - (GameObject.Find("RaceSpawn1").transform.localEulerAngles.y + 90f) - GameObject.Find("RaceSpawn1").transform.parent.localEulerAngles.y - GameObject.Find("RaceSpawn_Reverse1").transform.parent.parent.localEulerAngles.y;
 		}
-		if (GameManager.race_Reverse && num != 0 && num != 180)
+		if (GameManager.race_Reverse && spawnParentAngleY != 0 && spawnParentAngleY != 180)
 		{
 			controlWheelAngle = GameObject.Find("Main Camera").transform.localEulerAngles.y - (GameObject.Find("RaceSpawn_Reverse1").transform.localEulerAngles.y + 90f) - GameObject.Find("RaceSpawn_Reverse1").transform.parent.localEulerAngles.y - GameObject.Find("RaceSpawn_Reverse1").transform.parent.parent.localEulerAngles.y;
 		}
-		if (!GameManager.race_Reverse && num != 0 && num != 180)
+		if (!GameManager.race_Reverse && spawnParentAngleY != 0 && spawnParentAngleY != 180)
 		{
 			controlWheelAngle = GameObject.Find("Main Camera").transform.localEulerAngles.y - (GameObject.Find("RaceSpawn1").transform.localEulerAngles.y + 90f) - GameObject.Find("RaceSpawn1").transform.parent.localEulerAngles.y - GameObject.Find("RaceSpawn_Reverse1").transform.parent.parent.localEulerAngles.y;
 		}
@@ -310,79 +309,79 @@ public class GameUIHandler : MonoBehaviour
 		{
 			GameLogic.postRaceCountdownFinished = true;
 		}
-		string text = string.Empty;
-		bool flag = false;
+		string trackName = string.Empty;
+		bool isDayTime = false;
 		// The display name is expected to hold a "(" with a suffix, e.g. "Harbour (Day)"; without
-		// a "(" array[1] throws, and the Substring drops the one character before it, normally the
+		// a "(" nameParts[1] throws, and the Substring drops the one character before it, normally the
 		// space.
-		text = text + string.Empty + GameManager.levelDisplayNameString(GameManager.race_Track);
-		string[] array = text.Split('(');
+		trackName = trackName + string.Empty + GameManager.levelDisplayNameString(GameManager.race_Track);
+		string[] nameParts = trackName.Split('(');
 		// Keeps only the track name before the bracket, so "Harbour (Day)" becomes "Harbour".
-		text = array[0].Substring(0, array[0].Length - 1);
+		trackName = nameParts[0].Substring(0, nameParts[0].Length - 1);
 		// The day or night flag is taken from the text in brackets: any suffix containing "Day"
 		// counts as daytime.
-		if (array[1].IndexOf("Day") != -1)
+		if (nameParts[1].IndexOf("Day") != -1)
 		{
-			flag = true;
+			isDayTime = true;
 		}
-		string text2 = null;
+		string prefabName = null;
 		if (GameManager.game_Mode == gameMode.quickRace)
 		{
-			text2 = "Race-Results";
+			prefabName = "Race-Results";
 			if (GameManager.isHD)
 			{
-				text2 += "_iPad";
+				prefabName += "_iPad";
 			}
 			if (GameManager.isDroid)
 			{
-				text2 += "-Droid";
+				prefabName += "-Droid";
 			}
 			// Each player's results prefab is placed 50 units further along x (-500, -550), so two
 			// copies in split-screen do not overlap.
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(text2), new Vector3(-500f - (float)(playerID * 50), 0f, 0f), Quaternion.identity);
+			GameObject resultsObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefabName), new Vector3(-500f - (float)(playerID * 50), 0f, 0f), Quaternion.identity);
 			if (GameManager.twoPlayerMode)
 			{
-				Camera camera = (Camera)gameObject.GetComponent(typeof(Camera));
+				Camera camera = (Camera)resultsObject.GetComponent(typeof(Camera));
 				camera.aspect = 2f;
 				if (playerID == 1)
 				{
 					camera.rect = new Rect(0.5f, 0f, 0.5f, 1f);
 					// Split-screen copies get distinct names so the two results screens can be
 					// told apart.
-					gameObject.name = "Race-Results-Droid_P2";
+					resultsObject.name = "Race-Results-Droid_P2";
 				}
 				else
 				{
 					camera.rect = new Rect(0f, 0f, 0.5f, 1f);
-					gameObject.name = "Race-Results-Droid_P1";
+					resultsObject.name = "Race-Results-Droid_P1";
 				}
 			}
-			Script__RaceResultsMenu = (RaceResults_EZ)gameObject.transform.Find("Result-Logic").GetComponent(typeof(RaceResults_EZ));
+			Script__RaceResultsMenu = (RaceResults_EZ)resultsObject.transform.Find("Result-Logic").GetComponent(typeof(RaceResults_EZ));
 			Script__RaceResultsMenu.playerNumber = playerID;
 			// Track arrays are 0-based while race_Track is 1-based here, hence the -1;
 			// levelDisplayName is indexed with race_Track as it is.
 			Script__RaceResultsMenu.showRecords(Utils.ReturnTimeFloatAsFormattedString(GameManager.bestQRLapTimeForTrack[GameManager.race_Track - 1]), bestLapTimeThisRace, Utils.ReturnTimeFloatAsFormattedString(GameManager.bestQRRaceTimeForTrack[GameManager.race_Track - 1]), bestRaceTimeThisRace);
 			// finalRank is 1-based, so the trophy index is 0 for first place.
 			Script__RaceResultsMenu.setTrophy(finalRank - 1);
-			Script__RaceResultsMenu.setTrack(text, flag, GameManager.race_Reverse);
+			Script__RaceResultsMenu.setTrack(trackName, isDayTime, GameManager.race_Reverse);
 		}
 		else if (GameManager.game_Mode == gameMode.career)
 		{
-			text2 = "Race-ResultsCup";
+			prefabName = "Race-ResultsCup";
 			if (GameManager.isHD)
 			{
-				text2 += "_iPad";
+				prefabName += "_iPad";
 			}
 			if (GameManager.isDroid)
 			{
-				text2 += "-Droid";
+				prefabName += "-Droid";
 			}
-			UnityEngine.Object.Instantiate(Resources.Load(text2), new Vector3(-500f, 0f, 0f), Quaternion.identity);
+			UnityEngine.Object.Instantiate(Resources.Load(prefabName), new Vector3(-500f, 0f, 0f), Quaternion.identity);
 			// Found by name, which assumes only one "Result-Logic" object exists in career mode.
 			Script__CupRaceResultsMenu = (CupResults_EZ)GameObject.Find("Result-Logic").GetComponent(typeof(CupResults_EZ));
 			Script__CupRaceResultsMenu.showRecords("9:99:99", true, "9:99.99", false);
 			Script__CupRaceResultsMenu.setTrophy(finalRank - 1);
-			Script__CupRaceResultsMenu.setTrack(text, flag, GameManager.race_Reverse);
+			Script__CupRaceResultsMenu.setTrack(trackName, isDayTime, GameManager.race_Reverse);
 			string prizeString = string.Empty;
 			// Amounts under 100 get leading spaces so that the dollar figures line up, e.g. 5
 			// becomes "   $5" (three spaces).
@@ -423,19 +422,19 @@ public class GameUIHandler : MonoBehaviour
 		}
 		if (GameManager.game_Mode == gameMode.multiplayer)
 		{
-			text2 = "Race-ResultsMP";
+			prefabName = "Race-ResultsMP";
 			if (GameManager.isHD)
 			{
-				text2 += "_iPad";
+				prefabName += "_iPad";
 			}
 			if (GameManager.isDroid)
 			{
-				text2 += "-Droid";
+				prefabName += "-Droid";
 			}
-			UnityEngine.Object.Instantiate(Resources.Load(text2), new Vector3(-500f, 0f, 0f), Quaternion.identity);
+			UnityEngine.Object.Instantiate(Resources.Load(prefabName), new Vector3(-500f, 0f, 0f), Quaternion.identity);
 			Script__MPRaceResultsMenu = (MPRaceResults_EZ)GameObject.Find("Result-Logic").GetComponent(typeof(MPRaceResults_EZ));
 			Script__MPRaceResultsMenu.setTrophy(finalRank - 1);
-			Script__MPRaceResultsMenu.setTrack(text, flag, GameManager.race_Reverse);
+			Script__MPRaceResultsMenu.setTrack(trackName, isDayTime, GameManager.race_Reverse);
 		}
 		// The in-race HUD parts are destroyed only after the results screen exists.
 		killHUD();
@@ -443,7 +442,7 @@ public class GameUIHandler : MonoBehaviour
 
 	public virtual void updateResultsList()
 	{
-		int num = 0;
+		int finishedCount = 0;
 		for (int i = 0; i < GameManager.race_NumCars; i++)
 		{
 			// A slot of -1 or less means nobody has finished in that place yet.
@@ -452,15 +451,15 @@ public class GameUIHandler : MonoBehaviour
 				continue;
 			}
 			// Rows already sent on an earlier call are skipped, so each finisher's row is built
-			// only once; a finisher is still counted in num whether or not it is new.
+			// only once; a finisher is still counted in finishedCount whether or not it is new.
 			if (i > playersFinishedLastUpdate - 1)
 			{
-				// num2 is the player index of the car that finished in place i, and it indexes the
+				// playerIndex is the index of the car that finished in place i, and it indexes the
 				// per-player time arrays.
-				int num2 = GameManager.race_PlayerInFinishedPosition[i];
-				float num3 = GameManager.race_PlayerBestLapTime[num2];
-				float num4 = GameManager.race_PlayerRaceTime[num2];
-				bool flag = false;
+				int playerIndex = GameManager.race_PlayerInFinishedPosition[i];
+				float bestLapTime = GameManager.race_PlayerBestLapTime[playerIndex];
+				float raceTime = GameManager.race_PlayerRaceTime[playerIndex];
+				bool isLocalPlayer = false;
 				if (!GameManager.twoPlayerMode)
 				{
 					// In single-player races the car at index 0 shows the HUD best-lap timer, not
@@ -468,61 +467,61 @@ public class GameUIHandler : MonoBehaviour
 					// multiplayer.
 					if (GameManager.race_PlayerInFinishedPosition[i] == 0 && GameManager.game_Mode != gameMode.multiplayer)
 					{
-						flag = true;
-						num3 = Script__UIBestLapHandler.getTime();
+						isLocalPlayer = true;
+						bestLapTime = Script__UIBestLapHandler.getTime();
 					}
 					else
 					{
-						num3 = GameManager.race_PlayerBestLapTime[num2];
+						bestLapTime = GameManager.race_PlayerBestLapTime[playerIndex];
 					}
 				}
 				if (GameManager.game_Mode == gameMode.quickRace && GameManager.twoPlayerMode)
 				{
-					if (num2 == playerID)
+					if (playerIndex == playerID)
 					{
-						Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(num3), Utils.ReturnTimeFloatAsFormattedString(num4), true);
+						Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[playerIndex].username, GameManager.carDisplayName[GameManager.MPplayer[playerIndex].carType], Utils.ReturnTimeFloatAsFormattedString(bestLapTime), Utils.ReturnTimeFloatAsFormattedString(raceTime), true);
 					}
 					else
 					{
-						Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(num3), Utils.ReturnTimeFloatAsFormattedString(num4), false);
+						Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[playerIndex].username, GameManager.carDisplayName[GameManager.MPplayer[playerIndex].carType], Utils.ReturnTimeFloatAsFormattedString(bestLapTime), Utils.ReturnTimeFloatAsFormattedString(raceTime), false);
 					}
 				}
 				else if (GameManager.game_Mode == gameMode.quickRace)
 				{
-					Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(num3), Utils.ReturnTimeFloatAsFormattedString(num4), flag);
+					Script__RaceResultsMenu.showResult(i + 1, GameManager.MPplayer[playerIndex].username, GameManager.carDisplayName[GameManager.MPplayer[playerIndex].carType], Utils.ReturnTimeFloatAsFormattedString(bestLapTime), Utils.ReturnTimeFloatAsFormattedString(raceTime), isLocalPlayer);
 				}
 				else if (GameManager.game_Mode == gameMode.career)
 				{
-					Script__CupRaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(num3), Utils.ReturnTimeFloatAsFormattedString(num4), flag);
+					Script__CupRaceResultsMenu.showResult(i + 1, GameManager.MPplayer[playerIndex].username, GameManager.carDisplayName[GameManager.MPplayer[playerIndex].carType], Utils.ReturnTimeFloatAsFormattedString(bestLapTime), Utils.ReturnTimeFloatAsFormattedString(raceTime), isLocalPlayer);
 				}
 				else if (GameManager.game_Mode == gameMode.multiplayer)
 				{
 					// Multiplayer rows read lap and race times from the network stores, so the
-					// local num3 and num4 are ignored here.
-					Script__MPRaceResultsMenu.showResult(i + 1, GameManager.MPplayer[num2].username, GameManager.carDisplayName[GameManager.MPplayer[num2].carType], Utils.ReturnTimeFloatAsFormattedString(GlobalEventController.lapStore[num2]), Utils.ReturnTimeFloatAsFormattedString(GlobalEventController.raceStore[num2]), flag);
+					// local bestLapTime and raceTime are ignored here.
+					Script__MPRaceResultsMenu.showResult(i + 1, GameManager.MPplayer[playerIndex].username, GameManager.carDisplayName[GameManager.MPplayer[playerIndex].carType], Utils.ReturnTimeFloatAsFormattedString(GlobalEventController.lapStore[playerIndex]), Utils.ReturnTimeFloatAsFormattedString(GlobalEventController.raceStore[playerIndex]), isLocalPlayer);
 				}
 			}
-			num++;
+			finishedCount++;
 		}
 		// The results menus are told to refresh only when the count of finishers changed since the
 		// last call.
-		if (num == playersFinishedLastUpdate)
+		if (finishedCount == playersFinishedLastUpdate)
 		{
 			return;
 		}
 		if (GameManager.game_Mode == gameMode.quickRace)
 		{
-			Script__RaceResultsMenu.showResults(num);
+			Script__RaceResultsMenu.showResults(finishedCount);
 		}
 		else if (GameManager.game_Mode == gameMode.career)
 		{
-			Script__CupRaceResultsMenu.showResults(num);
+			Script__CupRaceResultsMenu.showResults(finishedCount);
 		}
 		else if (GameManager.game_Mode == gameMode.multiplayer)
 		{
-			Script__MPRaceResultsMenu.showResults(num);
+			Script__MPRaceResultsMenu.showResults(finishedCount);
 		}
-		playersFinishedLastUpdate = num;
+		playersFinishedLastUpdate = finishedCount;
 	}
 
 	public virtual void initialiseUI()
@@ -541,8 +540,8 @@ public class GameUIHandler : MonoBehaviour
 		Script__UIBestLapHandler = (UITimerHandler)UI_object_Timer_BestLap.GetComponent(typeof(UITimerHandler));
 		Script__UIInputHandler = (UIUserInputs)UI_object_Inputs.GetComponent(typeof(UIUserInputs));
 		Script__UIMiniMapHandler = (UIMiniMapHandler)UI_object_MiniMap.GetComponent(typeof(UIMiniMapHandler));
-		Mesh__RacePos = ((UnityEngine.Object)UI_object_RacePos.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
-		Mesh__RacePosTH = ((UnityEngine.Object)UI_object_RacePosTH.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+		Mesh__RacePos = (UI_object_RacePos.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+		Mesh__RacePosTH = (UI_object_RacePosTH.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
 		uvs_default_RacePos = Mesh__RacePos.uv;
 		uvs_default_RacePosTH = Mesh__RacePosTH.uv;
 		// The height of one digit cell in the position atlas; race position n shifts the V
@@ -552,8 +551,8 @@ public class GameUIHandler : MonoBehaviour
 		uvs_default_TotalLaps = new Vector2[4];
 		uvs_default_CurrentLap_Tens = new Vector2[4];
 		uvs_default_TotalLaps_Tens = new Vector2[4];
-		Mesh__CurrentLap = ((UnityEngine.Object)UI_object_CurrentLap.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
-		Mesh__TotalLaps = ((UnityEngine.Object)UI_object_TotalLaps.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+		Mesh__CurrentLap = (UI_object_CurrentLap.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+		Mesh__TotalLaps = (UI_object_TotalLaps.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
 		uvs_default_CurrentLap = Mesh__CurrentLap.uv;
 		uvs_default_TotalLaps = Mesh__TotalLaps.uv;
 		// The width of one digit cell in the lap atlas; digit d shifts the U coordinate by d
@@ -581,11 +580,11 @@ public class GameUIHandler : MonoBehaviour
 			hudCamera.orthographicSize = 16f;
 			// The view height is twice the ortho size (32), and the width is aspect × height, e.g.
 			// 1.5 × 32 = 48; the panels sit 6.2 units in from each side.
-			float num = hudCamera.orthographicSize * 2f;
-			float num2 = screenAspect * num;
-			print("viewHeight = " + num + "  viewWidth = " + num2);
-			UI_object_PositionPanel.transform.localPosition = new Vector3(num2 / 2f - 6.2f, UI_object_PositionPanel.transform.localPosition.y, UI_object_PositionPanel.transform.localPosition.z);
-			UI_object_MiniMap.transform.localPosition = new Vector3(num2 / -2f + 6.2f, UI_object_MiniMap.transform.localPosition.y, UI_object_MiniMap.transform.localPosition.z);
+			float viewHeight = hudCamera.orthographicSize * 2f;
+			float viewWidth = screenAspect * viewHeight;
+			print("viewHeight = " + viewHeight + "  viewWidth = " + viewWidth);
+			UI_object_PositionPanel.transform.localPosition = new Vector3(viewWidth / 2f - 6.2f, UI_object_PositionPanel.transform.localPosition.y, UI_object_PositionPanel.transform.localPosition.z);
+			UI_object_MiniMap.transform.localPosition = new Vector3(viewWidth / -2f + 6.2f, UI_object_MiniMap.transform.localPosition.y, UI_object_MiniMap.transform.localPosition.z);
 		}
 		Script__UIInputHandler.initialise();
 		print("GameUI initialiseUI() completed");
@@ -595,11 +594,11 @@ public class GameUIHandler : MonoBehaviour
 	{
 		print("++ pause UI ++");
 		hudCamera.enabled = false;
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Pause-Menu_iPhone"), new Vector3(-500f, 0f, 0f), Quaternion.identity);
+		GameObject pauseMenu = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Pause-Menu_iPhone"), new Vector3(-500f, 0f, 0f), Quaternion.identity);
 		if (GameManager.twoPlayerMode)
 		{
-			gameObject.transform.localScale = new Vector3(0.5f, 1f, 1f);
-			gameObject.camera.rect = new Rect(0f, 0f, 0.5f, 1f);
+			pauseMenu.transform.localScale = new Vector3(0.5f, 1f, 1f);
+			pauseMenu.camera.rect = new Rect(0f, 0f, 0.5f, 1f);
 		}
 		else
 		{
@@ -660,22 +659,22 @@ public class GameUIHandler : MonoBehaviour
 
 	public virtual void updateRacePosition(int racePos)
 	{
-		float num = (float)racePos * uvs_RacePos_Vsize;
-		uvs[0] = new Vector2(uvs_default_RacePos[0].x, uvs_default_RacePos[0].y + num);
-		uvs[1] = new Vector2(uvs_default_RacePos[1].x, uvs_default_RacePos[1].y + num);
-		uvs[2] = new Vector2(uvs_default_RacePos[2].x, uvs_default_RacePos[2].y + num);
-		uvs[3] = new Vector2(uvs_default_RacePos[3].x, uvs_default_RacePos[3].y + num);
+		float uvOffsetV = (float)racePos * uvs_RacePos_Vsize;
+		uvs[0] = new Vector2(uvs_default_RacePos[0].x, uvs_default_RacePos[0].y + uvOffsetV);
+		uvs[1] = new Vector2(uvs_default_RacePos[1].x, uvs_default_RacePos[1].y + uvOffsetV);
+		uvs[2] = new Vector2(uvs_default_RacePos[2].x, uvs_default_RacePos[2].y + uvOffsetV);
+		uvs[3] = new Vector2(uvs_default_RacePos[3].x, uvs_default_RacePos[3].y + uvOffsetV);
 		Mesh__RacePos.uv = uvs;
 		// The suffix atlas only has cells 0–3, so every position above 3 reuses cell 3.
 		if (racePos > 3)
 		{
 			racePos = 3;
 		}
-		num = (float)racePos * uvs_RacePos_Vsize;
-		uvs[0] = new Vector2(uvs_default_RacePosTH[0].x, uvs_default_RacePosTH[0].y + num);
-		uvs[1] = new Vector2(uvs_default_RacePosTH[1].x, uvs_default_RacePosTH[1].y + num);
-		uvs[2] = new Vector2(uvs_default_RacePosTH[2].x, uvs_default_RacePosTH[2].y + num);
-		uvs[3] = new Vector2(uvs_default_RacePosTH[3].x, uvs_default_RacePosTH[3].y + num);
+		uvOffsetV = (float)racePos * uvs_RacePos_Vsize;
+		uvs[0] = new Vector2(uvs_default_RacePosTH[0].x, uvs_default_RacePosTH[0].y + uvOffsetV);
+		uvs[1] = new Vector2(uvs_default_RacePosTH[1].x, uvs_default_RacePosTH[1].y + uvOffsetV);
+		uvs[2] = new Vector2(uvs_default_RacePosTH[2].x, uvs_default_RacePosTH[2].y + uvOffsetV);
+		uvs[3] = new Vector2(uvs_default_RacePosTH[3].x, uvs_default_RacePosTH[3].y + uvOffsetV);
 		Mesh__RacePosTH.uv = uvs;
 	}
 
@@ -700,63 +699,63 @@ public class GameUIHandler : MonoBehaviour
 			// it on.
 			UI_object_CurrentLap_Tens.active = false;
 			GameObject.Find("UI_hud_LapCounter_Lap").transform.position = new Vector3(GameObject.Find("UI_hud_LapCounter_Lap").transform.position.x - 1.94f, GameObject.Find("UI_hud_LapCounter_Lap").transform.position.y, GameObject.Find("UI_hud_LapCounter_Lap").transform.position.z);
-			Mesh__CurrentLap_Tens = ((UnityEngine.Object)UI_object_CurrentLap_Tens.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
-			Mesh__TotalLaps_Tens = ((UnityEngine.Object)UI_object_TotalLaps_Tens.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+			Mesh__CurrentLap_Tens = (UI_object_CurrentLap_Tens.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+			Mesh__TotalLaps_Tens = (UI_object_TotalLaps_Tens.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
 			uvs_default_CurrentLap_Tens = Mesh__CurrentLap_Tens.uv;
 			uvs_default_TotalLaps_Tens = Mesh__TotalLaps_Tens.uv;
 		}
 		// The current lap always starts showing 1.
-		float num = 1f * uvs_LapNum_Usize;
-		uvs[0] = new Vector2(uvs_default_CurrentLap[0].x + num, uvs_default_CurrentLap[0].y);
-		uvs[1] = new Vector2(uvs_default_CurrentLap[1].x + num, uvs_default_CurrentLap[1].y);
-		uvs[2] = new Vector2(uvs_default_CurrentLap[2].x + num, uvs_default_CurrentLap[2].y);
-		uvs[3] = new Vector2(uvs_default_CurrentLap[3].x + num, uvs_default_CurrentLap[3].y);
+		float uvOffsetU = 1f * uvs_LapNum_Usize;
+		uvs[0] = new Vector2(uvs_default_CurrentLap[0].x + uvOffsetU, uvs_default_CurrentLap[0].y);
+		uvs[1] = new Vector2(uvs_default_CurrentLap[1].x + uvOffsetU, uvs_default_CurrentLap[1].y);
+		uvs[2] = new Vector2(uvs_default_CurrentLap[2].x + uvOffsetU, uvs_default_CurrentLap[2].y);
+		uvs[3] = new Vector2(uvs_default_CurrentLap[3].x + uvOffsetU, uvs_default_CurrentLap[3].y);
 		Mesh__CurrentLap.uv = uvs;
 		// Units digit of the total, e.g. 12 gives 2 here and 1 below.
-		num = (float)(totalLaps % 10) * uvs_LapNum_Usize;
-		uvs[0] = new Vector2(uvs_default_TotalLaps[0].x + num, uvs_default_TotalLaps[0].y);
-		uvs[1] = new Vector2(uvs_default_TotalLaps[1].x + num, uvs_default_TotalLaps[1].y);
-		uvs[2] = new Vector2(uvs_default_TotalLaps[2].x + num, uvs_default_TotalLaps[2].y);
-		uvs[3] = new Vector2(uvs_default_TotalLaps[3].x + num, uvs_default_TotalLaps[3].y);
+		uvOffsetU = (float)(totalLaps % 10) * uvs_LapNum_Usize;
+		uvs[0] = new Vector2(uvs_default_TotalLaps[0].x + uvOffsetU, uvs_default_TotalLaps[0].y);
+		uvs[1] = new Vector2(uvs_default_TotalLaps[1].x + uvOffsetU, uvs_default_TotalLaps[1].y);
+		uvs[2] = new Vector2(uvs_default_TotalLaps[2].x + uvOffsetU, uvs_default_TotalLaps[2].y);
+		uvs[3] = new Vector2(uvs_default_TotalLaps[3].x + uvOffsetU, uvs_default_TotalLaps[3].y);
 		Mesh__TotalLaps.uv = uvs;
 		if (totalLaps <= 9)
 		{
 			return;
 		}
-		num = (float)(totalLaps / 10) * uvs_LapNum_Usize;
-		uvs[0] = new Vector2(uvs_default_TotalLaps_Tens[0].x + num, uvs_default_TotalLaps_Tens[0].y);
-		uvs[1] = new Vector2(uvs_default_TotalLaps_Tens[1].x + num, uvs_default_TotalLaps_Tens[1].y);
-		uvs[2] = new Vector2(uvs_default_TotalLaps_Tens[2].x + num, uvs_default_TotalLaps_Tens[2].y);
-		uvs[3] = new Vector2(uvs_default_TotalLaps_Tens[3].x + num, uvs_default_TotalLaps_Tens[3].y);
+		uvOffsetU = (float)(totalLaps / 10) * uvs_LapNum_Usize;
+		uvs[0] = new Vector2(uvs_default_TotalLaps_Tens[0].x + uvOffsetU, uvs_default_TotalLaps_Tens[0].y);
+		uvs[1] = new Vector2(uvs_default_TotalLaps_Tens[1].x + uvOffsetU, uvs_default_TotalLaps_Tens[1].y);
+		uvs[2] = new Vector2(uvs_default_TotalLaps_Tens[2].x + uvOffsetU, uvs_default_TotalLaps_Tens[2].y);
+		uvs[3] = new Vector2(uvs_default_TotalLaps_Tens[3].x + uvOffsetU, uvs_default_TotalLaps_Tens[3].y);
 		Mesh__TotalLaps_Tens.uv = uvs;
 	}
 
 	public virtual bool lapComplete(int updateLap)
 	{
 		bool result = false;
-		float num = (float)(updateLap % 10) * uvs_LapNum_Usize;
-		uvs[0] = new Vector2(uvs_default_CurrentLap[0].x + num, uvs_default_CurrentLap[0].y);
-		uvs[1] = new Vector2(uvs_default_CurrentLap[1].x + num, uvs_default_CurrentLap[1].y);
-		uvs[2] = new Vector2(uvs_default_CurrentLap[2].x + num, uvs_default_CurrentLap[2].y);
-		uvs[3] = new Vector2(uvs_default_CurrentLap[3].x + num, uvs_default_CurrentLap[3].y);
+		float uvOffsetU = (float)(updateLap % 10) * uvs_LapNum_Usize;
+		uvs[0] = new Vector2(uvs_default_CurrentLap[0].x + uvOffsetU, uvs_default_CurrentLap[0].y);
+		uvs[1] = new Vector2(uvs_default_CurrentLap[1].x + uvOffsetU, uvs_default_CurrentLap[1].y);
+		uvs[2] = new Vector2(uvs_default_CurrentLap[2].x + uvOffsetU, uvs_default_CurrentLap[2].y);
+		uvs[3] = new Vector2(uvs_default_CurrentLap[3].x + uvOffsetU, uvs_default_CurrentLap[3].y);
 		Mesh__CurrentLap.uv = uvs;
 		// Laps of 10 or more need the tens objects, which exist only if initialiseLapCounter got a
 		// total above 9.
 		if (updateLap > 9)
 		{
-			num = (float)(updateLap / 10) * uvs_LapNum_Usize;
-			uvs[0] = new Vector2(uvs_default_CurrentLap_Tens[0].x + num, uvs_default_CurrentLap_Tens[0].y);
-			uvs[1] = new Vector2(uvs_default_CurrentLap_Tens[1].x + num, uvs_default_CurrentLap_Tens[1].y);
-			uvs[2] = new Vector2(uvs_default_CurrentLap_Tens[2].x + num, uvs_default_CurrentLap_Tens[2].y);
-			uvs[3] = new Vector2(uvs_default_CurrentLap_Tens[3].x + num, uvs_default_CurrentLap_Tens[3].y);
+			uvOffsetU = (float)(updateLap / 10) * uvs_LapNum_Usize;
+			uvs[0] = new Vector2(uvs_default_CurrentLap_Tens[0].x + uvOffsetU, uvs_default_CurrentLap_Tens[0].y);
+			uvs[1] = new Vector2(uvs_default_CurrentLap_Tens[1].x + uvOffsetU, uvs_default_CurrentLap_Tens[1].y);
+			uvs[2] = new Vector2(uvs_default_CurrentLap_Tens[2].x + uvOffsetU, uvs_default_CurrentLap_Tens[2].y);
+			uvs[3] = new Vector2(uvs_default_CurrentLap_Tens[3].x + uvOffsetU, uvs_default_CurrentLap_Tens[3].y);
 			Mesh__CurrentLap_Tens.uv = uvs;
 			UI_object_CurrentLap_Tens.active = true;
 		}
-		float num2 = Script__UILapTimerHandler.getTime();
+		float lapTime = Script__UILapTimerHandler.getTime();
 		// A best time of 0 means none is set yet, so the first lap always becomes the best.
-		if (num2 < Script__UIBestLapHandler.getTime() || Script__UIBestLapHandler.getTime() == 0f)
+		if (lapTime < Script__UIBestLapHandler.getTime() || Script__UIBestLapHandler.getTime() == 0f)
 		{
-			Script__UIBestLapHandler.setTime(num2);
+			Script__UIBestLapHandler.setTime(lapTime);
 			if (!GameManager.twoPlayerMode)
 			{
 				UI_hud_Particles_NewBestLap.Emit(24);
@@ -769,7 +768,7 @@ public class GameUIHandler : MonoBehaviour
 		{
 			GameManager.TEST_LapsCompleted++;
 			// A running mean: new = (old × (n-1) + lap) / n, e.g. old 60, n 3, lap 66 gives 62.
-			GameManager.TEST_AverageLapTime = (GameManager.TEST_AverageLapTime * (float)(GameManager.TEST_LapsCompleted - 1) + num2) / (float)GameManager.TEST_LapsCompleted;
+			GameManager.TEST_AverageLapTime = (GameManager.TEST_AverageLapTime * (float)(GameManager.TEST_LapsCompleted - 1) + lapTime) / (float)GameManager.TEST_LapsCompleted;
 		}
 		return result;
 	}
@@ -803,18 +802,15 @@ public class GameUIHandler : MonoBehaviour
 			print("* Laps completed: " + GameManager.TEST_LapsCompleted);
 			// Splits seconds into parts, e.g. 125.37 gives 37 hundredths, 05 seconds and 2
 			// minutes.
-			int num = Mathf.FloorToInt(GameManager.TEST_AverageLapTime * 100f) % 100;
-			int num2 = Mathf.FloorToInt(GameManager.TEST_AverageLapTime) % 60;
-			int num3 = (int)(GameManager.TEST_AverageLapTime * 0.016666668f);
-			string text = string.Empty;
-			string text2 = string.Empty;
-			string text3 = string.Empty;
-			text = ((num >= 10) ? (string.Empty + num) : ("0" + num));
-			text2 = ((num2 >= 10) ? (string.Empty + num2) : ("0" + num2));
-			text3 = ((num3 >= 10) ? (string.Empty + num3) : (" " + num3));
+			int hundredths = Mathf.FloorToInt(GameManager.TEST_AverageLapTime * 100f) % 100;
+			int seconds = Mathf.FloorToInt(GameManager.TEST_AverageLapTime) % 60;
+			int minutes = (int)(GameManager.TEST_AverageLapTime * 0.016666668f);
+			string hundredthsText = ((hundredths >= 10) ? (string.Empty + hundredths) : ("0" + hundredths));
+			string secondsText = ((seconds >= 10) ? (string.Empty + seconds) : ("0" + seconds));
+			string minutesText = ((minutes >= 10) ? (string.Empty + minutes) : (" " + minutes));
 			print("* Total Race Time: " + Script__UIRaceTimerHandler.GetTimeAsFormattedString());
 			print("* Best Lap Time: " + Script__UIBestLapHandler.GetTimeAsFormattedString());
-			print("* Average Lap Time: " + text3 + ":" + text2 + "." + text);
+			print("* Average Lap Time: " + minutesText + ":" + secondsText + "." + hundredthsText);
 			print("*****************************************************");
 			GameManager.TEST_LapsCompleted = 0;
 		}

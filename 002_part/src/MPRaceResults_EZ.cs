@@ -18,11 +18,9 @@ public class MPRaceResults_EZ : MonoBehaviour
         Script__GameUIHandler = (GameUIHandler)GameObject.Find("/UI_InGame(Clone)").GetComponent(typeof(GameUIHandler));
         GameLogic = GameObject.Find("/GameLogic").GetComponent(typeof(Base_GameLogic_NEW)) as Base_GameLogic_NEW;
 
-        var raceCount = 0;
-
         // Counts how many times the results screen was shown on this level. The key is the level
         // name plus "_mpResults", so each track keeps its own count, starting from 0.
-        raceCount = P31Prefs.GetInt((string.Empty + Application.loadedLevelName) + "_mpResults", 0);
+        var raceCount = P31Prefs.GetInt((string.Empty + Application.loadedLevelName) + "_mpResults", 0);
         P31Prefs.SetInt((string.Empty + Application.loadedLevelName) + "_mpResults", raceCount + 1);
     }
 
@@ -106,8 +104,7 @@ public class MPRaceResults_EZ : MonoBehaviour
         // are never reset, so a reused slot keeps the yellow.
         if (isYellow)
         {
-            var yellow = default(Vector4);
-            yellow = new Vector4(1.0f, 0.8f, 0.4f, 1.0f);
+            var yellow = new Vector4(1.0f, 0.8f, 0.4f, 1.0f);
 
             ((SpriteText)GameObject.Find((("Textfield_" + placeNum) + "/Text_Name")).GetComponent(typeof(SpriteText)) as SpriteText).Color = yellow;
             ((SpriteText)GameObject.Find((("Textfield_" + placeNum) + "/Text_Car")).GetComponent(typeof(SpriteText)) as SpriteText).Color = yellow;
@@ -130,8 +127,7 @@ public class MPRaceResults_EZ : MonoBehaviour
 
         print("Fffu!");
 
-        var yellow = default(Vector4);
-        yellow = new Vector4(1.0f, 0.8f, 0.4f, 1.0f);
+        var yellow = new Vector4(1.0f, 0.8f, 0.4f, 1.0f);
 
         if (isOwnScore)
         {
@@ -150,8 +146,7 @@ public class MPRaceResults_EZ : MonoBehaviour
         ((SpriteText)GameObject.Find("Textfield_8/Text_TotalTime").GetComponent(typeof(SpriteText)) as SpriteText).Text = lapRecord;
         ((SpriteText)GameObject.Find("Textfield_8/Text_Car").GetComponent(typeof(SpriteText)) as SpriteText).Text = carName;
 
-        var yellow = default(Vector4);
-        yellow = new Vector4(1.0f, 0.8f, 0.4f, 1.0f);
+        var yellow = new Vector4(1.0f, 0.8f, 0.4f, 1.0f);
 
         if (isOwnScore)
         {

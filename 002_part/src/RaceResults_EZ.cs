@@ -50,10 +50,9 @@ public class RaceResults_EZ : MonoBehaviour
 		}
 		GameLogic = (Base_GameLogic_NEW) ((Component)((Component)this).transform.parent.Find("/GameLogic")).GetComponent(typeof(Base_GameLogic_NEW)) as Base_GameLogic_NEW;
 		
-		int count = default(int);
 		// Per-track counter keyed "<levelName>_quickraceResults", bumped once each time a results
 		// screen starts; e.g. a stored 4 becomes 5.
-		count = P31Prefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, Application.loadedLevelName), "_quickraceResults"), 0);
+		int count = P31Prefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, Application.loadedLevelName), "_quickraceResults"), 0);
 		P31Prefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, Application.loadedLevelName), "_quickraceResults"), count + 1);
 		if (GameManager.twoPlayerMode)
 		{
@@ -148,9 +147,7 @@ public class RaceResults_EZ : MonoBehaviour
 		// Colour (1, 0.8, 0.4) with full alpha; PlayerNotch state 1 marks the row as highlighted.
 		if (isYellow)
 		{
-			Vector4 yellow;
-			yellow = default(Vector4);
-			yellow = new Vector4(1f, 0.8f, 0.4f, 1f);
+			Vector4 yellow = new Vector4(1f, 0.8f, 0.4f, 1f);
 			((SpriteText) ((Component)((Component)this).transform.parent.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Textfield_", placeNum), "/Text_Name"))).GetComponent(typeof(SpriteText)) as SpriteText).Color = (Color) yellow;
 			((SpriteText) ((Component)((Component)this).transform.parent.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Textfield_", placeNum), "/Text_Car"))).GetComponent(typeof(SpriteText)) as SpriteText).Color = (Color) yellow;
 			((SpriteText) ((Component)((Component)this).transform.parent.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Textfield_", placeNum), "/Text_FastestLap"))).GetComponent(typeof(SpriteText)) as SpriteText).Color = (Color) yellow;
@@ -165,9 +162,7 @@ public class RaceResults_EZ : MonoBehaviour
 		((SpriteText) ((Component)((Component)this).transform.parent.Find("Text_TrackRecord")).GetComponent(typeof(SpriteText)) as SpriteText).Text = trackRecord;
 		// Same yellow as the player row; records set to yellow stay yellow, since nothing resets
 		// the colour.
-		Vector4 yellow;
-		yellow = default(Vector4);
-		yellow = new Vector4(1f, 0.8f, 0.4f, 1f);
+		Vector4 yellow = new Vector4(1f, 0.8f, 0.4f, 1f);
 		if (lapRecordYellow)
 		{
 			((SpriteText) GameObject.Find("Text_LapRecord").GetComponent(typeof(SpriteText)) as SpriteText).Color = (Color) yellow;
