@@ -31,7 +31,7 @@ public class GameplaySurvival : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (globals.s_game_mode != 1)
+		if (globals.s_game_mode != (int)eGameMode.GM_SURVIVE)
 		{
 			s_instance = null;
 			gameObject.active = false;
@@ -39,7 +39,7 @@ public class GameplaySurvival : MonoBehaviour
 		}
 		s_instance = this;
 		SurvivalAttackInfo survivalAttackInfo = null;
-		System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
+		System.Collections.ArrayList template_list = new System.Collections.ArrayList();
 		IEnumerator enumerator = transform.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
@@ -54,53 +54,53 @@ public class GameplaySurvival : MonoBehaviour
 				survivalAttackInfo = new SurvivalAttackInfo();
 				survivalAttackInfo.attack_template = (attack_spline)child.GetComponent(typeof(attack_spline));
 				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
-				arrayList.Add(survivalAttackInfo);
+				template_list.Add(survivalAttackInfo);
 			}
 		}
-		if (arrayList.Count != 0)
+		if (template_list.Count != 0)
 		{
 			// Name order fixes each template's index. Checkpoint keys and the "_#N" group chaining
 			// both rely on that index, so renaming or adding children shifts saved data.
-			arrayList.Sort(new SurvivalAttackNameComparer());
-			m_attack_templates = (SurvivalAttackInfo[])new UnityScript.Lang.Array(arrayList).ToBuiltin(typeof(SurvivalAttackInfo));
+			template_list.Sort(new SurvivalAttackNameComparer());
+			m_attack_templates = (SurvivalAttackInfo[])new UnityScript.Lang.Array(template_list).ToBuiltin(typeof(SurvivalAttackInfo));
 		}
 		else
 		{
-			arrayList = null;
+			template_list = null;
 			s_instance = null;
 			gameObject.active = false;
 			return;
 		}
-		attack_spline attack_spline = null;
-		int num = 0;
+		attack_spline template = null;
+		int template_ix = 0;
 		int array_length = global::UnityScript.Lang.Extensions.get_length(m_attack_templates);
-		while (num < array_length)
+		while (template_ix < array_length)
 		{
-			attack_spline = m_attack_templates[num].attack_template;
+			template = m_attack_templates[template_ix].attack_template;
 			// Keep attackers undestroyable until 0.25 s after their first shot, e.g. shoot_delay
 			// 1.5 raises undestroyable_time to at least 1.75.
-			if (attack_spline.shoot_delay + 0.25f > attack_spline.undestroyable_time)
+			if (template.shoot_delay + 0.25f > template.undestroyable_time)
 			{
-				attack_spline.undestroyable_time = attack_spline.shoot_delay + 0.25f;
+				template.undestroyable_time = template.shoot_delay + 0.25f;
 			}
-			m_attack_templates[num].used_cnt = attack_spline.survival_delay_cnt;
+			m_attack_templates[template_ix].used_cnt = template.survival_delay_cnt;
 			// A "_#N" suffix with N > 1 marks the N-th member of a group, whose previous template
 			// chains into it. For example, index 5 named "x_#3" gives group start 3. Index 0 has
 			// no predecessor, so it is skipped.
-			int num2 = attack_spline.gameObject.name.IndexOf("_#");
-			if (num2 != -1 && num != 0)
+			int marker_pos = template.gameObject.name.IndexOf("_#");
+			if (marker_pos != -1 && template_ix != 0)
 			{
-				int num3 = global::UnityScript.Lang.UnityBuiltins.parseInt(attack_spline.gameObject.name.Substring(num2 + 2));
-				if (num3 > 1)
+				int group_member_no = global::UnityScript.Lang.UnityBuiltins.parseInt(template.gameObject.name.Substring(marker_pos + 2));
+				if (group_member_no > 1)
 				{
-					m_attack_templates[num - 1].use_next_attack = true;
+					m_attack_templates[template_ix - 1].use_next_attack = true;
 					// Delay is the z gap divided by camera speed, floored at 0 when this member
 					// sits behind the previous one.
-					m_attack_templates[num - 1].next_attack_delay = Mathf.Max(0, (attack_spline.transform.position.z - m_attack_templates[num - 1].attack_template.transform.position.z) / camera_movement.s_speed);
-					m_attack_templates[num].group_attack_start_ix = num - num3 + 1;
+					m_attack_templates[template_ix - 1].next_attack_delay = Mathf.Max(0, (template.transform.position.z - m_attack_templates[template_ix - 1].attack_template.transform.position.z) / camera_movement.s_speed);
+					m_attack_templates[template_ix].group_attack_start_ix = template_ix - group_member_no + 1;
 				}
 			}
-			num++;
+			template_ix++;
 		}
 		// Difficulty formulas start from this count, e.g. 1 + 100 * 0.1 = 11 shots on the first
 		// wave.
@@ -122,23 +122,23 @@ public class GameplaySurvival : MonoBehaviour
 		if (PlayerPrefs.HasKey("swavescnt"))
 		{
 			m_waves_cnt = PlayerPrefs.GetInt("swavescnt", m_waves_cnt);
-			int num = 0;
+			int template_ix = 0;
 			int array_length = global::UnityScript.Lang.Extensions.get_length(m_attack_templates);
-			while (num < array_length)
+			while (template_ix < array_length)
 			{
-				if (PlayerPrefs.HasKey("sattucnt" + num.ToString()))
+				if (PlayerPrefs.HasKey("sattucnt" + template_ix.ToString()))
 				{
-					m_attack_templates[num].used_cnt = PlayerPrefs.GetInt("sattucnt" + num.ToString(), m_attack_templates[num].used_cnt);
+					m_attack_templates[template_ix].used_cnt = PlayerPrefs.GetInt("sattucnt" + template_ix.ToString(), m_attack_templates[template_ix].used_cnt);
 				}
-				if (PlayerPrefs.HasKey("sattaswt" + num.ToString()))
+				if (PlayerPrefs.HasKey("sattaswt" + template_ix.ToString()))
 				{
-					m_attack_templates[num].attack_template.weapon_type = (EnemyWeaponType)PlayerPrefs.GetInt("sattaswt" + num.ToString(), (int)m_attack_templates[num].attack_template.weapon_type);
+					m_attack_templates[template_ix].attack_template.weapon_type = (EnemyWeaponType)PlayerPrefs.GetInt("sattaswt" + template_ix.ToString(), (int)m_attack_templates[template_ix].attack_template.weapon_type);
 				}
-				if (PlayerPrefs.HasKey("sattwu" + num.ToString()))
+				if (PlayerPrefs.HasKey("sattwu" + template_ix.ToString()))
 				{
-					m_attack_templates[num].was_used = PlayerPrefs.GetInt("sattwu" + num.ToString(), m_attack_templates[num].was_used);
+					m_attack_templates[template_ix].was_used = PlayerPrefs.GetInt("sattwu" + template_ix.ToString(), m_attack_templates[template_ix].was_used);
 				}
-				num++;
+				template_ix++;
 			}
 		}
 	}
@@ -146,14 +146,14 @@ public class GameplaySurvival : MonoBehaviour
 	public virtual void OnSaveCheckPoint()
 	{
 		PlayerPrefs.SetInt("swavescnt", m_waves_cnt);
-		int num = 0;
+		int template_ix = 0;
 		int array_length = global::UnityScript.Lang.Extensions.get_length(m_attack_templates);
-		while (num < array_length)
+		while (template_ix < array_length)
 		{
-			PlayerPrefs.SetInt("sattucnt" + num.ToString(), m_attack_templates[num].used_cnt);
-			PlayerPrefs.SetInt("sattaswt" + num.ToString(), (int)m_attack_templates[num].attack_template.weapon_type);
-			PlayerPrefs.SetInt("sattwu" + num.ToString(), m_attack_templates[num].was_used);
-			num++;
+			PlayerPrefs.SetInt("sattucnt" + template_ix.ToString(), m_attack_templates[template_ix].used_cnt);
+			PlayerPrefs.SetInt("sattaswt" + template_ix.ToString(), (int)m_attack_templates[template_ix].attack_template.weapon_type);
+			PlayerPrefs.SetInt("sattwu" + template_ix.ToString(), m_attack_templates[template_ix].was_used);
+			template_ix++;
 		}
 	}
 
@@ -165,17 +165,16 @@ public class GameplaySurvival : MonoBehaviour
 	private bool IsGroupAttackUsed(int _attack_ix)
 	{
 		// True when the template belongs to a group whose first member has a nonzero used count.
-		bool asPrimitive = m_attack_templates[_attack_ix].group_attack_start_ix != -1;
-		if (asPrimitive)
+		bool is_used = m_attack_templates[_attack_ix].group_attack_start_ix != -1;
+		if (is_used)
 		{
-			asPrimitive = m_attack_templates[m_attack_templates[_attack_ix].group_attack_start_ix].used_cnt > 0;
+			is_used = m_attack_templates[m_attack_templates[_attack_ix].group_attack_start_ix].used_cnt > 0;
 		}
-		return asPrimitive;
+		return is_used;
 	}
 
 	public virtual void Update()
 	{
-		GameplaySurvival gameplaySurvival = this;
 		if (player_controller.s_paused || m_level_win || !m_spawning_enabled)
 		{
 			return;
@@ -183,62 +182,62 @@ public class GameplaySurvival : MonoBehaviour
 		m_next_attack_time -= Time.deltaTime;
 		if (!(m_next_attack_time > 0f))
 		{
-			int num;
+			int attack_ix;
 			if (m_attack_info == null)
 			{
-				num = UnityEngine.Random.Range(0, global::UnityScript.Lang.Extensions.get_length(m_attack_templates));
+				attack_ix = UnityEngine.Random.Range(0, global::UnityScript.Lang.Extensions.get_length(m_attack_templates));
 				// One random retry, then the first template that is unused and not in a group. If
 				// every template has been used, all counts decay by one and the first index that
 				// is neither the last pick nor its group start is chosen.
-				if (m_attack_templates[num].used_cnt != 0 || num == m_last_attack_ix || gameplaySurvival.IsGroupAttackUsed(num) || (m_last_attack_ix != -1 && m_attack_templates[m_last_attack_ix].group_attack_start_ix == num))
+				if (m_attack_templates[attack_ix].used_cnt != 0 || attack_ix == m_last_attack_ix || IsGroupAttackUsed(attack_ix) || (m_last_attack_ix != -1 && m_attack_templates[m_last_attack_ix].group_attack_start_ix == attack_ix))
 				{
-					num = UnityEngine.Random.Range(0, global::UnityScript.Lang.Extensions.get_length(m_attack_templates));
+					attack_ix = UnityEngine.Random.Range(0, global::UnityScript.Lang.Extensions.get_length(m_attack_templates));
 				}
-				if (m_attack_templates[num].used_cnt != 0 || num == m_last_attack_ix || gameplaySurvival.IsGroupAttackUsed(num) || (m_last_attack_ix != -1 && m_attack_templates[m_last_attack_ix].group_attack_start_ix == num))
+				if (m_attack_templates[attack_ix].used_cnt != 0 || attack_ix == m_last_attack_ix || IsGroupAttackUsed(attack_ix) || (m_last_attack_ix != -1 && m_attack_templates[m_last_attack_ix].group_attack_start_ix == attack_ix))
 				{
-					int num2 = 0;
-					while (num2 < global::UnityScript.Lang.Extensions.get_length(m_attack_templates))
+					int free_ix = 0;
+					while (free_ix < global::UnityScript.Lang.Extensions.get_length(m_attack_templates))
 					{
-						if (m_attack_templates[num2].used_cnt == 0 && m_attack_templates[num2].group_attack_start_ix == -1)
+						if (m_attack_templates[free_ix].used_cnt == 0 && m_attack_templates[free_ix].group_attack_start_ix == -1)
 						{
-							num = num2;
+							attack_ix = free_ix;
 							break;
 						}
-						num2++;
+						free_ix++;
 					}
-					if (num2 == global::UnityScript.Lang.Extensions.get_length(m_attack_templates))
+					if (free_ix == global::UnityScript.Lang.Extensions.get_length(m_attack_templates))
 					{
-						for (int num3 = 0; num3 < global::UnityScript.Lang.Extensions.get_length(m_attack_templates); num3++)
+						for (int decay_ix = 0; decay_ix < global::UnityScript.Lang.Extensions.get_length(m_attack_templates); decay_ix++)
 						{
-							m_attack_templates[num3].used_cnt = Mathf.Max(0, m_attack_templates[num3].used_cnt - 1);
+							m_attack_templates[decay_ix].used_cnt = Mathf.Max(0, m_attack_templates[decay_ix].used_cnt - 1);
 						}
-						for (int num4 = 0; num4 < global::UnityScript.Lang.Extensions.get_length(m_attack_templates); num4++)
+						for (int fallback_ix = 0; fallback_ix < global::UnityScript.Lang.Extensions.get_length(m_attack_templates); fallback_ix++)
 						{
-							if (num4 != m_last_attack_ix && (m_last_attack_ix == -1 || m_attack_templates[m_last_attack_ix].group_attack_start_ix != num4))
+							if (fallback_ix != m_last_attack_ix && (m_last_attack_ix == -1 || m_attack_templates[m_last_attack_ix].group_attack_start_ix != fallback_ix))
 							{
-								num = num4;
+								attack_ix = fallback_ix;
 								break;
 							}
 						}
 					}
 				}
 				// Group members are always started from the group's first template.
-				if (m_attack_templates[num].group_attack_start_ix != -1)
+				if (m_attack_templates[attack_ix].group_attack_start_ix != -1)
 				{
-					num = m_attack_templates[num].group_attack_start_ix;
+					attack_ix = m_attack_templates[attack_ix].group_attack_start_ix;
 				}
-				m_attack_info = m_attack_templates[num];
-				m_last_attack_ix = num;
+				m_attack_info = m_attack_templates[attack_ix];
+				m_last_attack_ix = attack_ix;
 			}
 			m_attack_info.used_cnt++;
 			m_attack = m_attack_info.attack_template;
-			float num5 = camera_movement.s_camera_pos.z;
+			float spawn_z = camera_movement.s_camera_pos.z;
 			if (PlatformUtils.IsLandscape())
 			{
-				num5 += camera_movement.s_landscape_z_offset;
+				spawn_z += camera_movement.s_landscape_z_offset;
 			}
 			Vector3 position = m_attack.transform.position;
-			position.z = num5;
+			position.z = spawn_z;
 			m_attack.transform.position = position;
 			// Truncated, e.g. 125 waves gives 1 + 12.5 = 13 shots.
 			m_attack.shoots_cnt = (int)(1f + (float)m_waves_cnt * 0.1f);
@@ -251,10 +250,10 @@ public class GameplaySurvival : MonoBehaviour
 			else
 			{
 				m_attack_info.was_used = 1;
-				if (((int)globals.s_difficulty) > 0 && (int)m_attack.weapon_type < 7)
+				if (globals.s_difficulty > 0 && (int)m_attack.weapon_type < 7)
 				{
 					m_attack.SetNextSurvivalWeapon();
-					if (((int)globals.s_difficulty) > 1)
+					if (globals.s_difficulty > 1)
 					{
 						m_attack.SetNextSurvivalWeapon();
 					}

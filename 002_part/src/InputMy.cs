@@ -170,25 +170,25 @@ public class InputMy : MonoBehaviour
 	public static void UpdateState()
 	{
 		s_locked = false;
-		float num = default(float);
+		float axis_value;
 		for (int i = 0; i < s_axis_cnt; i++)
 		{
 			s_axis_button_h_prev_state[i] = s_axis_button_h[i];
 			s_axis_button_v_prev_state[i] = s_axis_button_v[i];
-			num = GetAxisRaw(i, AxisType.AT_VERTICAL);
+			axis_value = GetAxisRaw(i, AxisType.AT_VERTICAL);
 			// Analog values beyond ±0.5 become 1 or -1; anything else counts as 0.
-			if (!(Mathf.Abs(num) <= 0.5f))
+			if (!(Mathf.Abs(axis_value) <= 0.5f))
 			{
-				s_axis_button_v[i] = ((!(0f >= num)) ? 1 : (-1));
+				s_axis_button_v[i] = ((!(0f >= axis_value)) ? 1 : (-1));
 			}
 			else
 			{
 				s_axis_button_v[i] = 0;
 			}
-			num = GetAxisRaw(i, AxisType.AT_HORIZONTAL);
-			if (!(Mathf.Abs(num) <= 0.5f))
+			axis_value = GetAxisRaw(i, AxisType.AT_HORIZONTAL);
+			if (!(Mathf.Abs(axis_value) <= 0.5f))
 			{
-				s_axis_button_h[i] = ((!(0f >= num)) ? 1 : (-1));
+				s_axis_button_h[i] = ((!(0f >= axis_value)) ? 1 : (-1));
 			}
 			else
 			{
@@ -215,14 +215,14 @@ public class InputMy : MonoBehaviour
 			s_mac_controller_type = MacControllerType.MCT_GENERIC;
 			if (gui_settings.s_mac_use_default_gamepad_controlls)
 			{
-				string text = Input.GetJoystickNames()[0];
+				string joystick_name = Input.GetJoystickNames()[0];
 				// A joystick name shorter than two characters is treated as MCT_XBOX360. The PS3
 				// match is a case-insensitive substring check.
-				if (text.Length < 2)
+				if (joystick_name.Length < 2)
 				{
 					s_mac_controller_type = MacControllerType.MCT_XBOX360;
 				}
-				else if (text.ToLower().IndexOf("playstation(r)3") != -1)
+				else if (joystick_name.ToLower().IndexOf("playstation(r)3") != -1)
 				{
 					s_mac_controller_type = MacControllerType.MCT_PS3;
 				}
@@ -258,32 +258,32 @@ public class InputMy : MonoBehaviour
 
 	public static float GetVerticalAxisRaw()
 	{
-		float num = 0f;
+		float strongest = 0f;
 		for (int i = 0; i < s_axis_cnt; i++)
 		{
-			float num2 = GetAxisRaw(i, AxisType.AT_VERTICAL);
+			float axis_value = GetAxisRaw(i, AxisType.AT_VERTICAL);
 			// Keeps the reading with the largest magnitude across the axes; on a tie the earlier
 			// axis wins.
-			if (!(Mathf.Abs(num2) <= Mathf.Abs(num)))
+			if (!(Mathf.Abs(axis_value) <= Mathf.Abs(strongest)))
 			{
-				num = num2;
+				strongest = axis_value;
 			}
 		}
-		return num;
+		return strongest;
 	}
 
 	public static float GetHorizontalAxisRaw()
 	{
-		float num = 0f;
+		float strongest = 0f;
 		for (int i = 0; i < s_axis_cnt; i++)
 		{
-			float num2 = GetAxisRaw(i, AxisType.AT_HORIZONTAL);
-			if (!(Mathf.Abs(num2) <= Mathf.Abs(num)))
+			float axis_value = GetAxisRaw(i, AxisType.AT_HORIZONTAL);
+			if (!(Mathf.Abs(axis_value) <= Mathf.Abs(strongest)))
 			{
-				num = num2;
+				strongest = axis_value;
 			}
 		}
-		return num;
+		return strongest;
 	}
 
 	public static float GetAxisRaw(int _axis_ix, AxisType _axis_type)

@@ -276,8 +276,8 @@ public class globals : MonoBehaviour
 		// Difficulty ratios grow by 0.25 per level, with an extra step above 2. For example,
 		// difficulty 1 gives 1.25 for both ratios. Difficulty 3 gives 2.25 player damage and 3.25
 		// enemy health.
-		globals.s_diff_player_damage_ratio = 0.25f * (float)globals.s_difficulty + 1f + (float)((globals.s_difficulty <= 2) ? 0 : 0.5f);
-		globals.s_diff_enemy_health_ratio = 0.25f * (float)globals.s_difficulty + 1f + (float)((globals.s_difficulty <= 2) ? 0 : 1.5f);
+		globals.s_diff_player_damage_ratio = 0.25f * (float)globals.s_difficulty + 1f + ((globals.s_difficulty <= 2) ? 0 : 0.5f);
+		globals.s_diff_enemy_health_ratio = 0.25f * (float)globals.s_difficulty + 1f + ((globals.s_difficulty <= 2) ? 0 : 1.5f);
 		MonoBehaviour.print("s_diff_enemy_health_ratio " + globals.s_diff_enemy_health_ratio);
 		// Extra enemy bullets are capped at 4, however high the difficulty climbs through
 		// IncreaseDifficulty.
@@ -297,7 +297,7 @@ public class globals : MonoBehaviour
 		if (globals.s_use_achievements)
 		{
 			Achievements.PrepareAchievementsForLevel();
-			if (globals.s_game_mode == 0)
+			if (globals.s_game_mode == (int)eGameMode.GM_ARCADE)
 			{
 				this.StartCoroutine(this.CheckAchievementsInGame());
 			}
@@ -509,12 +509,12 @@ public class globals : MonoBehaviour
 					{
 						if (this.m_enemies[i].m_enemy_go != null && this.m_enemies[i].m_enemy_type == _enemy_type)
 						{
-							float sqrMagnitude = (this.m_enemies[i].m_enemy_go.transform.position - _sender_trans.position).sqrMagnitude;
+							float sqr_dist = (this.m_enemies[i].m_enemy_go.transform.position - _sender_trans.position).sqrMagnitude;
 							// The null check makes the first match win regardless of the starting
 							// distance. Later matches replace it only when strictly closer.
-							if (!nearest || sqrMagnitude < min_sqr_dist)
+							if (!nearest || sqr_dist < min_sqr_dist)
 							{
-								min_sqr_dist = sqrMagnitude;
+								min_sqr_dist = sqr_dist;
 								nearest = this.m_enemies[i].m_enemy_go.transform;
 							}
 							counter++;
@@ -582,10 +582,9 @@ public class globals : MonoBehaviour
 		if (_scale != 1f)
 		{
 			matrix = GUI.matrix;
-			Vector3 offset = Vector3.zero;
 			// The offset keeps the rect centre fixed under scaling. For x=100, w=200 and scale
 			// 0.5, the offset is 100, and the centre 200 maps to 100 + 200*0.5 = 200.
-			offset = new Vector3(_rect.x * (1f - _scale) + _rect.width * (1f - _scale) * 0.5f, _rect.y * (1f - _scale) + _rect.height * (1f - _scale) * 0.5f, 0f);
+			Vector3 offset = new Vector3(_rect.x * (1f - _scale) + _rect.width * (1f - _scale) * 0.5f, _rect.y * (1f - _scale) + _rect.height * (1f - _scale) * 0.5f, 0f);
 			GUI.matrix = Matrix4x4.TRS(offset, Quaternion.identity, new Vector3(_scale, _scale, _scale));
 		}
 		// Non-localized or non-Chinese text uses the "_666" variant of the style.
@@ -777,7 +776,7 @@ public class globals : MonoBehaviour
 	{
 		globals.s_stats_spawned[(int)_enemy_type]++;
 		// The spawn total used for kill percentage is only accumulated in survival mode.
-		if (globals.s_game_mode == 1)
+		if (globals.s_game_mode == (int)eGameMode.GM_SURVIVE)
 		{
 			globals.s_spawned_enemies_count++;
 		}
@@ -820,7 +819,7 @@ public class globals : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("stdestr" + globals.GetGMSufix(), globals.s_destroyed_enemies_count);
 		// The spawn total is saved only in survival, matching where it is counted.
-		if (globals.s_game_mode == 1)
+		if (globals.s_game_mode == (int)eGameMode.GM_SURVIVE)
 		{
 			PlayerPrefs.SetInt("stspawn" + globals.GetGMSufix(), globals.s_spawned_enemies_count);
 		}
@@ -931,7 +930,7 @@ public class globals : MonoBehaviour
 			globals.s_stats_killing_weapon[i] = PlayerPrefs.GetInt("stw" + i + globals.GetGMSufix(), 0);
 		}
 		globals.s_destroyed_enemies_count = PlayerPrefs.GetInt("stdestr" + globals.GetGMSufix(), 0);
-		if (globals.s_game_mode == 1)
+		if (globals.s_game_mode == (int)eGameMode.GM_SURVIVE)
 		{
 			globals.s_spawned_enemies_count = PlayerPrefs.GetInt("stspawn" + globals.GetGMSufix(), 0);
 		}
@@ -987,15 +986,15 @@ public class globals : MonoBehaviour
 	}
 	public static bool IsArcade()
 	{
-		return globals.s_game_mode == 0;
+		return globals.s_game_mode == (int)eGameMode.GM_ARCADE;
 	}
 	public static bool IsSurvival()
 	{
-		return globals.s_game_mode == 1;
+		return globals.s_game_mode == (int)eGameMode.GM_SURVIVE;
 	}
 	public static string GetDifficultyText()
 	{
-		return gui_main_menu.s_difficulty_texts[globals.s_difficulty % 3] + (string)((globals.s_difficulty / 3 != 0) ? ("+" + (globals.s_difficulty / 3)) : string.Empty);
+		return gui_main_menu.s_difficulty_texts[globals.s_difficulty % 3] + ((globals.s_difficulty / 3 != 0) ? ("+" + (globals.s_difficulty / 3)) : string.Empty);
 	}
 	public static string GetMissionName()
 	{

@@ -149,11 +149,11 @@ public class gui_main_menu : MonoBehaviour {
 		s_continue_enabled = globals.LoadCheckpointLevelIndex(eGameMode.GM_ARCADE) != -1 || globals.LoadCheckpointLevelIndex(eGameMode.GM_SURVIVE) != -1;
 		// Difficulty and game mode fall back to 0 and to arcade when they have never been saved.
 		// These values index score[mode,difficulty] arrays sized 2 by 3.
-		globals.s_difficulty = !PlayerPrefs.HasKey("MissionSelectDifficulty") ? 0 : PlayerPrefs.GetInt("MissionSelectDifficulty", (int) 0);
+		globals.s_difficulty = !PlayerPrefs.HasKey("MissionSelectDifficulty") ? 0 : PlayerPrefs.GetInt("MissionSelectDifficulty", 0);
 		m_score_difficulty = globals.s_difficulty;
-		globals.s_game_mode = !PlayerPrefs.HasKey("MissionSelectGameMode") ? (int) eGameMode.GM_ARCADE : PlayerPrefs.GetInt("MissionSelectGameMode", (int) 0);
+		globals.s_game_mode = !PlayerPrefs.HasKey("MissionSelectGameMode") ? (int) eGameMode.GM_ARCADE : PlayerPrefs.GetInt("MissionSelectGameMode", 0);
 		m_score_game_mode = globals.s_game_mode;
-		s_mission_unlocked_ix	= !PlayerPrefs.HasKey("MissionUnlockedIx") ? 0 : PlayerPrefs.GetInt("MissionUnlockedIx", (int) 0);
+		s_mission_unlocked_ix	= !PlayerPrefs.HasKey("MissionUnlockedIx") ? 0 : PlayerPrefs.GetInt("MissionUnlockedIx", 0);
 		// The unlock index is set one past the last mission. Values above s_last_missions_ix are
 		// how Survival is marked as unlocked; see need_unlock_normal_first.
 		if(globals.s_all_missions_unlocked) s_mission_unlocked_ix = globals.s_last_missions_ix + 1;

@@ -71,7 +71,7 @@ public class gui_shop : MonoBehaviour
     public virtual void Awake()
     {
         // Each instance creates its own GUIMy helper for the Buy and Back buttons.
-        m_gui_my = ((GUIMy)(object)((Component)this).gameObject.AddComponent(typeof(GUIMy)));
+        m_gui_my = (GUIMy)gameObject.AddComponent(typeof(GUIMy));
         useGUILayout = false;
         s_instance = this;
         m_menu_type = eShopMenuType.SHOP_MENU_MAIN;
@@ -437,7 +437,7 @@ public class gui_shop : MonoBehaviour
             }
         }
 
-        ((Component)this).gameObject.active = false;
+        gameObject.active = false;
     }
     public virtual void Update()
     {
@@ -501,7 +501,7 @@ public class gui_shop : MonoBehaviour
             player_controller.PlayMusicAndSounds(true);
             // Lets the player pick up any upgrades bought in this visit before play resumes.
             player_controller.s_player.SendMessage("OnWeaponUpgrade");
-            ((Component)this).gameObject.active = false;
+            gameObject.active = false;
         }
     }
     public virtual void OnShowShop()
@@ -625,7 +625,7 @@ public class gui_shop : MonoBehaviour
             // data is not locked.
             if (shop_item.locked || (shop_item.weapon_slot == 9 && player_controller.s_plane_model_ix != 0))
                 GUI.DrawTexture(PlatformUtils.GuiRect(12, 6, 120, 120), shop_locked);
-            else if ((bool)shop_item.item_texture)
+            else if (shop_item.item_texture)
                 GUI.DrawTexture(PlatformUtils.GuiRect(10, 4, 125, 125), shop_item.item_texture);
             GUI.color = new Color(0.3f, 0.2f, 0, 1);
             GUIMy.Label(PlatformUtils.GuiRect(134, 6, 118, 40), !shop_item.locked ? shop_item.item_name : "Locked", new GUIStyle("text_small"));
@@ -652,7 +652,7 @@ public class gui_shop : MonoBehaviour
                 // The first star of a special weapon or bomb stands for owning the item itself and
                 // is tinted red.
                 bool red_first_star = is_special_weapon || shop_item.weapon_slot == 2;
-                int upd_i = default(int);
+                int upd_i;
                 // When Buy is enabled, the entry is the next level, so one less is owned. For
                 // example, cannon entry 5 shows stars 0..4 lit and 5..14 dim.
                 int act_update = !m_buy_enabled ? shop_item.weapon_update : (shop_item.weapon_update - 1);
@@ -763,7 +763,7 @@ public class gui_shop : MonoBehaviour
                     else
                     {
                         // The icon is skipped when shop_icons has no texture for this slot.
-                        if (shop_data.weapon_slot < shop_icons.Length && (bool)shop_icons[shop_data.weapon_slot])
+                        if (shop_data.weapon_slot < shop_icons.Length && shop_icons[shop_data.weapon_slot])
                         {
                             if (shop_data.locked_new)
                                 GUI.DrawTexture(PlatformUtils.GuiRect(11 + (_col * 153), 6 + (56 * _row), 24, 24), shop_new);

@@ -404,7 +404,7 @@ public class player_controller : MonoBehaviour
 		s_player_plane.distance = s_player_height;
 		s_player_plane.normal = -Vector3.up;
 		player_controller.s_player_transform = m_transform;
-		player_controller.s_player_collider = (Collider)((Component)this).GetComponentInChildren(typeof(Collider));
+		player_controller.s_player_collider = (Collider)GetComponentInChildren(typeof(Collider));
 		player_controller.s_cam_rel_pos_x = 0f;
 		player_controller.s_lerp_len = 0f;
 		player_controller.s_lerp_timer = 0f;
@@ -415,25 +415,25 @@ public class player_controller : MonoBehaviour
 		// upgrade levels.
 		weapons_list = new weapons[player_weapons1.transform.childCount];
 		int ix = 0;
-		foreach (Transform element in player_weapons1.transform)
+		foreach (Transform child in player_weapons1.transform)
 		{
-			weapons_list[ix] = (weapons)element.gameObject.GetComponent(typeof(weapons));
+			weapons_list[ix] = (weapons)child.gameObject.GetComponent(typeof(weapons));
 			ix = ix + 1;
 		}
 		// Same child-order rule as the first list: weapon_upgrade_2 indexes this array.
 		weapons_2_list = new weapons[player_weapons2.transform.childCount];
 		ix = 0;
-		foreach (Transform element2 in player_weapons2.transform)
+		foreach (Transform child in player_weapons2.transform)
 		{
-			weapons_2_list[ix] = (weapons)element2.gameObject.GetComponent(typeof(weapons));
+			weapons_2_list[ix] = (weapons)child.gameObject.GetComponent(typeof(weapons));
 			ix = ix + 1;
 		}
 		// Same child-order rule again: weapon_upgrade_3 indexes this array.
 		weapons_3_list = new weapons[player_weapons3.transform.childCount];
 		ix = 0;
-		foreach (Transform element3 in player_weapons3.transform)
+		foreach (Transform child in player_weapons3.transform)
 		{
-			weapons_3_list[ix] = (weapons)element3.gameObject.GetComponent(typeof(weapons));
+			weapons_3_list[ix] = (weapons)child.gameObject.GetComponent(typeof(weapons));
 			ix = ix + 1;
 		}
 		player_controller.s_level_ix = Application.loadedLevel;
@@ -538,7 +538,7 @@ public class player_controller : MonoBehaviour
 	{
 		// camera_movement.s_camera_transform must already be set here, so camera_movement has to
 		// initialize before this Start runs.
-		this.m_camera = ((Component)camera_movement.s_camera_transform).camera;
+		this.m_camera = camera_movement.s_camera_transform.camera;
 		this.m_cam_transform = camera_movement.s_camera_transform;
 		cam_start_position = this.m_cam_transform.position;
 		cam_start_rotation = this.m_cam_transform.rotation;
@@ -551,20 +551,20 @@ public class player_controller : MonoBehaviour
 		{
 			if ((bool)this.gui_pause_texture)
 			{
-				((Component)this.gui_pause_texture).gameObject.active = false;
+				this.gui_pause_texture.gameObject.active = false;
 			}
 		}
 		if ((bool)this.gui_info_text)
 		{
-			((Component)this.gui_info_text).gameObject.active = false;
+			this.gui_info_text.gameObject.active = false;
 		}
 		if ((bool)this.gui_info_texture)
 		{
-			((Component)this.gui_info_texture).gameObject.active = false;
+			this.gui_info_texture.gameObject.active = false;
 		}
 		if ((bool)this.gui_info_icon)
 		{
-			((Component)this.gui_info_icon).gameObject.active = false;
+			this.gui_info_icon.gameObject.active = false;
 		}
 		// A pending checkpoint load overwrites health, lives, coins, upgrades and the camera z.
 		// Otherwise, when the main menu exists, a fresh start checkpoint is written, which removes
@@ -611,7 +611,7 @@ public class player_controller : MonoBehaviour
 		{
 			// Standalone builds always start with control type 3 (keyboard or joypad axes). Update
 			// switches between 3 and 4 on mouse movement.
-			s_controlls_type=3;
+			s_controlls_type=(int)eControllsType.CTRL_KEYBOARD_OR_JOYSTICK;
 		}
 	}
 
@@ -621,7 +621,7 @@ public class player_controller : MonoBehaviour
 	/// </summary>
 	public virtual void UpdatePlaneModel()
 	{
-		this.m_plane_transform = ((Component)this.plane_models_list[player_controller.s_plane_model_ix]).gameObject.transform;
+		this.m_plane_transform = this.plane_models_list[player_controller.s_plane_model_ix].gameObject.transform;
 		this.plane_shadow = this.plane_models_list[player_controller.s_plane_model_ix].shadow;
 		this.m_plane_renderer = this.plane_models_list[player_controller.s_plane_model_ix].plane_renderer;
 		this.m_material_hit = this.plane_models_list[player_controller.s_plane_model_ix].material_hit;
@@ -633,7 +633,7 @@ public class player_controller : MonoBehaviour
 		}
 		for (int ix = 0; ix < this.plane_models_list.Length; ix++)
 		{
-			((Component)this.plane_models_list[ix]).gameObject.SetActiveRecursively(ix == player_controller.s_plane_model_ix);
+			this.plane_models_list[ix].gameObject.SetActiveRecursively(ix == player_controller.s_plane_model_ix);
 			PlayerSpecialWeapon plane_weapon = this.plane_models_list[ix].player_special_weapon;
 			if ((bool)plane_weapon)
 			{
@@ -694,21 +694,21 @@ public class player_controller : MonoBehaviour
 		location = this.gui_bomb_reload_bar_dark.Location;
 		this.gui_bomb_reload_bar_dark.Location = new Vector2(location.x - this.m_gui_shift_x * 0.75f, location.y);
 		this.gui_bomb_reload_bar_dark.Scale = new Vector2(1f - 0.5f * this.m_gui_shift_x / this.gui_bomb_reload_bar_dark.Width, 1f);
-		((Component)this.gui_background_wide_left).gameObject.active = PlatformUtils.IsLandscape();
-		((Component)this.gui_background_wide_right).gameObject.active = PlatformUtils.IsLandscape();
+		this.gui_background_wide_left.gameObject.active = PlatformUtils.IsLandscape();
+		this.gui_background_wide_right.gameObject.active = PlatformUtils.IsLandscape();
 		this.gui_background_1.Visible = !PlatformUtils.IsLandscape();
 		this.gui_background_2.Visible = !PlatformUtils.IsLandscape();
 		this.gui_background_3.Visible = !PlatformUtils.IsLandscape();
 		this.gui_background_4.Visible = !PlatformUtils.IsLandscape();
 		this.gui_background_5.Visible = !PlatformUtils.IsLandscape();
 		this.gui_manager.DoMeshUpdate();
-		((Component)this.gui_cursor).gameObject.active = false;
+		this.gui_cursor.gameObject.active = false;
 		float cursor_size = 32f * PlatformUtils.GetScreenHeight() / 700f;
 		Rect rect = this.gui_cursor.pixelInset;
 		rect.width = cursor_size;
 		rect.height = cursor_size;
 		this.gui_cursor.pixelInset = rect;
-		((Component)this.gui_sw_selection_bg).gameObject.active = false;
+		this.gui_sw_selection_bg.gameObject.active = false;
 		Vector3 vec;
 		float icon_size;
 		if (PlatformUtils.IsLandscape())
@@ -837,14 +837,14 @@ public class player_controller : MonoBehaviour
 			{
 				continue;
 			}
-			((Component)weapon.gui_mac_icon).gameObject.active = false;
+			weapon.gui_mac_icon.gameObject.active = false;
 			rect = weapon.gui_mac_icon.pixelInset;
 			rect.width = rect.width * sw_scale;
 			rect.height = rect.height * sw_scale;
 			weapon.gui_mac_icon.pixelInset = rect;
 			if ((bool)weapon.gui_mac_active_icon)
 			{
-				((Component)weapon.gui_mac_active_icon).gameObject.active = false;
+				weapon.gui_mac_active_icon.gameObject.active = false;
 				rect = weapon.gui_mac_active_icon.pixelInset;
 				rect.width = weapon.gui_mac_icon.pixelInset.width;
 				rect.height = weapon.gui_mac_icon.pixelInset.height;
@@ -1171,16 +1171,16 @@ public class player_controller : MonoBehaviour
 						PlayerSpecialWeapon slot = this.special_weapons_slots[sw_ix];
 						if ((bool)slot)
 						{
-							((Component)slot.gui_mac_icon).gameObject.active = false;
+							slot.gui_mac_icon.gameObject.active = false;
 							if ((bool)slot.gui_mac_active_icon)
 							{
-								((Component)slot.gui_mac_active_icon).gameObject.active = false;
+								slot.gui_mac_active_icon.gameObject.active = false;
 							}
 						}
 					}
 					this.m_sw_selection_visible = false;
-					((Component)this.gui_cursor).gameObject.active = false;
-					((Component)this.gui_sw_selection_bg).gameObject.active = false;
+					this.gui_cursor.gameObject.active = false;
+					this.gui_sw_selection_bg.gameObject.active = false;
 				}
 				Rect cursor_rect = this.gui_cursor.pixelInset;
 				cursor_rect.x = this.m_cursor_pos.x;
@@ -1218,11 +1218,11 @@ public class player_controller : MonoBehaviour
 					}
 					if ((bool)slot.gui_mac_active_icon && slot.IsWeaponActive())
 					{
-						((Component)slot.gui_mac_active_icon).gameObject.active = true;
+						slot.gui_mac_active_icon.gameObject.active = true;
 					}
 					else
 					{
-						((Component)slot.gui_mac_icon).gameObject.active = true;
+						slot.gui_mac_icon.gameObject.active = true;
 					}
 					Rect icon_rect = slot.gui_mac_icon.pixelInset;
 					// Icons are offset by 0.8 icon sizes around the centre: slot 0 above, 1 left,
@@ -1244,9 +1244,9 @@ public class player_controller : MonoBehaviour
 				this.m_sw_selection_visible = true;
 				if (Input.GetButtonDown("swSelectMouse"))
 				{
-					((Component)this.gui_cursor).gameObject.active = true;
+					this.gui_cursor.gameObject.active = true;
 				}
-				((Component)this.gui_sw_selection_bg).gameObject.active = true;
+				this.gui_sw_selection_bg.gameObject.active = true;
 				Rect bg_rect = this.gui_sw_selection_bg.pixelInset;
 				bg_rect.x = center.x - bg_rect.width * 0.5f;
 				bg_rect.y = center.y - bg_rect.height * 0.5f;
@@ -1255,16 +1255,16 @@ public class player_controller : MonoBehaviour
 			// Automatic switch: the mouse takes over (type 4) after it moves more than 20 pixels
 			// (400 squared) since the last reference point. Axis input above 0.5 switches back to
 			// type 3 and resets that reference.
-			if (s_controlls_type == 3)
+			if (s_controlls_type == (int)eControllsType.CTRL_KEYBOARD_OR_JOYSTICK)
 			{
 				if ((Input.mousePosition - (Vector3)this.m_prev_mouse_pos).sqrMagnitude > 400f)
 				{
-					s_controlls_type = 4;
+					s_controlls_type = (int)eControllsType.CTRL_MOUSE;
 				}
 			}
 			else if (Mathf.Abs(InputMy.GetHorizontalAxisRaw()) > 0.5f || Mathf.Abs(InputMy.GetVerticalAxisRaw()) > 0.5f)
 			{
-				s_controlls_type = 3;
+				s_controlls_type = (int)eControllsType.CTRL_KEYBOARD_OR_JOYSTICK;
 				this.m_prev_mouse_pos = (Vector2)Input.mousePosition;
 			}
 		}
@@ -1296,7 +1296,7 @@ public class player_controller : MonoBehaviour
 			}
 			this.ClampScreenPos();
 		}
-		else if (s_controlls_type == 0)
+		else if (s_controlls_type == (int)eControllsType.CTRL_GYRO)
 		{
 			// Gyro control maps device attitude straight to an absolute aim point. The x
 			// component, halved and clamped to ±0.3, maps linearly and inverted onto 0..1, so 0.3
@@ -1311,7 +1311,7 @@ public class player_controller : MonoBehaviour
 			float border = PlatformUtils.GetScreenWidth() * 0.14f * this.m_screen_pos.y / PlatformUtils.GetScreenHeight();
 			this.m_screen_pos.x = Mathf.Clamp(this.m_screen_pos.x, s_min_touch_pos_x + border, s_max_touch_pos_x - border);
 		}
-		else if (s_controlls_type == 1)
+		else if (s_controlls_type == (int)eControllsType.CTRL_TILT)
 		{
 			Vector3 acceleration = default(Vector3);
 			this.input_dir.y = 0f;
@@ -1377,14 +1377,14 @@ public class player_controller : MonoBehaviour
 			}
 			this.ClampScreenPos();
 		}
-		else if (s_controlls_type == 6)
+		else if (s_controlls_type == (int)eControllsType.CTRL_TOUCH)
 		{
 			PlatformUtils.UpdateMovingTouch();
 			this.m_screen_pos = (Vector3)PlatformUtils.GetMovingTouchPos();
 			this.m_screen_pos.y = this.m_screen_pos.y + this.m_finger_touch_offset_y;
 			this.ClampScreenPos();
 		}
-		else if (s_controlls_type == 5)
+		else if (s_controlls_type == (int)eControllsType.CTRL_RELATIVE)
 		{
 			PlatformUtils.UpdateMovingTouch();
 			if (PlatformUtils.GetTouchBegan() || PlatformUtils.GetTouchBeganFromWeaponButton())
@@ -1418,7 +1418,7 @@ public class player_controller : MonoBehaviour
 				this.ClampScreenPos();
 			}
 		}
-		else if (s_controlls_type == 2 && (bool)this.joystick_scr)
+		else if (s_controlls_type == (int)eControllsType.CTRL_JOYPAD && (bool)this.joystick_scr)
 		{
 			PlatformUtils.UpdateMovingTouch();
 			this.joystick_scr.UpdateInternal();
@@ -1435,7 +1435,7 @@ public class player_controller : MonoBehaviour
 			}
 			this.ClampScreenPos();
 		}
-		else if (s_controlls_type == 3)
+		else if (s_controlls_type == (int)eControllsType.CTRL_KEYBOARD_OR_JOYSTICK)
 		{
 			this.input_dir.y = 0f;
 			// While the weapon-selection ring is open, the axes drive the selection, so movement
@@ -1464,7 +1464,7 @@ public class player_controller : MonoBehaviour
 			}
 			this.ClampScreenPos();
 		}
-		else if (s_controlls_type == 4)
+		else if (s_controlls_type == (int)eControllsType.CTRL_MOUSE)
 		{
 			if (!this.m_sw_selection_visible)
 			{
@@ -1511,7 +1511,7 @@ public class player_controller : MonoBehaviour
 		// Each axis is clamped separately, so diagonal speed can reach sqrt(2) * max_speed.
 		this.move_speed.x = Mathf.Clamp(this.move_speed.x, -this.max_speed, this.max_speed);
 		this.move_speed.z = Mathf.Clamp(this.move_speed.z, -this.max_speed, this.max_speed);
-		if (PlatformUtils.IsStandalone() && s_controlls_type == 4)
+		if (PlatformUtils.IsStandalone() && s_controlls_type == (int)eControllsType.CTRL_MOUSE)
 		{
 			// Mouse control gets a 1.5 times speed boost after clamping, so its effective limit is
 			// 1.5 * max_speed.
@@ -1690,7 +1690,7 @@ public class player_controller : MonoBehaviour
 		{
 			// A bomb fires on double tap, second-finger tap, bomb key, bomb button, or in tilt
 			// mode on any unlocked touch-down, but only while the bomb is not reloading.
-			if (PlatformUtils.GetTouchDoubleTap() || PlatformUtils.GetTouchSecondTap() || InputMy.GetBombKey() || (s_controlls_type == 1 && PlatformUtils.GetTouchBegan() && !PlatformUtils.GetTouchLocked()) || bomb_btn_pressed)
+			if (PlatformUtils.GetTouchDoubleTap() || PlatformUtils.GetTouchSecondTap() || InputMy.GetBombKey() || (s_controlls_type == (int)eControllsType.CTRL_TILT && PlatformUtils.GetTouchBegan() && !PlatformUtils.GetTouchLocked()) || bomb_btn_pressed)
 			{
 				this.active_weapons_2.StartCoroutine_Auto(this.active_weapons_2.OnBombFire(Quaternion.identity));
 			}
@@ -2114,14 +2114,14 @@ public class player_controller : MonoBehaviour
 			yield break;
 		}
 		this.gui_info_text.text = _info_text;
-		((Component)this.gui_info_text).gameObject.active = true;
-		((Component)this.gui_info_texture).gameObject.active = true;
+		this.gui_info_text.gameObject.active = true;
+		this.gui_info_texture.gameObject.active = true;
 		float alpha_timer = 0.25f;
 		float alpha;
 		if ((bool)_icon)
 		{
 			this.gui_info_icon.texture = _icon;
-			((Component)this.gui_info_icon).gameObject.active = true;
+			this.gui_info_icon.gameObject.active = true;
 		}
 		this.gui_info_texture.color = !_check_point ? new Color(0.26f, 0f, 0f, 1f) : new Color(0f, 0.46875f, 0.4453125f, 1f);
 		Color color;
@@ -2168,9 +2168,9 @@ public class player_controller : MonoBehaviour
 			alpha_timer -= Time.deltaTime;
 			yield return null;
 		}
-		((Component)this.gui_info_texture).gameObject.active = false;
-		((Component)this.gui_info_text).gameObject.active = false;
-		((Component)this.gui_info_icon).gameObject.active = false;
+		this.gui_info_texture.gameObject.active = false;
+		this.gui_info_text.gameObject.active = false;
+		this.gui_info_icon.gameObject.active = false;
 	}
 
 	public virtual void OnEnableControls()
@@ -2497,7 +2497,7 @@ public class player_controller : MonoBehaviour
 		UnityEngine.Time.timeScale = 0f;
 		player_controller.s_paused = true;
 		globals.SaveStatsOverall();
-		((Component)gui_game_over.s_instance).gameObject.active = true;
+		gui_game_over.s_instance.gameObject.active = true;
 	}
 
 	public virtual IEnumerator OnLevelWin()
@@ -2514,7 +2514,7 @@ public class player_controller : MonoBehaviour
 		player_controller.SaveCheckpointStatic(true);
 		gui_victory_level.s_stast_type_name = globals.s_gizmo_dir;
 		gui_victory_level.s_show_full_version_info = player_controller.s_level_ix == globals.s_first_mission_level_ix;
-		((Component)gui_victory.s_instance).gameObject.active = true;
+		gui_victory.s_instance.gameObject.active = true;
 	}
 
 	public virtual Vector3 GetRelPos()
@@ -2690,7 +2690,7 @@ public class player_controller : MonoBehaviour
 
 	public virtual weapons GetActiveWeapons()
 	{
-		return (weapons)this.active_weapons;
+		return this.active_weapons;
 	}
 
 	public virtual void OnSetSmallCollider()
@@ -2796,7 +2796,7 @@ public class player_controller : MonoBehaviour
 				player_controller.s_instance.UpdateJoystickGui();
 			}
 			// The screen saver stays disabled only while tilt control is in use.
-			PlatformUtils.EnableScreenSaver(player_controller.s_controlls_type != 1);
+			PlatformUtils.EnableScreenSaver(player_controller.s_controlls_type != (int)eControllsType.CTRL_TILT);
 			player_controller.s_instance.m_prev_mouse_pos = (Vector2)Input.mousePosition;
 		}
 	}
