@@ -10,11 +10,11 @@ public class RotationCurve : MonoBehaviour
 {
     public Transform animated_object = (Transform)null;
     public AnimationCurve curve = default(AnimationCurve);
-    public float anim_time = (float)0;
+    public float anim_time = 0f;
     public RotationCurve()
     {
         // The default curve maps time straight to degrees, so 10 seconds gives 10 degrees.
-        this.curve = AnimationCurve.Linear((float)0, (float)0, (float)10, (float)10);
+        this.curve = AnimationCurve.Linear(0f, 0f, 10f, 10f);
     }
 
     public virtual void Update()

@@ -14,11 +14,11 @@ public class RotationSlerp : MonoBehaviour
     private Quaternion default_start_rot = Quaternion.identity;
     private Quaternion start_rot = Quaternion.identity;
     private Quaternion end_rot = Quaternion.identity;
-    private float anim_time = (float)0;
+    private float anim_time = 0f;
 
     public RotationSlerp()
     {
-        this.anim_length = (float)1;
+        this.anim_length = 1f;
         this.default_start_rot = Quaternion.identity;
         this.start_rot = Quaternion.identity;
         this.end_rot = Quaternion.identity;
@@ -26,7 +26,7 @@ public class RotationSlerp : MonoBehaviour
 
     public virtual void Start()
     {
-        if (((UnityEngine.Object)this.animated_object))
+        if (this.animated_object)
         {
             // The object's rotation at Start is kept as the rest pose that both directions of
             // travel use.
@@ -44,9 +44,9 @@ public class RotationSlerp : MonoBehaviour
         {
             // SmoothStep eases both ends; with anim_length 1 and anim_time 0.5 the blend is
             // exactly halfway.
-            if (((UnityEngine.Object)this.animated_object))
+            if (this.animated_object)
             {
-                this.animated_object.rotation = Quaternion.Slerp(this.start_rot, this.end_rot, Mathf.SmoothStep((float)0, 1, this.anim_time / this.anim_length));
+                this.animated_object.rotation = Quaternion.Slerp(this.start_rot, this.end_rot, Mathf.SmoothStep(0f, 1, this.anim_time / this.anim_length));
             }
             this.anim_time += Time.deltaTime;
         }

@@ -11,7 +11,7 @@ using UnityScript.Lang;
 public class SelectedCameraView : MonoBehaviour
 {
     public bool showView = true;
-    public Rect ViewRect = new Rect((float)0, (float)0, (float)100, (float)100);
+    public Rect ViewRect = new Rect(0f, 0f, 100f, 100f);
 
     public new virtual void Main()
     {

@@ -10,9 +10,9 @@ using UnityScript.Lang;
 public class SpeedPositionOffset : MonoBehaviour
 {
     public float offset_dumping = 1;
-    public Vector3 axis_weight = new Vector3((float)0, (float)0, (float)1);
-    public Vector3 offset_min = new Vector3((float)0, (float)0, (float)0);
-    public Vector3 offset_max = new Vector3((float)0, (float)0, (float)50);
+    public Vector3 axis_weight = new Vector3(0f, 0f, 1f);
+    public Vector3 offset_min = new Vector3(0f, 0f, 0f);
+    public Vector3 offset_max = new Vector3(0f, 0f, 50f);
     private Vector3 m_prev_pos = Vector3.zero;
     private Vector3 m_offset = Vector3.zero;
     private Vector3 m_movement_speed = Vector3.zero;
@@ -22,9 +22,9 @@ public class SpeedPositionOffset : MonoBehaviour
     public SpeedPositionOffset()
     {
         this.offset_dumping = 1;
-        this.axis_weight = new Vector3((float)0, (float)0, (float)1);
-        this.offset_min = new Vector3((float)0, (float)0, (float)0);
-        this.offset_max = new Vector3((float)0, (float)0, (float)50);
+        this.axis_weight = new Vector3(0f, 0f, 1f);
+        this.offset_min = new Vector3(0f, 0f, 0f);
+        this.offset_max = new Vector3(0f, 0f, 50f);
         this.m_prev_pos = Vector3.zero;
         this.m_offset = Vector3.zero;
         this.m_movement_speed = Vector3.zero;
@@ -35,7 +35,7 @@ public class SpeedPositionOffset : MonoBehaviour
         this.m_transform = this.transform;
         // Without a parent the object measures its own motion, and that same motion includes the
         // offset it writes.
-        this.m_parent_transform = !((UnityEngine.Object)this.m_transform.parent) ? this.m_transform : this.m_transform.parent;
+        this.m_parent_transform = !this.m_transform.parent ? this.m_transform : this.m_transform.parent;
         this.m_prev_pos = this.m_parent_transform.position;
     }
 
@@ -48,23 +48,23 @@ public class SpeedPositionOffset : MonoBehaviour
             this.m_movement_speed = this.m_movement_speed * 0.2f + 0.8f * (this.m_parent_transform.position - this.m_prev_pos) / Time.deltaTime;
         }
         this.m_prev_pos = this.m_parent_transform.position;
-        Vector3 zero = Vector3.zero;
+        Vector3 axisSpeed = Vector3.zero;
         if (this.axis_weight.z != 0)
         {
-            zero.z = Vector3.Dot(this.m_parent_transform.forward, this.m_movement_speed);
+            axisSpeed.z = Vector3.Dot(this.m_parent_transform.forward, this.m_movement_speed);
             // Backward motion adds no forward offset.
-            if (!(zero.z >= 0))
+            if (!(axisSpeed.z >= 0))
             {
-                zero.z = 0;
+                axisSpeed.z = 0;
             }
         }
         if (this.axis_weight.x != 0)
         {
-            zero.x = Vector3.Dot(this.m_parent_transform.right, this.m_movement_speed);
+            axisSpeed.x = Vector3.Dot(this.m_parent_transform.right, this.m_movement_speed);
         }
         // Axis weights scale each part; with the default (0,0,1) only forward speed counts.
-        zero.Scale(this.axis_weight);
-        this.m_offset += zero * Time.deltaTime;
+        axisSpeed.Scale(this.axis_weight);
+        this.m_offset += axisSpeed * Time.deltaTime;
         // This decays the offset toward zero at offset_dumping per second, which settles it at
         // about speed times weight over damping.
         this.m_offset -= this.offset_dumping * this.m_offset * Time.deltaTime;

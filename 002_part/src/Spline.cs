@@ -77,8 +77,8 @@ public class Spline : MonoBehaviour
     public virtual void OnDrawGizmosSelected()
     {
         // When selected, the path is drawn twice, offset half a unit either way on Z.
-        this.DrawGizmoInternal(new Vector3((float)0, (float)0, 0.5f), true, (GameObject)null);
-        this.DrawGizmoInternal(new Vector3((float)0, (float)0, -0.5f), true, (GameObject)null);
+        this.DrawGizmoInternal(new Vector3(0f, 0f, 0.5f), true, (GameObject)null);
+        this.DrawGizmoInternal(new Vector3(0f, 0f, -0.5f), true, (GameObject)null);
     }
 
     public virtual void DrawGizmoInternal(Vector3 _pos_offset, bool selected, GameObject trigger_obj)
@@ -91,20 +91,20 @@ public class Spline : MonoBehaviour
         for (int i = 1; i <= 100; i++)
         {
             // The path is sampled in 100 even time steps.
-            float f = (float)i * this.Duration / 100;
-            Vector3 next = this.GetHermiteAtTime(f) + _pos_offset;
+            float time = (float)i * this.Duration / 100;
+            Vector3 next = this.GetHermiteAtTime(time) + _pos_offset;
             if (selected)
             {
                 Gizmos.color = new Color(1 - (float)i / 100, 1, 0.5f, 1);
             }
             else
             {
-                Gizmos.color = new Color(1, 1 - (float)i / 100, (float)0, 1);
+                Gizmos.color = new Color(1, 1 - (float)i / 100, 0f, 1);
             }
             Gizmos.DrawLine(position, next);
             position = next;
         }
-        if (((UnityEngine.Object)trigger_obj))
+        if (trigger_obj)
         {
             position = ((Transform)transforms[0]).position + _pos_offset;
             Spline.DrawCameraRanges(position, trigger_obj.transform.position, false, this.Duration);
@@ -125,7 +125,7 @@ public class Spline : MonoBehaviour
         }
         else
         {
-            Gizmos.color = new Color((float)0, 1, 1, 1);
+            Gizmos.color = new Color(0f, 1, 1, 1);
         }
         Vector3 _position = Camera.main.transform.position;
         _position.z = trigger_pos.z - _position.z;
@@ -136,47 +136,41 @@ public class Spline : MonoBehaviour
         }
         // The aspect is forced to 1 for the rays and reset below; this changes Camera.main's
         // state.
-        Camera.main.aspect = (float)1;
-        Plane plane;
-        plane = default(Plane);
+        Camera.main.aspect = 1f;
+        Plane plane = default(Plane);
         plane.distance = spline_point_pos.y;
         // A plane with a down normal and distance y passes through height y.
         plane.normal = -Vector3.up;
-        Vector3 position;
-        position = default(Vector3);
-        Vector3 position2;
-        position2 = default(Vector3);
-        Vector3 position3;
-        position3 = default(Vector3);
-        Vector3 position4;
-        position4 = default(Vector3);
-        float enter;
-        enter = default(float);
-        Ray ray = Camera.main.ViewportPointToRay(new Vector3((float)0, (float)0, (float)0));
+        Vector3 bottomLeft = default(Vector3);
+        Vector3 bottomRight = default(Vector3);
+        Vector3 topRight = default(Vector3);
+        Vector3 topLeft = default(Vector3);
+        float enter = default(float);
+        Ray ray = Camera.main.ViewportPointToRay(new Vector3(0f, 0f, 0f));
         // A corner ray that misses the plane leaves that corner at the origin.
         if (plane.Raycast(ray, out enter))
         {
-            position = ray.GetPoint(enter) + new Vector3((float)0, (float)0, _position.z);
+            bottomLeft = ray.GetPoint(enter) + new Vector3(0f, 0f, _position.z);
         }
-        ray = Camera.main.ViewportPointToRay(new Vector3(1, (float)0, (float)0));
+        ray = Camera.main.ViewportPointToRay(new Vector3(1, 0f, 0f));
         if (plane.Raycast(ray, out enter))
         {
-            position2 = ray.GetPoint(enter) + new Vector3((float)0, (float)0, _position.z);
+            bottomRight = ray.GetPoint(enter) + new Vector3(0f, 0f, _position.z);
         }
-        ray = Camera.main.ViewportPointToRay(new Vector3(1, 1, (float)0));
+        ray = Camera.main.ViewportPointToRay(new Vector3(1, 1, 0f));
         if (plane.Raycast(ray, out enter))
         {
-            position3 = ray.GetPoint(enter) + new Vector3((float)0, (float)0, _position.z);
+            topRight = ray.GetPoint(enter) + new Vector3(0f, 0f, _position.z);
         }
-        ray = Camera.main.ViewportPointToRay(new Vector3((float)0, 1, (float)0));
+        ray = Camera.main.ViewportPointToRay(new Vector3(0f, 1, 0f));
         if (plane.Raycast(ray, out enter))
         {
-            position4 = ray.GetPoint(enter) + new Vector3((float)0, (float)0, _position.z);
+            topLeft = ray.GetPoint(enter) + new Vector3(0f, 0f, _position.z);
         }
-        Gizmos.DrawLine(position, position2);
-        Gizmos.DrawLine(position2, position3);
-        Gizmos.DrawLine(position3, position4);
-        Gizmos.DrawLine(position4, position);
+        Gizmos.DrawLine(bottomLeft, bottomRight);
+        Gizmos.DrawLine(bottomRight, topRight);
+        Gizmos.DrawLine(topRight, topLeft);
+        Gizmos.DrawLine(topLeft, bottomLeft);
         Camera.main.ResetAspect();
     }
 
@@ -255,16 +249,16 @@ public class Spline : MonoBehaviour
         this.mNodes.push(new SplineNode((SplineNode)this.mNodes[0]));
         ((SplineNode)this.mNodes[(this.mNodes.length - 1)]).Time = joiningPointTime;
         // These are read after the closing copy is pushed, so the last node is already that copy.
-        Vector3 normalized = (((SplineNode)this.mNodes[1]).Point - ((SplineNode)this.mNodes[0]).Point).normalized;
-        Vector3 normalized2 = (((SplineNode)this.mNodes[(this.mNodes.length - 2)]).Point - ((SplineNode)this.mNodes[(this.mNodes.length - 1)]).Point).normalized;
-        float magnitude = (((SplineNode)this.mNodes[1]).Point - ((SplineNode)this.mNodes[0]).Point).magnitude;
-        float magnitude2 = (((SplineNode)this.mNodes[(this.mNodes.length - 2)]).Point - ((SplineNode)this.mNodes[(this.mNodes.length - 1)]).Point).magnitude;
-        SplineNode node = new SplineNode((SplineNode)this.mNodes[0]);
-        node.Point = ((SplineNode)this.mNodes[0]).Point + normalized2 * magnitude;
-        SplineNode node2 = new SplineNode((SplineNode)this.mNodes[(this.mNodes.length - 1)]);
-        node2.Point = ((SplineNode)this.mNodes[0]).Point + normalized * magnitude2;
-        this.mNodes.Unshift(node);
-        this.mNodes.push(node2);
+        Vector3 firstDirection = (((SplineNode)this.mNodes[1]).Point - ((SplineNode)this.mNodes[0]).Point).normalized;
+        Vector3 lastDirection = (((SplineNode)this.mNodes[(this.mNodes.length - 2)]).Point - ((SplineNode)this.mNodes[(this.mNodes.length - 1)]).Point).normalized;
+        float firstLength = (((SplineNode)this.mNodes[1]).Point - ((SplineNode)this.mNodes[0]).Point).magnitude;
+        float lastLength = (((SplineNode)this.mNodes[(this.mNodes.length - 2)]).Point - ((SplineNode)this.mNodes[(this.mNodes.length - 1)]).Point).magnitude;
+        SplineNode leadingNode = new SplineNode((SplineNode)this.mNodes[0]);
+        leadingNode.Point = ((SplineNode)this.mNodes[0]).Point + lastDirection * firstLength;
+        SplineNode trailingNode = new SplineNode((SplineNode)this.mNodes[(this.mNodes.length - 1)]);
+        trailingNode.Point = ((SplineNode)this.mNodes[0]).Point + firstDirection * lastLength;
+        this.mNodes.Unshift(leadingNode);
+        this.mNodes.push(trailingNode);
     }
 
     /// <summary>
@@ -352,21 +346,21 @@ public class Spline : MonoBehaviour
     /// </summary>
     public virtual Vector3 GetHermiteInternal(int idxFirstPoint, float t)
     {
-        float num = t * t;
-        float num2 = num * t;
-        Vector3 point = ((SplineNode)this.mNodes[(idxFirstPoint - 1)]).Point;
-        Vector3 point2 = ((SplineNode)this.mNodes[idxFirstPoint]).Point;
-        Vector3 point3 = ((SplineNode)this.mNodes[(idxFirstPoint + 1)]).Point;
-        Vector3 point4 = ((SplineNode)this.mNodes[(idxFirstPoint + 2)]).Point;
-        float num3 = 0.5f;
-        Vector3 rhs = num3 * (point3 - point);
-        Vector3 rhs2 = num3 * (point4 - point2);
-        // These are the basis weights; at t=0 the result is point2, and at t=1 it is point3.
-        float num4 = 2 * num2 - 3 * num + 1;
-        float num5 = -2 * num2 + 3 * num;
-        float num6 = num2 - 2 * num + t;
-        float num7 = num2 - num;
-        return num4 * point2 + num5 * point3 + num6 * rhs + num7 * rhs2;
+        float tSquared = t * t;
+        float tCubed = tSquared * t;
+        Vector3 prevPoint = ((SplineNode)this.mNodes[(idxFirstPoint - 1)]).Point;
+        Vector3 startPoint = ((SplineNode)this.mNodes[idxFirstPoint]).Point;
+        Vector3 endPoint = ((SplineNode)this.mNodes[(idxFirstPoint + 1)]).Point;
+        Vector3 nextPoint = ((SplineNode)this.mNodes[(idxFirstPoint + 2)]).Point;
+        float tension = 0.5f;
+        Vector3 startTangent = tension * (endPoint - prevPoint);
+        Vector3 endTangent = tension * (nextPoint - startPoint);
+        // These are the basis weights; at t=0 the result is startPoint, and at t=1 it is endPoint.
+        float startWeight = 2 * tCubed - 3 * tSquared + 1;
+        float endWeight = -2 * tCubed + 3 * tSquared;
+        float startTangentWeight = tCubed - 2 * tSquared + t;
+        float endTangentWeight = tCubed - tSquared;
+        return startWeight * startPoint + endWeight * endPoint + startTangentWeight * startTangent + endTangentWeight * endTangent;
     }
 
     public virtual Vector3 GetHermiteAtTime(float timeParam)
@@ -404,7 +398,7 @@ public class Spline : MonoBehaviour
     {
         UnityScript.Lang.Array transforms = this.GetTransforms();
         this.Reset();
-        float t = (float)0;
+        float t = 0f;
         if (this.AutoClose)
         {
             t = this.Duration / transforms.length;
@@ -418,7 +412,7 @@ public class Spline : MonoBehaviour
         {
             if (this.OrientationMode == eOrientationMode.NODE)
             {
-                this.AddPoint(((Transform)transforms[i]).position, ((Transform)transforms[i]).rotation, t * i, new Vector2((float)0, 1));
+                this.AddPoint(((Transform)transforms[i]).position, ((Transform)transforms[i]).rotation, t * i, new Vector2(0f, 1));
             }
             else if (this.OrientationMode == eOrientationMode.TANGENT)
             {
@@ -437,7 +431,7 @@ public class Spline : MonoBehaviour
                 {
                     quat = ((Transform)transforms[i]).rotation;
                 }
-                this.AddPoint(((Transform)transforms[i]).position, quat, t * i, new Vector2((float)0, 1));
+                this.AddPoint(((Transform)transforms[i]).position, quat, t * i, new Vector2(0f, 1));
             }
         }
         if (this.AutoClose)
@@ -451,23 +445,22 @@ public class Spline : MonoBehaviour
 
     public virtual UnityScript.Lang.Array GetTransforms()
     {
-        UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-        ArrayList arrayList = new ArrayList();
+        UnityScript.Lang.Array result = new UnityScript.Lang.Array();
+        ArrayList children = new ArrayList();
         // GetComponentsInChildren includes this object's own transform, which is skipped below.
         Component[] componentsInChildren = this.GetComponentsInChildren(typeof(Transform));
         int i = 0;
-        Component[] array2 = componentsInChildren;
-        int num = array2.Length;
-        for (; i < num; i++)
+        int count = componentsInChildren.Length;
+        for (; i < count; i++)
         {
-            if (((Transform)array2[i]) != this.transform)
+            if (((Transform)componentsInChildren[i]) != this.transform)
             {
-                arrayList.Add((Transform)array2[i]);
+                children.Add((Transform)componentsInChildren[i]);
             }
         }
-        arrayList.Sort(new NameComparer2());
-        array = new UnityScript.Lang.Array(arrayList);
-        return array;
+        children.Sort(new NameComparer2());
+        result = new UnityScript.Lang.Array(children);
+        return result;
     }
 
     public new virtual void Main()

@@ -24,16 +24,16 @@ public class StoreToggle : MonoBehaviour
 		{
 			// Every panel other than Mid-Panel is hidden outright when there is no store;
 			// Mid-Panel is kept and rearranged instead.
-			if (((Object)((Component)this).gameObject).name != "Mid-Panel" && !GameManager.hasStore)
+			if (gameObject.name != "Mid-Panel" && !GameManager.hasStore)
 			{
-				((Component)this).gameObject.SetActiveRecursively(false);
+				gameObject.SetActiveRecursively(false);
 			}
 			else if (!GameManager.hasStore)
 			{
-				((Component)((Component)this).gameObject.transform.FindChild("PurchaseSponsor")).transform.localPosition = ((Component)((Component)this).gameObject.transform.FindChild("PurchaseSponsor")).transform.localPosition + new Vector3((float)0, -100f, (float)0);
-				((Component)((Component)this).gameObject.transform.FindChild("Text_WinningLabel")).transform.localPosition = ((Component)((Component)this).gameObject.transform.FindChild("Text_WinningLabel")).transform.localPosition + new Vector3(-1.8f, (float)0, (float)0);
-				((Component)((Component)this).gameObject.transform.FindChild("Text_Winnings")).transform.localPosition = ((Component)((Component)this).gameObject.transform.FindChild("Text_Winnings")).transform.localPosition + new Vector3(-1.8f, (float)0, (float)0);
-				((Component)((Component)this).gameObject.transform.FindChild("MoneyFocus")).transform.localPosition = ((Component)((Component)this).gameObject.transform.FindChild("MoneyFocus")).transform.localPosition + new Vector3(4.4f, -0.5f, (float)0);
+				gameObject.transform.FindChild("PurchaseSponsor").transform.localPosition = gameObject.transform.FindChild("PurchaseSponsor").transform.localPosition + new Vector3(0f, -100f, 0f);
+				gameObject.transform.FindChild("Text_WinningLabel").transform.localPosition = gameObject.transform.FindChild("Text_WinningLabel").transform.localPosition + new Vector3(-1.8f, 0f, 0f);
+				gameObject.transform.FindChild("Text_Winnings").transform.localPosition = gameObject.transform.FindChild("Text_Winnings").transform.localPosition + new Vector3(-1.8f, 0f, 0f);
+				gameObject.transform.FindChild("MoneyFocus").transform.localPosition = gameObject.transform.FindChild("MoneyFocus").transform.localPosition + new Vector3(4.4f, -0.5f, 0f);
 				// Only set after the move; hidden panels re-check on each enable.
 				moveComplete = true;
 			}

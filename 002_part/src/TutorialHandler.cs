@@ -39,54 +39,50 @@ public class TutorialHandler : MonoBehaviour
         // fraction of the screen.
         if (gameObject.name == "Page")
         {
-            int num;
-            var width = num = 0;
             var rect = guiTexture.pixelInset;
-            var num2 = rect.width = num;
+            rect.width = 0;
             guiTexture.pixelInset = rect;
-            int num3;
-            var height = num3 = 0;
-            var source = guiTexture.pixelInset;
-            var num4 = source.height = num3;
-            guiTexture.pixelInset = source;
+            var inset = guiTexture.pixelInset;
+            inset.height = 0;
+            guiTexture.pixelInset = inset;
             var screenSize = new Vector2(Screen.width, Screen.height);
             if (Screen.width > 1920)
             {
                 // Both branches apply the same scale. At 1280x720 a page gets x = 901/1280 ≈ 0.70
                 // and y = 603.88/720 ≈ 0.84.
-                var num5 = 901f / screenSize.x;
+                var scaleX = 901f / screenSize.x;
                 var localScale = transform.localScale;
-                var num7 = localScale.x = num5;
+                localScale.x = scaleX;
                 transform.localScale = localScale;
-                var num9 = 603.88f / screenSize.y;
-                var vector4 = transform.localScale;
-                var num10 = vector4.y = num9;
-                transform.localScale = vector4;
+                var scaleY = 603.88f / screenSize.y;
+                var scaleForY = transform.localScale;
+                scaleForY.y = scaleY;
+                transform.localScale = scaleForY;
             }
             else
             {
-                var num11 = 901f / screenSize.x;
-                var vector5 = transform.localScale;
-                var num13 = vector5.x = num11;
-                transform.localScale = vector5;
-                var num15 = 603.88f / screenSize.y;
-                var vector7 = transform.localScale;
-                var num16 = vector7.y = num15;
-                transform.localScale = vector7;
+                var scaleX = 901f / screenSize.x;
+                var localScale = transform.localScale;
+                localScale.x = scaleX;
+                transform.localScale = localScale;
+                var scaleY = 603.88f / screenSize.y;
+                var scaleForY = transform.localScale;
+                scaleForY.y = scaleY;
+                transform.localScale = scaleForY;
             }
 
             // Career pop-ups replace the page scale with 960/width and 640/height before the
             // small-screen reduction below is applied.
             if (isCareerPopUp)
             {
-                var num17 = 960f / screenSize.x;
-                var vector8 = transform.localScale;
-                var num19 = vector8.x = num17;
-                transform.localScale = vector8;
-                var num20 = 640f / screenSize.y;
-                var vector9 = transform.localScale;
-                var num22 = vector9.y = num20;
-                transform.localScale = vector9;
+                var scaleX = 960f / screenSize.x;
+                var localScale = transform.localScale;
+                localScale.x = scaleX;
+                transform.localScale = localScale;
+                var scaleY = 640f / screenSize.y;
+                var scaleForY = transform.localScale;
+                scaleForY.y = scaleY;
+                transform.localScale = scaleForY;
             }
 
             // On small screens the page is shrunk further. At a width of 800 the 0.7 factor turns
@@ -98,14 +94,14 @@ public class TutorialHandler : MonoBehaviour
             // shrunk it.
             if (Screen.width > 1920)
             {
-                var num24 = transform.localScale.x * 2;
-                var vector11 = transform.localScale;
-                var num26 = vector11.x = num24;
-                transform.localScale = vector11;
-                var num28 = transform.localScale.y * 2;
-                var vector12 = transform.localScale;
-                var num30 = vector12.y = num28;
-                transform.localScale = vector12;
+                var doubledX = transform.localScale.x * 2;
+                var localScale = transform.localScale;
+                localScale.x = doubledX;
+                transform.localScale = localScale;
+                var doubledY = transform.localScale.y * 2;
+                var scaleForY = transform.localScale;
+                scaleForY.y = doubledY;
+                transform.localScale = scaleForY;
             }
 
             Offset();
@@ -118,14 +114,14 @@ public class TutorialHandler : MonoBehaviour
             Resize();
             if (Screen.width > 1920)
             {
-                var num31 = transform.localScale.x * 2;
-                var vector13 = transform.localScale;
-                var num32 = vector13.x = num31;
-                transform.localScale = vector13;
-                var num33 = transform.localScale.y * 2;
-                var vector14 = transform.localScale;
-                var num34 = vector14.y = num33;
-                transform.localScale = vector14;
+                var doubledX = transform.localScale.x * 2;
+                var localScale = transform.localScale;
+                localScale.x = doubledX;
+                transform.localScale = localScale;
+                var doubledY = transform.localScale.y * 2;
+                var scaleForY = transform.localScale;
+                scaleForY.y = doubledY;
+                transform.localScale = scaleForY;
             }
 
             // Offset runs after scaling, so the offset is added to whatever position the object
@@ -145,29 +141,26 @@ public class TutorialHandler : MonoBehaviour
 
     public virtual void Resize()
     {
-        int num;
-        var width = num = 0;
         var rect = guiTexture.pixelInset;
-        var num2 = rect.width = num;
+        rect.width = 0;
         guiTexture.pixelInset = rect;
-        var height = 0;
-        var source = guiTexture.pixelInset;
-        var num3 = source.height = height;
-        guiTexture.pixelInset = source;
-        var vector = new Vector2(Screen.width, Screen.height);
-        var vector2 = new Vector2(guiTexture.texture.width, guiTexture.texture.height);
-        var num4 = 1f;
+        var inset = guiTexture.pixelInset;
+        inset.height = 0;
+        guiTexture.pixelInset = inset;
+        var screenSize = new Vector2(Screen.width, Screen.height);
+        var textureSize = new Vector2(guiTexture.texture.width, guiTexture.texture.height);
+        var shrinkFactor = 1f;
         // Below a width of 960 the button shrinks in proportion. A 128-pixel texture on an
         // 800-pixel screen gets 128/800 × 800/960 ≈ 0.133.
-        if (vector.x < 960f) num4 = vector.x / 960f;
-        var num5 = vector2.x / vector.x * num4;
+        if (screenSize.x < 960f) shrinkFactor = screenSize.x / 960f;
+        var scaleX = textureSize.x / screenSize.x * shrinkFactor;
         var localScale = transform.localScale;
-        var num7 = localScale.x = num5;
+        localScale.x = scaleX;
         transform.localScale = localScale;
-        var num8 = vector2.y / vector.y * num4;
-        var vector3 = transform.localScale;
-        var num10 = vector3.y = num8;
-        transform.localScale = vector3;
+        var scaleY = textureSize.y / screenSize.y * shrinkFactor;
+        var scaleForY = transform.localScale;
+        scaleForY.y = scaleY;
+        transform.localScale = scaleForY;
     }
 
     /// <summary>
@@ -176,29 +169,28 @@ public class TutorialHandler : MonoBehaviour
     /// </summary>
     public virtual void Justify()
     {
-        var num = 1f - transform.localScale.x / 2;
+        var centerX = 1f - transform.localScale.x / 2;
         var position = transform.position;
-        var num2 = position.x = num;
+        position.x = centerX;
         transform.position = position;
     }
 
     public virtual void Offset()
     {
-        var num = transform.position.x + offset.x;
+        var offsetX = transform.position.x + offset.x;
         var position = transform.position;
-        position.x = num;
+        position.x = offsetX;
         transform.position = position;
-        var num2 = transform.position.y + offset.y;
-        var vector = transform.position;
-        var num3 = vector.y = num2;
-        transform.position = vector;
+        var offsetY = transform.position.y + offset.y;
+        var positionForY = transform.position;
+        positionForY.y = offsetY;
+        transform.position = positionForY;
         // A career page has its local y forced to 0.25, which overrides the y offset added just
         // above.
         if (isCareerPopUp && gameObject.name == "Page")
         {
-            var num4 = 0.25f;
             var localPosition = transform.localPosition;
-            var num5 = localPosition.y = num4;
+            localPosition.y = 0.25f;
             transform.localPosition = localPosition;
         }
     }
@@ -259,13 +251,13 @@ public class TutorialHandler : MonoBehaviour
         {
             // The hover tint is updated every frame, and a button closes on mouse down, not on
             // release.
-            var flag = guiTexture.HitTest(Input.mousePosition, Camera.main);
-            if (flag)
+            var isHovered = guiTexture.HitTest(Input.mousePosition, Camera.main);
+            if (isHovered)
                 guiTexture.color = new Color(0.7f, 0.7f, 1f, 1f);
             else
                 guiTexture.color = Color.grey;
             if (gameObject.name != "Page" && Input.GetMouseButtonDown(0))
-                if (flag)
+                if (isHovered)
                     HandleTutorialClose();
         }
         else if (Input.GetKeyUp(KeyCode.Escape) || Input.touchCount > 0)
