@@ -56,7 +56,7 @@ public class Achievements : MonoBehaviour
 	{
 		// Only the first instance is kept; any later copy, for example one created when a scene
 		// reloads, destroys its own GameObject.
-		if ((bool)s_instance)
+		if (s_instance)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;
@@ -73,7 +73,7 @@ public class Achievements : MonoBehaviour
 			return;
 		}
 		AchievementMy achievementMy = null;
-		UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array achievementList = new UnityScript.Lang.Array();
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Castle";
 		// identifier is joined to "ach" to form the PlayerPrefs key that stores completion. It
@@ -93,7 +93,7 @@ public class Achievements : MonoBehaviour
 		// Icons are taken from the inspector fields of the instance that builds the table, so that
 		// instance needs them assigned.
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Pyromaniac - Castle";
 		achievementMy.identifier = "sw_flame_1";
@@ -109,7 +109,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 0;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Bombarder - Castle";
 		achievementMy.identifier = "bombarder_1";
@@ -126,7 +126,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 50;
 		achievementMy.mission_ix = 0;
 		achievementMy.icon = icon_bomb_buildings;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Power Plant";
 		achievementMy.identifier = "cleaner_2";
@@ -139,7 +139,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 1;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Fireball - Power Plant";
 		achievementMy.identifier = "sw_fireball_2";
@@ -153,7 +153,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 1;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Chimneys - Power Plant";
 		achievementMy.identifier = "bomb_chimneys_2";
@@ -167,7 +167,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 11;
 		achievementMy.mission_ix = 1;
 		achievementMy.icon = icon_bomb_chimneys;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Oil Field";
 		achievementMy.identifier = "cleaner_3";
@@ -180,7 +180,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.mission_ix = 2;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Pyromaniac - Oil Field";
 		achievementMy.identifier = "sw_flame_3";
@@ -194,7 +194,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 2;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "No camping - Oil Field";
 		achievementMy.identifier = "bomb_tents_3";
@@ -208,7 +208,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 25;
 		achievementMy.mission_ix = 2;
 		achievementMy.icon = icon_bomb_tents;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Dam";
 		achievementMy.identifier = "cleaner_4";
@@ -221,7 +221,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 3;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Fireball - Dam";
 		achievementMy.identifier = "sw_fireball_4";
@@ -235,7 +235,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 3;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Bombarder - Dam";
 		achievementMy.identifier = "bombarder_4";
@@ -248,7 +248,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 18;
 		achievementMy.mission_ix = 3;
 		achievementMy.icon = icon_bomb_buildings;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - UberSoldier";
 		achievementMy.identifier = "cleaner_5";
@@ -261,7 +261,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 4;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Fireball - UberSoldier";
 		achievementMy.identifier = "sw_fireball_5";
@@ -275,7 +275,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 4;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "No camping - UberSoldier";
 		achievementMy.identifier = "bomb_tents_5";
@@ -288,7 +288,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 11;
 		achievementMy.mission_ix = 4;
 		achievementMy.icon = icon_bomb_tents;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Pyramid";
 		achievementMy.identifier = "cleaner_6";
@@ -301,7 +301,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 5;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Pyromaniac - Pyramid";
 		achievementMy.identifier = "sw_flame_6";
@@ -315,7 +315,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 5;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Time Warp - Pyramid";
 		achievementMy.identifier = "sw_timewarp_6";
@@ -329,7 +329,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 25;
 		achievementMy.mission_ix = 5;
 		achievementMy.icon = icon_sw_timewarp;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Harbour";
 		achievementMy.identifier = "cleaner_7";
@@ -342,7 +342,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 6;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Containers - Harbour";
 		achievementMy.identifier = "bomb_containers_7";
@@ -355,7 +355,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 30;
 		achievementMy.mission_ix = 6;
 		achievementMy.icon = icon_bomb_containers;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Cranes - Harbour";
 		achievementMy.identifier = "bomb_cranes_7";
@@ -368,7 +368,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 6;
 		achievementMy.mission_ix = 6;
 		achievementMy.icon = icon_bomb_cranes;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Volcano";
 		achievementMy.identifier = "cleaner_8";
@@ -381,7 +381,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 7;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Fireball - Volcano";
 		achievementMy.identifier = "sw_fireball_8";
@@ -395,7 +395,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 7;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Time Warp - Volcano";
 		achievementMy.identifier = "sw_timewarp_8";
@@ -409,7 +409,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 25;
 		achievementMy.mission_ix = 7;
 		achievementMy.icon = icon_sw_timewarp;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Islands";
 		achievementMy.identifier = "cleaner_9";
@@ -422,7 +422,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 8;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Pyromaniac - Islands";
 		achievementMy.identifier = "sw_flame_9";
@@ -436,7 +436,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 8;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Bombarder - Islands";
 		achievementMy.identifier = "bombarder_9";
@@ -449,7 +449,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 17;
 		achievementMy.mission_ix = 8;
 		achievementMy.icon = icon_bomb_buildings;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Ace - Camp";
 		achievementMy.identifier = "cleaner_10";
@@ -462,7 +462,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.mission_ix = 9;
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Watchtowers - Camp";
 		achievementMy.identifier = "bomb_watchtowers_10";
@@ -476,7 +476,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 16;
 		achievementMy.mission_ix = 9;
 		achievementMy.icon = icon_bomb_watchtowers;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Containers - Camp";
 		achievementMy.identifier = "bomb_containers_10";
@@ -489,7 +489,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.condition_count = 40;
 		achievementMy.mission_ix = 9;
 		achievementMy.icon = icon_bomb_containers;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival - Castle";
 		achievementMy.identifier = "survival_completed_1";
@@ -507,7 +507,7 @@ public class Achievements : MonoBehaviour
 		// Survival entries must set GM_SURVIVE. Entries without it keep the default mode and are
 		// skipped while a survival game is running, since the mode must equal globals.s_game_mode.
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Pyromaniac - Castle";
 		achievementMy.identifier = "survival_sw_flame_1";
@@ -523,7 +523,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Ace - Power Plant";
 		achievementMy.identifier = "survival_cleaner_2";
@@ -537,7 +537,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Fireball - Power Plant";
 		achievementMy.identifier = "survival_sw_fireball_2";
@@ -553,7 +553,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival - Oil Field";
 		achievementMy.identifier = "survival_completed_3";
@@ -567,7 +567,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_LEVEL_COMPLETED;
 		achievementMy.icon = icon_survival;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Pyromaniac - Oil Field";
 		achievementMy.identifier = "survival_sw_flame_3";
@@ -583,7 +583,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Ace - Dam";
 		achievementMy.identifier = "survival_cleaner_4";
@@ -597,7 +597,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Fireball - Dam";
 		achievementMy.identifier = "survival_sw_fireball_4";
@@ -613,7 +613,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival - UberSoldier";
 		achievementMy.identifier = "survival_completed_5";
@@ -627,7 +627,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_LEVEL_COMPLETED;
 		achievementMy.icon = icon_survival;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Pyromaniac - UberSoldier";
 		achievementMy.identifier = "survival_sw_flame_5";
@@ -643,7 +643,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Ace - Pyramid";
 		achievementMy.identifier = "survival_cleaner_6";
@@ -657,7 +657,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Fireball - Pyramid";
 		achievementMy.identifier = "survival_sw_fireball_6";
@@ -673,7 +673,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival - Harbour";
 		achievementMy.identifier = "survival_completed_7";
@@ -687,7 +687,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_LEVEL_COMPLETED;
 		achievementMy.icon = icon_survival;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Pyromaniac - Harbour";
 		achievementMy.identifier = "survival_sw_flame_7";
@@ -703,7 +703,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Ace - Volcano";
 		achievementMy.identifier = "survival_cleaner_8";
@@ -717,7 +717,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Fireball - Volcano";
 		achievementMy.identifier = "survival_sw_fireball_8";
@@ -733,7 +733,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival - Islands";
 		achievementMy.identifier = "survival_completed_9";
@@ -747,7 +747,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_LEVEL_COMPLETED;
 		achievementMy.icon = icon_survival;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Pyromaniac - Islands";
 		achievementMy.identifier = "survival_sw_flame_9";
@@ -763,7 +763,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_flamethrower;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Ace - Camp";
 		achievementMy.identifier = "survival_cleaner_10";
@@ -777,7 +777,7 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_95_percent_enemies;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		achievementMy = new AchievementMy();
 		achievementMy.short_name = "Survival Fireball - Camp";
 		achievementMy.identifier = "survival_sw_fireball_10";
@@ -793,11 +793,11 @@ public class Achievements : MonoBehaviour
 		achievementMy.achievement_type = eAchievementsType.AT_PERCENTAGE;
 		achievementMy.icon = icon_sw_sphere;
 		achievementMy.game_mode = eGameMode.GM_SURVIVE;
-		array.Add(achievementMy);
+		achievementList.Add(achievementMy);
 		// Converted to a typed array before loading. LoadAchievements reads s_achievements and
 		// does nothing while it is still null, so the assignment must come first.
-		s_achievements = (AchievementMy[])array.ToBuiltin(typeof(AchievementMy));
-		array = null;
+		s_achievements = (AchievementMy[])achievementList.ToBuiltin(typeof(AchievementMy));
+		achievementList = null;
 		// Restores the done flags from PlayerPrefs so completed achievements are not offered
 		// again.
 		LoadAchievements();

@@ -36,19 +36,18 @@ public class CreditHandler : MonoBehaviour
         }
 
         screenToFade.gameObject.active = true;
-        var startTime = default(float);
-        startTime = Time.time;
+        var startTime = Time.time;
 
         while (true)
         {
             // Time.time - startTime is in seconds, so the fade from clear to opaque and the volume
             // drop to silence each take 1 second.
-            var fadeValue2 = Mathf.Lerp(0, 1, Time.time - startTime);
+            var fadeAlpha = Mathf.Lerp(0, 1, Time.time - startTime);
             var alphaSet = screenToFade.color;
 
             {
                 var fadedColor = alphaSet;
-                fadedColor.a = fadeValue2;
+                fadedColor.a = fadeAlpha;
                 screenToFade.color = fadedColor;
             }
 

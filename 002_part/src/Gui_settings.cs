@@ -80,9 +80,9 @@ public class gui_settings : MonoBehaviour
 		}
 		if (globals.s_chinese_version)
 		{
-			for (int num = 0; num < gui_settings.s_controls_texts.Length; num++)
+			for (int i = 0; i < gui_settings.s_controls_texts.Length; i++)
 			{
-				gui_settings.s_controls_texts_translated[num] = TextsLibrary.LocalizeText(gui_settings.s_controls_texts[num]);
+				gui_settings.s_controls_texts_translated[i] = TextsLibrary.LocalizeText(gui_settings.s_controls_texts[i]);
 			}
 		}
 		// Saved values override the device defaults set above, so a stored sensitivity replaces
@@ -152,8 +152,8 @@ public class gui_settings : MonoBehaviour
 		{
 			gui_settings.s_bomb_btn_visible = false;
 		}
-		GameObject gameObject = GameObject.Find("Music");
-		this.m_music = ((!(gameObject != null)) ? null : gameObject.audio);
+		GameObject musicObject = GameObject.Find("Music");
+		this.m_music = ((!(musicObject != null)) ? null : musicObject.audio);
 		if (this.m_music)
 		{
 			// The source's starting volume is captured before SetMusicVolume scales it, so it
@@ -188,37 +188,37 @@ public class gui_settings : MonoBehaviour
 	/// </summary>
 	public virtual void GUICalibration()
 	{
-		float num = 0f;
+		float tilt = 0f;
 		Vector3 acceleration = Vector3.zero;
 		if (PlatformUtils.GetAccelerationInput(ref acceleration))
 		{
-			num = acceleration.y;
+			tilt = acceleration.y;
 		}
 		else
 		{
 			// Without acceleration input the mouse height stands in for tilt: y=0 gives -1, y=240
 			// gives 0, y=480 and above gives 1, so anything taller than 480 pixels clamps to 1.
-			num = Mathf.Clamp(Input.mousePosition.y / 480f, 0f, 1f) * 2f - 1f;
+			tilt = Mathf.Clamp(Input.mousePosition.y / 480f, 0f, 1f) * 2f - 1f;
 		}
 		// Low-pass filter: each frame keeps 70% of the previous reading and adds 30% of the new
 		// one, clamped to -0.95..0.1. From 0 with a steady -0.5 it goes -0.15, -0.255, -0.33 and
 		// settles toward -0.5.
-		num = this.m_prev_zero_pos * 0.7f + Mathf.Clamp(num, -0.95f, 0.1f) * 0.3f;
-		this.m_prev_zero_pos = num;
+		tilt = this.m_prev_zero_pos * 0.7f + Mathf.Clamp(tilt, -0.95f, 0.1f) * 0.3f;
+		this.m_prev_zero_pos = tilt;
 		if (this.calibrate_slide_bar)
 		{
 			GUI.DrawTexture(PlatformUtils.GuiRect(148f, 58f, 24f, 84f), this.calibrate_slide_bar);
 		}
 		// Maps the clamped range -0.95..0.1 onto 0..1 for the plane icon: -0.95 gives 0, 0.1 gives
 		// 1, -0.5 gives about 0.43, so the icon moves 80 units down the bar.
-		float num2 = (num + 0.95f) / 1.05f;
-		GUI.DrawTexture(PlatformUtils.GuiRect(120f, 16f + num2 * 80f, 80f, 80f), this.plane_front, ScaleMode.ScaleToFit);
+		float barPosition = (tilt + 0.95f) / 1.05f;
+		GUI.DrawTexture(PlatformUtils.GuiRect(120f, 16f + barPosition * 80f, 80f, 80f), this.plane_front, ScaleMode.ScaleToFit);
 		GUIMy.Label(PlatformUtils.GuiRect(10f, 200f, 300f, 150f), "Hold Your Device at Desired Playing Angle");
 		if (this.m_gui_my.ButtonAccept(PlatformUtils.GuiRect(80f, 400f, 160f, 50f), "Done"))
 		{
 			// Only the zero position is stored here; it reaches player_controller and PlayerPrefs
 			// only when Back is pressed on the main settings page.
-			this.m_controls_zero_pos = Mathf.Clamp(num, -0.95f, 0.1f);
+			this.m_controls_zero_pos = Mathf.Clamp(tilt, -0.95f, 0.1f);
 			this.m_menu_type = eSettingsMenuType.SMT_MAIN;
 		}
 	}
@@ -235,17 +235,17 @@ public class gui_settings : MonoBehaviour
 	{
 		GUI.Box(PlatformUtils.GuiRect(0f, 0f, 320f, 100f), string.Empty, new GUIStyle("box_2_gray_75"));
 		globals.ShadowTextSmall(PlatformUtils.GuiRect(0f, 0f, 320f, 100f), "Performance\n&\nBattery consumption", new Color(2f, 2f, 2f, 1f), eTextAlign.TA_CENTER);
-		Color color = new Color(2f, 0.8f, 0.25f, 1f);
-		Color color2 = new Color(2f, 2f, 2f, 1f);
-		globals.ShadowTextSmall(PlatformUtils.GuiRect(0f, 168f, 250f, 50f), "Low", (gui_settings.s_quality != eQuality.QUALITY_LOW) ? color2 : color, eTextAlign.TA_CENTER);
-		globals.ShadowText2(PlatformUtils.GuiRect(0f, 193f, 250f, 50f), "30 FPS\nLower battery consumption", (gui_settings.s_quality != eQuality.QUALITY_LOW) ? color2 : color, eTextAlign.TA_CENTER);
+		Color selectedColor = new Color(2f, 0.8f, 0.25f, 1f);
+		Color normalColor = new Color(2f, 2f, 2f, 1f);
+		globals.ShadowTextSmall(PlatformUtils.GuiRect(0f, 168f, 250f, 50f), "Low", (gui_settings.s_quality != eQuality.QUALITY_LOW) ? normalColor : selectedColor, eTextAlign.TA_CENTER);
+		globals.ShadowText2(PlatformUtils.GuiRect(0f, 193f, 250f, 50f), "30 FPS\nLower battery consumption", (gui_settings.s_quality != eQuality.QUALITY_LOW) ? normalColor : selectedColor, eTextAlign.TA_CENTER);
 		GUIMy.Rectangle(PlatformUtils.GuiRect(250f, 185f, 40f, 40f));
 		if (GUI.Toggle(PlatformUtils.GuiRect(250f, 185f, 40f, 40f), gui_settings.s_quality == eQuality.QUALITY_LOW, string.Empty))
 		{
 			gui_settings.s_quality = eQuality.QUALITY_LOW;
 		}
-		globals.ShadowTextSmall(PlatformUtils.GuiRect(0f, 275f, 250f, 50f), "Normal", (gui_settings.s_quality != eQuality.QUALITY_NORMAL) ? color2 : color, eTextAlign.TA_CENTER);
-		globals.ShadowText2(PlatformUtils.GuiRect(0f, 305f, 250f, 30f), "60 FPS", (gui_settings.s_quality != eQuality.QUALITY_NORMAL) ? color2 : color, eTextAlign.TA_CENTER);
+		globals.ShadowTextSmall(PlatformUtils.GuiRect(0f, 275f, 250f, 50f), "Normal", (gui_settings.s_quality != eQuality.QUALITY_NORMAL) ? normalColor : selectedColor, eTextAlign.TA_CENTER);
+		globals.ShadowText2(PlatformUtils.GuiRect(0f, 305f, 250f, 30f), "60 FPS", (gui_settings.s_quality != eQuality.QUALITY_NORMAL) ? normalColor : selectedColor, eTextAlign.TA_CENTER);
 		GUIMy.Rectangle(PlatformUtils.GuiRect(250f, 285f, 40f, 40f));
 		if (GUI.Toggle(PlatformUtils.GuiRect(250f, 285f, 40f, 40f), gui_settings.s_quality == eQuality.QUALITY_NORMAL, string.Empty))
 		{
@@ -299,14 +299,14 @@ public class gui_settings : MonoBehaviour
 			this.m_prev_music_volume = this.m_music_volume;
 			this.m_prev_sound_volume = this.m_sound_volume;
 		}
-		float num = this.m_music_volume;
+		float previousVolume = this.m_music_volume;
 		this.m_music_volume = GUI.HorizontalSlider(PlatformUtils.GuiRect(185f, 325f, 120f, 22f), this.m_music_volume, 0f, 1f);
-		if (this.m_music_volume != num && this.m_music)
+		if (this.m_music_volume != previousVolume && this.m_music)
 		{
 			this.SetMusicVolume(this.m_music_volume);
 		}
 		globals.ShadowTextSmall(PlatformUtils.GuiRect(5f, 361f, 170f, 50f), "Effects volume", new Color(2f, 2f, 2f, 1f), eTextAlign.TA_CENTER);
-		num = this.m_sound_volume;
+		previousVolume = this.m_sound_volume;
 		this.m_sound_volume = GUI.HorizontalSlider(PlatformUtils.GuiRect(185f, 375f, 120f, 22f), this.m_sound_volume, 0f, 1f);
 		if (Input.GetMouseButtonUp(0))
 		{
@@ -368,21 +368,20 @@ public class gui_settings : MonoBehaviour
 		}
 		GUI.Box(PlatformUtils.GuiRect(0f, 0f, 320f, 241f), string.Empty, new GUIStyle("box_2_gray_75"));
 		globals.ShadowTextSmall(PlatformUtils.GuiRect(50f, 5f, 220f, 30f), "Control", new Color(2f, 2f, 2f, 1f), eTextAlign.TA_CENTER);
-		int num = 0;
+		int selectedCell = 0;
 		// The grid has two cells, Tilt at index 0 and Pointer at index 1, while the stored control
 		// type is 0 or 5. Any other stored type shows as Tilt and is overwritten with 0 once this
 		// page is drawn.
-		int num2 = this.m_controlls_type;
-		if (num2 != 0)
+		if (this.m_controlls_type != 0)
 		{
-			if (num2 == 5)
+			if (this.m_controlls_type == 5)
 			{
-				num = 1;
+				selectedCell = 1;
 			}
 		}
 		else
 		{
-			num = 0;
+			selectedCell = 0;
 		}
 		GUIStyle selectionGridStyle = new GUIStyle("button_small_grid");
 		// The content offset is set before the grid is drawn and reset after it, so the change
@@ -394,17 +393,16 @@ public class gui_settings : MonoBehaviour
 			selectionGridStyle.contentOffset = contentOffset;
 		}
 		string[] contents = gui_settings.s_controls_texts_translated;
-		num = GUI.SelectionGrid(PlatformUtils.GuiRect(-3f, 30f, 326f, 100f), num, contents, 2, selectionGridStyle);
+		selectedCell = GUI.SelectionGrid(PlatformUtils.GuiRect(-3f, 30f, 326f, 100f), selectedCell, contents, 2, selectionGridStyle);
 		if (globals.s_chinese_version && PlatformUtils.IsLandscape())
 		{
 			Vector2 contentOffset2 = selectionGridStyle.contentOffset;
 			contentOffset2.y = 0f;
 			selectionGridStyle.contentOffset = contentOffset2;
 		}
-		int num5 = num;
-		if (num5 != 0)
+		if (selectedCell != 0)
 		{
-			if (num5 == 1)
+			if (selectedCell == 1)
 			{
 				this.m_controlls_type = 5;
 			}
@@ -431,7 +429,7 @@ public class gui_settings : MonoBehaviour
 				{
 					this.m_button_ix = 6;
 				}
-				Color color = GUI.color;
+				Color savedColor = GUI.color;
 				if (this.m_gui_my.GetKeyDown(KeyCode.LeftArrow))
 				{
 					// Each key press changes sensitivity by 0.25 and stays within the slider range
@@ -444,7 +442,7 @@ public class gui_settings : MonoBehaviour
 					gui_settings.s_relative_sensitivity = Mathf.Clamp(gui_settings.s_relative_sensitivity + 0.25f, 1f, this.m_relative_sensitivity_max);
 				}
 				GUI.Box(PlatformUtils.GuiRect(5f, 153f, 312f, 52f), string.Empty, new GUIStyle("box_2_empty"));
-				GUI.color = color;
+				GUI.color = savedColor;
 			}
 			gui_settings.s_relative_sensitivity = GUI.HorizontalSlider(PlatformUtils.GuiRect(185f, 167f, 120f, 22f), gui_settings.s_relative_sensitivity, 1f, this.m_relative_sensitivity_max);
 			// Writes through only when the key already exists. A first-time value is saved by
@@ -493,7 +491,7 @@ public class gui_settings : MonoBehaviour
 			this.m_prev_music_volume = this.m_music_volume;
 			this.m_prev_sound_volume = this.m_sound_volume;
 		}
-		float num6 = this.m_music_volume;
+		float previousVolume = this.m_music_volume;
 		if (globals.s_sony_xperia && this.m_button_ix == 6)
 		{
 			if (this.m_gui_my.GetKeyDown(KeyCode.LeftArrow))
@@ -515,19 +513,19 @@ public class gui_settings : MonoBehaviour
 			}
 			else
 			{
-				Color color2 = GUI.color;
+				Color savedColor = GUI.color;
 				GUI.Box(PlatformUtils.GuiRect(5f, 310f, 312f, 52f), string.Empty, new GUIStyle("box_2_empty"));
-				GUI.color = color2;
+				GUI.color = savedColor;
 			}
 		}
 		this.m_music_volume = GUI.HorizontalSlider(PlatformUtils.GuiRect(185f, 325f, 120f, 22f), this.m_music_volume, 0f, 1f);
 		// The music source is updated only when the slider value changed, not on every GUI pass.
-		if (this.m_music_volume != num6 && this.m_music)
+		if (this.m_music_volume != previousVolume && this.m_music)
 		{
 			this.SetMusicVolume(this.m_music_volume);
 		}
 		globals.ShadowTextSmall(PlatformUtils.GuiRect(5f, 361f, 170f, 50f), "Effects volume", new Color(2f, 2f, 2f, 1f), eTextAlign.TA_CENTER);
-		num6 = this.m_sound_volume;
+		previousVolume = this.m_sound_volume;
 		if (globals.s_sony_xperia && this.m_button_ix == 7)
 		{
 			if (this.m_gui_my.GetKeyDown(KeyCode.LeftArrow))
@@ -544,9 +542,9 @@ public class gui_settings : MonoBehaviour
 			}
 			else
 			{
-				Color color3 = GUI.color;
+				Color savedColor = GUI.color;
 				GUI.Box(PlatformUtils.GuiRect(5f, 360f, 312f, 52f), string.Empty, new GUIStyle("box_2_empty"));
-				GUI.color = color3;
+				GUI.color = savedColor;
 			}
 		}
 		this.m_sound_volume = GUI.HorizontalSlider(PlatformUtils.GuiRect(185f, 375f, 120f, 22f), this.m_sound_volume, 0f, 1f);

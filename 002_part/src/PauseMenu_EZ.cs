@@ -125,8 +125,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		this.panel_controls.SetActiveRecursively(false);
 		this.panel_audio.SetActiveRecursively(false);
 		// In multiplayer the resume entry is disabled again whenever the pause panel returns.
-		bool flag = GameManager.game_Mode == gameMode.multiplayer;
-		if (flag)
+		if (GameManager.game_Mode == gameMode.multiplayer)
 		{
 			GlobalEventController.disable_Resume();
 		}
@@ -155,8 +154,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	public virtual void  controlToggleAccel()
 	{
 		// Toggle state 0 means off; the stored preference mirrors it as 0 or 1.
-		bool flag = this.button_autoAccel.StateNum == 0;
-		if (flag)
+		if (this.button_autoAccel.StateNum == 0)
 		{
 			GameManager.user_settings_ControlAutoAccelerate = false;
 			P31Prefs.SetInt("controlAutoAccel", 0);
@@ -183,8 +181,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	
 	public virtual void  controlToggleFlip()
 	{
-		bool flag = this.button_controlFlip.StateNum == 0;
-		if (flag)
+		if (this.button_controlFlip.StateNum == 0)
 		{
 			GameManager.user_settings_ControlFlip = false;
 		}
@@ -193,8 +190,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 			GameManager.user_settings_ControlFlip = true;
 		}
 		// Flip is stored under "controlRight": 1 means the right-hand layout.
-		bool flag2 = !GameManager.user_settings_ControlFlip;
-		if (flag2)
+		if (!GameManager.user_settings_ControlFlip)
 		{
 			P31Prefs.SetInt("controlRight", 0);
 		}
@@ -211,8 +207,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	public virtual void  controlsLeftArrow()
 	{
 		GameManager.user_settings_ControlScheme--;
-		bool flag = GameManager.user_settings_ControlScheme < 0;
-		if (flag)
+		if (GameManager.user_settings_ControlScheme < 0)
 		{
 			GameManager.user_settings_ControlScheme = 3;
 		}
@@ -225,8 +220,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	public virtual void  controlsRightArrow()
 	{
 		GameManager.user_settings_ControlScheme++;
-		bool flag = GameManager.user_settings_ControlScheme > 3;
-		if (flag)
+		if (GameManager.user_settings_ControlScheme > 3)
 		{
 			GameManager.user_settings_ControlScheme = 0;
 		}
@@ -311,20 +305,19 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void  showControlPanel(bool toggleState)
 	{
-		bool flag = !toggleState;
-		if (flag)
+		if (!toggleState)
 		{
 			int index = 0;
 			for (; index < this.controlPanelsLeft.Length; index++)
 			{
-				UnityEngine.GameObject gameObject = this.controlPanelsLeft[index];
-				gameObject.SetActiveRecursively(false);
+				UnityEngine.GameObject leftPanel = this.controlPanelsLeft[index];
+				leftPanel.SetActiveRecursively(false);
 			}
 			index = 0;
 			for (; index < this.controlPanelsRight.Length; index++)
 			{
-				UnityEngine.GameObject gameObject2 = this.controlPanelsRight[index];
-				gameObject2.SetActiveRecursively(false);
+				UnityEngine.GameObject rightPanel = this.controlPanelsRight[index];
+				rightPanel.SetActiveRecursively(false);
 			}
 		}
 	}
@@ -336,8 +329,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 			return;
 		}
 		this.isBusy = true;
-		bool flag = GameManager.game_Mode == gameMode.multiplayer;
-		if (flag)
+		if (GameManager.game_Mode == gameMode.multiplayer)
 		{
 			GlobalEventController.RestartMPRace();
 			GlobalEventController.PauseGame(false);
@@ -356,8 +348,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void  showControlPanel()
 	{
-		bool flag = GameManager.user_settings_ControlFlip;
-		if (flag)
+		if (GameManager.user_settings_ControlFlip)
 		{
 			((AutoSpriteBase)this.button_controlFlip).SetState(1);
 		}
@@ -366,8 +357,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 			((AutoSpriteBase)this.button_controlFlip).SetState(0);
 		}
 		// Scheme 3 greys out flip and auto-accelerate, and its panel ignores flip.
-		bool flag2 = GameManager.user_settings_ControlScheme == 3;
-		if (flag2)
+		if (GameManager.user_settings_ControlScheme == 3)
 		{
 			((SpriteRoot)this.button_controlFlip).SetColor(UnityEngine.Color.grey);
 			((SpriteRoot)this.button_autoAccel).SetColor(UnityEngine.Color.grey);
@@ -377,8 +367,7 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 			((SpriteRoot)this.button_controlFlip).SetColor(UnityEngine.Color.white);
 			((SpriteRoot)this.button_autoAccel).SetColor(UnityEngine.Color.white);
 		}
-		bool flag3 = GameManager.user_settings_ControlAutoAccelerate;
-		if (flag3)
+		if (GameManager.user_settings_ControlAutoAccelerate)
 		{
 			((AutoSpriteBase)this.button_autoAccel).SetState(1);
 		}
@@ -389,14 +378,14 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		int index = 0;
 		for (; index < this.controlPanelsLeft.Length; index++)
 		{
-			UnityEngine.GameObject gameObject = this.controlPanelsLeft[index];
-			gameObject.SetActiveRecursively(false);
+			UnityEngine.GameObject leftPanel = this.controlPanelsLeft[index];
+			leftPanel.SetActiveRecursively(false);
 		}
 		index = 0;
 		for (; index < this.controlPanelsRight.Length; index++)
 		{
-			UnityEngine.GameObject gameObject2 = this.controlPanelsRight[index];
-			gameObject2.SetActiveRecursively(false);
+			UnityEngine.GameObject rightPanel = this.controlPanelsRight[index];
+			rightPanel.SetActiveRecursively(false);
 		}
 		UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("Show control panel - Control state : ", GameManager.user_settings_ControlScheme));
 		if (GameManager.user_settings_ControlScheme == 3)
@@ -408,17 +397,17 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 			// Scheme indexes the arrays, so it must stay within 0..3; only 0..2 exist on the
 			// right, and 3 is handled above.
 			this.controlPanelsRight[GameManager.user_settings_ControlScheme].SetActiveRecursively(true);
-			bool flag4;
+			bool hasAcceleratorLabel;
 			// Under auto-accelerate the accelerator label is hidden, if that child exists.
 			if (GameManager.user_settings_ControlAutoAccelerate)
 			{
-				flag4 = UnityEngine.GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition(this.controlPanelsRight[GameManager.user_settings_ControlScheme].name, "/Label_Accellerator"));
+				hasAcceleratorLabel = UnityEngine.GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition(this.controlPanelsRight[GameManager.user_settings_ControlScheme].name, "/Label_Accellerator"));
 			}
 			else
 			{
-				flag4 = false;
+				hasAcceleratorLabel = false;
 			}
-			if (flag4)
+			if (hasAcceleratorLabel)
 			{
 				UnityEngine.GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition(this.controlPanelsRight[GameManager.user_settings_ControlScheme].name, "/Label_Accellerator")).active = false;
 			}
@@ -426,16 +415,16 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		else
 		{
 			this.controlPanelsLeft[GameManager.user_settings_ControlScheme].SetActiveRecursively(true);
-			bool flag5;
+			bool hasAcceleratorLabel;
 			if (GameManager.user_settings_ControlAutoAccelerate)
 			{
-				flag5 = UnityEngine.GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition(this.controlPanelsLeft[GameManager.user_settings_ControlScheme].name, "/Label_Accellerator"));
+				hasAcceleratorLabel = UnityEngine.GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition(this.controlPanelsLeft[GameManager.user_settings_ControlScheme].name, "/Label_Accellerator"));
 			}
 			else
 			{
-				flag5 = false;
+				hasAcceleratorLabel = false;
 			}
-			if (flag5)
+			if (hasAcceleratorLabel)
 			{
 				UnityEngine.GameObject.Find(Boo.Lang.Runtime.RuntimeServices.op_Addition(this.controlPanelsLeft[GameManager.user_settings_ControlScheme].name, "/Label_Accellerator")).active = false;
 			}
@@ -460,15 +449,13 @@ public class PauseMenu_EZ : UnityEngine.MonoBehaviour
 		}
 		// Sets where the main menu opens after quitting: cup select for career, track select for
 		// quick race.
-		bool flag = GameManager.game_Mode == gameMode.career;
-		if (flag)
+		if (GameManager.game_Mode == gameMode.career)
 		{
 			GameManager.mainMenu_LaunchAtCareerCupSelect = true;
 		}
 		else
 		{
-			bool flag2 = GameManager.game_Mode == gameMode.quickRace;
-			if (flag2)
+			if (GameManager.game_Mode == gameMode.quickRace)
 			{
 				GameManager.mainMenu_LaunchAtQuickRaceTrackSelect = true;
 			}
