@@ -134,10 +134,9 @@ public class Base_GameLogic_NEW : MonoBehaviour
         DTV.SetPointerAsMouse(-1);
         StartCoroutine(Init());
         yield return null;
-        Transform startSound;
         // The start sound is parented to the main camera, so the Find below depends on the name
         // Unity gives the clone.
-        startSound = (Transform)UnityEngine.Object.Instantiate(Resources.Load("startSound", typeof(Transform)));
+        Transform startSound = (Transform)UnityEngine.Object.Instantiate(Resources.Load("startSound", typeof(Transform)));
         startSound.transform.parent = Camera.main.transform;
         soundCheck = GameObject.Find("Main Camera/startSound(Clone)").GetComponent(typeof(StartSoundHandler)) as StartSoundHandler;
         ((AudioSource)GameObject.Find("Main Camera/startSound(Clone)").GetComponent(typeof(AudioSource))).volume = GameManager.user_settings_SoundVolume;
@@ -222,11 +221,9 @@ public class Base_GameLogic_NEW : MonoBehaviour
 
         Physics.gravity = new Vector3(0, -12.5f, 0);
         useGUILayout = false;
-        GameObject Object__Spawner;
-        Object__Spawner = GameObject.Find("Spawner");
-        Spawner Script__Spawner;
-        Script__Spawner = Object__Spawner.GetComponent<Spawner>();
-        Script__Spawner.spawnCars();
+        GameObject spawnerObject = GameObject.Find("Spawner");
+        Spawner spawner = spawnerObject.GetComponent<Spawner>();
+        spawner.spawnCars();
         StartCoroutine(spawnPickup());
         cashPickupsCollected = 0;
         if (GameManager.game_Mode == gameMode.multiplayer)
@@ -240,12 +237,10 @@ public class Base_GameLogic_NEW : MonoBehaviour
             }
         }
         int i = 0;
-        GameObject[] allCars;
-        allCars = GameObject.FindGameObjectsWithTag("Car");
+        GameObject[] allCars = GameObject.FindGameObjectsWithTag("Car");
         while (i < allCars.Length)
         {
-            CarBaseLogic thisCar_CarLogic;
-            thisCar_CarLogic = allCars[i].GetComponent<CarBaseLogic>();
+            CarBaseLogic thisCar_CarLogic = allCars[i].GetComponent<CarBaseLogic>();
             thisCar_CarLogic.initialiseCarData();
             if (GameManager.twoPlayerMode && thisCar_CarLogic.carNum == 0)
             {
@@ -353,11 +348,11 @@ public class Base_GameLogic_NEW : MonoBehaviour
         Touch touch;
         float position_x;
         float position_y;
-        int numTouch = 0;
-        Touch[] _Touchs = Input.touches;
-        for (int Count = _Touchs.Length; numTouch < Count; numTouch++)
+        int touchIndex = 0;
+        Touch[] touches = Input.touches;
+        for (int touchCount = touches.Length; touchIndex < touchCount; touchIndex++)
         {
-            touch = _Touchs[numTouch];
+            touch = touches[touchIndex];
             position_x = touch.position.x;
             position_y = touch.position.y;
             // A pause starts only on a new touch, only after the countdown has set preventPause to
@@ -408,9 +403,7 @@ public class Base_GameLogic_NEW : MonoBehaviour
     public virtual System.Collections.IEnumerator beginRaceCountDown()
     {
         DTV.Leon.homeButtonDisabled = true;
-        bool isReverse;
-        isReverse = false;
-        isReverse = GameManager.race_Reverse;
+        bool isReverse = GameManager.race_Reverse;
         GameObject tempCam = null;
         if (isReverse) tempCam = reverseCams[0];
         else tempCam = startCam0;
@@ -463,9 +456,8 @@ public class Base_GameLogic_NEW : MonoBehaviour
         DTV.Calibrate(1);
         pauseReady = true;
         int carIndex = 0;
-        GameObject[] allCars;
-        allCars = GameObject.FindGameObjectsWithTag("Car");
-        for (int Count = allCars.Length; carIndex < Count; carIndex++)
+        GameObject[] allCars = GameObject.FindGameObjectsWithTag("Car");
+        for (int carCount = allCars.Length; carIndex < carCount; carIndex++)
         {
             allCars[carIndex].GetComponent<CarBaseLogic>().SendMessage("setReady");
         }
@@ -506,10 +498,9 @@ public class Base_GameLogic_NEW : MonoBehaviour
             mainCam.camera.farClipPlane = 150f;
             return;
         }
-        float cameraLead;
         // The camera leads the car sideways along its right axis by half its speed, capped at 15.
         // The largest lead is therefore 7.5 units.
-        cameraLead = Mathf.Min(localCarBaseLogic.carCurrentSpeed, 15) * 0.5f;
+        float cameraLead = Mathf.Min(localCarBaseLogic.carCurrentSpeed, 15) * 0.5f;
         mainCamOffset = cameraTarget.position + cameraTarget.right * cameraLead;
         // Height comes from the car alone, so the sideways lead never tilts the camera up or down.
         mainCamOffset.y = cameraTarget.position.y;
@@ -564,14 +555,12 @@ public class Base_GameLogic_NEW : MonoBehaviour
         // Player 1 takes the left half of the screen, and the copied camera takes the right half.
         mainCam.camera.rect = new Rect(0f, 0f, .5f, 1f);
 
-        GameObject camo;
-        camo = null;
-        camo = new GameObject("SecondPlayerCamera");
-        camo.AddComponent(typeof(Camera));
-        camo.AddComponent(typeof(GUILayer));
-        camo.camera.CopyFrom(Camera.main);
-        camo.camera.rect = new Rect(.5f, 0f, .5f, 1f);
-        secondCam = camo.transform;
+        GameObject secondCamObject = new GameObject("SecondPlayerCamera");
+        secondCamObject.AddComponent(typeof(Camera));
+        secondCamObject.AddComponent(typeof(GUILayer));
+        secondCamObject.camera.CopyFrom(Camera.main);
+        secondCamObject.camera.rect = new Rect(.5f, 0f, .5f, 1f);
+        secondCam = secondCamObject.transform;
         secondCamera = secondCam.camera;
 
         // The second target falls back to a child of Car0 when no Car1 object exists.
@@ -590,8 +579,7 @@ public class Base_GameLogic_NEW : MonoBehaviour
 
     public virtual void initialisePickups()
     {
-        int counter;
-        counter = 0;
+        int counter = 0;
         while (true)
         {
             // PickupZone objects are counted from 1 upward until the first missing number. Nitrous
@@ -632,8 +620,7 @@ public class Base_GameLogic_NEW : MonoBehaviour
         {
             pickupObjects = new GameObject[GameManager.pickupPrefab.Length];
             pickupSounds = new AudioClip[GameManager.pickupSound.Length];
-            int pickupIndex;
-            pickupIndex = 0;
+            int pickupIndex = 0;
             while (pickupIndex < GameManager.pickupPrefab.Length)
             {
                 // Each pickup is parked far below the track, 3.5 units apart, until it is spawned.
@@ -655,8 +642,7 @@ public class Base_GameLogic_NEW : MonoBehaviour
             GameManager.pickupProbabilityList = new int[1];
             GameManager.pickupProbabilityList[0] = 0;
         }
-        int objectIndex;
-        objectIndex = 0;
+        int objectIndex = 0;
         while (objectIndex < pickupObjects.Length)
         {
             pickupObjects[objectIndex].SetActiveRecursively(false);
@@ -667,17 +653,14 @@ public class Base_GameLogic_NEW : MonoBehaviour
     public virtual System.Collections.IEnumerator spawnPickup()
     {
         initialisePickups();
-        int prevSpawnPoint;
-        prevSpawnPoint = -1;
+        int prevSpawnPoint = -1;
         while (true)
         {
             int pickupToUse;
-            pickupToUse = 0;
             // After three cash pickups, only pickup 0 is ever spawned.
             if (cashPickupsCollected >= 3) pickupToUse = 0;
             else pickupToUse = GameManager.pickupProbabilityList[UnityEngine.Random.Range(0, GameManager.pickupProbabilityList.Length)];
-            int spawnPoint;
-            spawnPoint = UnityEngine.Random.Range(0, pickupSpawnPoints.Length);
+            int spawnPoint = UnityEngine.Random.Range(0, pickupSpawnPoints.Length);
             if (spawnPoint == prevSpawnPoint)
             { spawnPoint = (spawnPoint + 2) % pickupSpawnPoints.Length; }
             pickupObjects[pickupToUse].transform.position = pickupSpawnPoints[spawnPoint].position;
@@ -792,8 +775,7 @@ public class Base_GameLogic_NEW : MonoBehaviour
 
     public virtual void SetCarRaceProgress(int carNo, int totalMarks)
     {
-        int ourIndex;
-        ourIndex = currentCarToRank[carNo];
+        int ourIndex = currentCarToRank[carNo];
         // Once a car has registered this many markers, further reports are ignored, so late or
         // repeated marker events can no longer change its rank.
         if (carRaceData[ourIndex].markersPassed >= totalMarks * maxNoOfMarkers)
@@ -806,14 +788,12 @@ public class Base_GameLogic_NEW : MonoBehaviour
         {
             return;
         }
-        int numLapsCompletedNow;
-        numLapsCompletedNow = carRaceData[ourIndex].NumLapsCompleted();
+        int numLapsCompletedNow = carRaceData[ourIndex].NumLapsCompleted();
         carRaceData[ourIndex].markersPassed = totalMarks;
         // Sorting reorders carRaceData by CarLapInfo's own comparison. Indices held before this
         // point are stale until the loop below rebuilds currentCarToRank and each entry's index.
         System.Array.Sort(carRaceData);
-        int rank;
-        rank = 0;
+        int rank = 0;
         while (rank < Consts.MAX_NUM_CARS)
         {
             currentCarToRank[carRaceData[rank].carNo] = rank;
@@ -823,14 +803,12 @@ public class Base_GameLogic_NEW : MonoBehaviour
         updateRaceUI_RacePosition();
         // Re-read the slot, because the sort may have moved this car to a different rank.
         ourIndex = currentCarToRank[carNo];
-        int numCompLapsNow;
-        numCompLapsNow = carRaceData[ourIndex].NumLapsCompleted();
+        int numCompLapsNow = carRaceData[ourIndex].NumLapsCompleted();
         // A lap counts as completed only when the lap count rises across this single update, so
         // each lap triggers timing and sounds once.
         if (numCompLapsNow > numLapsCompletedNow)
         {
-            float newLapBestTime;
-            newLapBestTime = Time.time - carLapStartTime[carNo];
+            float newLapBestTime = Time.time - carLapStartTime[carNo];
 
             //if player didn't finish fastest lap yet or if lap is faster than the previous fastest lap
             if ((GameManager.race_PlayerBestLapTime[carNo] >= float.MaxValue)

@@ -193,18 +193,18 @@ public class CarController_UserInput : CarControllerLogic {
 		
 		if(ismac || iswindows){
 			//Accelerate
-			float accKey2 = Input.GetAxis("triggerright");
-			float accKey3 = Input.GetAxis("wintrigger");
+			float triggerRight = Input.GetAxis("triggerright");
+			float winTrigger = Input.GetAxis("wintrigger");
 			if(ismac && GameManager.user_settings_keyboardon){
-				if(accKey2 < 0)
+				if(triggerRight < 0)
 					UI_controls_Accel_down = true;
-				if(accKey2 > 0)
+				if(triggerRight > 0)
 					UI_controls_Accel_down = false;
 			}
 			else if(iswindows && GameManager.user_settings_keyboardon){
-				if(accKey3 < 0)
+				if(winTrigger < 0)
 					UI_controls_Accel_down = true;
-				if(accKey2 > 0)
+				if(triggerRight > 0)
 					UI_controls_Accel_down = false;
 			}
 		}

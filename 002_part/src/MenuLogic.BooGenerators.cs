@@ -165,7 +165,6 @@ public partial class MenuLogic : MonoBehaviour
 				menu.careerRaceScreen = UnityEngine.GameObject.Find("CareerRaceScreen");
 				menu.quickRaceScreen = UnityEngine.GameObject.Find("QuickRaceScreen");
 				UnityEngine.AudioListener.volume = 1;
-				loginPanelName = string.Empty;
 				if (GameManager.isDroid)
 				{
 					loginPanelName = "Panel-Login-Android";
@@ -524,7 +523,6 @@ public partial class MenuLogic : MonoBehaviour
 					{
 						menu.isElevating = true;
 						MenuLogic.isBusy = true;
-						target = default(UnityEngine.Vector3);
 						if (dir == 0)
 						{
 							target = menu.elevatorFloorReset[0];
@@ -578,7 +576,6 @@ public partial class MenuLogic : MonoBehaviour
 				menu.loadedCars[0].parent = null;
 				menu.loadedCars[1].parent = null;
 				menu.elevatorDummy.position = menu.elevatorFloorReset[1];
-				swap = null;
 				// The floor that left view is moved to the far end and the array is rotated,
 				// [a,b,c] becomes [b,c,a], so index 1 is again the centre floor. Slots 0 to 2 are
 				// used directly, so elevator needs at least three entries.

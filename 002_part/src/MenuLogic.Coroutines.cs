@@ -84,7 +84,7 @@ public partial class MenuLogic : MonoBehaviour
 	IEnumerator loadQuickRaceTexture(string textureName, float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		Texture2D texture = PackedManager.LoadTexture(PackedManager.bundleGroups.TextureQuickRace, textureName) as Texture2D;
+		Texture2D texture = PackedManager.LoadTexture(PackedManager.bundleGroups.TextureQuickRace, textureName);
 		// A failed load keeps the previous texture; track pips are synced either way.
 		if (texture != null) quickRaceGUI.texture = texture;
 		syncTrackPips();
@@ -142,67 +142,67 @@ public partial class MenuLogic : MonoBehaviour
 		// accel and speed bars start at these values rather than at zero
 		float minAccel = 0.5f;
 		float minSpeed = 6f;
-		((SpriteRoot)carStatBaseLevelDisplay_Tyres).SetSize(GameManager.carBaseStats[carNo][0] / GameManager.MaxPossibleTyres * 16.2f, 0.28f);
-		((SpriteRoot)carStatBaseLevelDisplay_Nitro).SetSize(GameManager.carBaseStats[carNo][1] / GameManager.MaxPossibleNitro * 16.2f, 0.28f);
-		((SpriteRoot)carStatBaseLevelDisplay_Accel).SetSize((GameManager.carBaseStats[carNo][2] - minAccel) / (GameManager.MaxPossibleAccel - minAccel) * 16.2f, 0.28f);
-		((SpriteRoot)carStatBaseLevelDisplay_Speed).SetSize((GameManager.carBaseStats[carNo][3] - minSpeed) / (GameManager.MaxPossibleSpeed - minSpeed) * 16.2f, 0.28f);
+		carStatBaseLevelDisplay_Tyres.SetSize(GameManager.carBaseStats[carNo][0] / GameManager.MaxPossibleTyres * 16.2f, 0.28f);
+		carStatBaseLevelDisplay_Nitro.SetSize(GameManager.carBaseStats[carNo][1] / GameManager.MaxPossibleNitro * 16.2f, 0.28f);
+		carStatBaseLevelDisplay_Accel.SetSize((GameManager.carBaseStats[carNo][2] - minAccel) / (GameManager.MaxPossibleAccel - minAccel) * 16.2f, 0.28f);
+		carStatBaseLevelDisplay_Speed.SetSize((GameManager.carBaseStats[carNo][3] - minSpeed) / (GameManager.MaxPossibleSpeed - minSpeed) * 16.2f, 0.28f);
 		int currentPip = 0;
-		float xpos = ((Component)carStatBaseLevelDisplay_Tyres).transform.position.x + ((SpriteRoot)carStatBaseLevelDisplay_Tyres).width;
-		float yPos = ((Component)carStatBaseLevelDisplay_Tyres).transform.position.y;
-		float zPos = ((Component)carStatBaseLevelDisplay_Tyres).transform.position.z;
-		float w = 0.7f;
+		float xpos = carStatBaseLevelDisplay_Tyres.transform.position.x + carStatBaseLevelDisplay_Tyres.width;
+		float yPos = carStatBaseLevelDisplay_Tyres.transform.position.y;
+		float zPos = carStatBaseLevelDisplay_Tyres.transform.position.z;
+		float pipWidth = 0.7f;
 		for (int statType = 0; statType < 4; statType++)
 		{
 			switch (statType)
 			{
 				case 0:
-					xpos = ((Component)carStatBaseLevelDisplay_Tyres).transform.position.x + ((SpriteRoot)carStatBaseLevelDisplay_Tyres).width * ((Component)carStatUpgradePip[currentPip]).transform.parent.lossyScale.x;
-					yPos = ((Component)carStatBaseLevelDisplay_Tyres).transform.position.y;
+					xpos = carStatBaseLevelDisplay_Tyres.transform.position.x + carStatBaseLevelDisplay_Tyres.width * carStatUpgradePip[currentPip].transform.parent.lossyScale.x;
+					yPos = carStatBaseLevelDisplay_Tyres.transform.position.y;
 					// A pip's width is its share of the upgrade range, less a 0.1 gap. For
 					// example, a range of 4 against a max of 10 with 2 upgrades gives
 					// 4/10*16.2/2-0.1 = 3.14.
-					w = (GameManager.carFullyUpgradedStats[carNo][statType] - GameManager.carBaseStats[carNo][statType]) / GameManager.MaxPossibleTyres * 16.2f / GameManager.carNumUpgrades[carNo][statType] - 0.1f;
+					pipWidth = (GameManager.carFullyUpgradedStats[carNo][statType] - GameManager.carBaseStats[carNo][statType]) / GameManager.MaxPossibleTyres * 16.2f / GameManager.carNumUpgrades[carNo][statType] - 0.1f;
 					break;
 				case 1:
-					xpos = ((Component)carStatBaseLevelDisplay_Nitro).transform.position.x + ((SpriteRoot)carStatBaseLevelDisplay_Nitro).width * ((Component)carStatUpgradePip[currentPip]).transform.parent.lossyScale.x;
-					yPos = ((Component)carStatBaseLevelDisplay_Nitro).transform.position.y;
+					xpos = carStatBaseLevelDisplay_Nitro.transform.position.x + carStatBaseLevelDisplay_Nitro.width * carStatUpgradePip[currentPip].transform.parent.lossyScale.x;
+					yPos = carStatBaseLevelDisplay_Nitro.transform.position.y;
 					// Nitro pips are sized as one max-unit each, not from the car's upgrade range.
-					w = 16.2f / GameManager.MaxPossibleNitro - 0.1f;
+					pipWidth = 16.2f / GameManager.MaxPossibleNitro - 0.1f;
 					break;
 				case 2:
-					xpos = ((Component)carStatBaseLevelDisplay_Accel).transform.position.x + ((SpriteRoot)carStatBaseLevelDisplay_Accel).width * ((Component)carStatUpgradePip[currentPip]).transform.parent.lossyScale.x;
-					yPos = ((Component)carStatBaseLevelDisplay_Accel).transform.position.y;
+					xpos = carStatBaseLevelDisplay_Accel.transform.position.x + carStatBaseLevelDisplay_Accel.width * carStatUpgradePip[currentPip].transform.parent.lossyScale.x;
+					yPos = carStatBaseLevelDisplay_Accel.transform.position.y;
 					// Accel and speed pips use the same reduced range as their base bars, so pips
 					// line up with the bar ends.
-					w = (GameManager.carFullyUpgradedStats[carNo][statType] - GameManager.carBaseStats[carNo][statType]) / (GameManager.MaxPossibleAccel - minAccel) * 16.2f / GameManager.carNumUpgrades[carNo][statType] - 0.1f;
+					pipWidth = (GameManager.carFullyUpgradedStats[carNo][statType] - GameManager.carBaseStats[carNo][statType]) / (GameManager.MaxPossibleAccel - minAccel) * 16.2f / GameManager.carNumUpgrades[carNo][statType] - 0.1f;
 					break;
 				case 3:
-					xpos = ((Component)carStatBaseLevelDisplay_Speed).transform.position.x + ((SpriteRoot)carStatBaseLevelDisplay_Speed).width * ((Component)carStatUpgradePip[currentPip]).transform.parent.lossyScale.x;
-					yPos = ((Component)carStatBaseLevelDisplay_Speed).transform.position.y;
-					w = (GameManager.carFullyUpgradedStats[carNo][statType] - GameManager.carBaseStats[carNo][statType]) / (GameManager.MaxPossibleSpeed - minSpeed) * 16.2f / GameManager.carNumUpgrades[carNo][statType] - 0.1f;
+					xpos = carStatBaseLevelDisplay_Speed.transform.position.x + carStatBaseLevelDisplay_Speed.width * carStatUpgradePip[currentPip].transform.parent.lossyScale.x;
+					yPos = carStatBaseLevelDisplay_Speed.transform.position.y;
+					pipWidth = (GameManager.carFullyUpgradedStats[carNo][statType] - GameManager.carBaseStats[carNo][statType]) / (GameManager.MaxPossibleSpeed - minSpeed) * 16.2f / GameManager.carNumUpgrades[carNo][statType] - 0.1f;
 					break;
 			}
 			// Pips for all four stats share one running index, so carStatUpgradePip must hold at
-			// least the sum of carNumUpgrades for this car. With zero upgrades for a stat, w
+			// least the sum of carNumUpgrades for this car. With zero upgrades for a stat, pipWidth
 			// divides by zero but the loop never runs, so it is unused.
 			for (int pip = 0; pip < GameManager.carNumUpgrades[carNo][statType]; pip++)
 			{
-				((SpriteRoot)carStatUpgradePip[currentPip]).SetSize(w, 0.28f);
-				((Component)carStatUpgradePip[currentPip]).transform.position =
-					new Vector3(xpos + (0.1f + (0.1f + w) * pip) * ((Component)carStatUpgradePip[currentPip]).transform.parent.lossyScale.x, yPos, zPos);
+				carStatUpgradePip[currentPip].SetSize(pipWidth, 0.28f);
+				carStatUpgradePip[currentPip].transform.position =
+					new Vector3(xpos + (0.1f + (0.1f + pipWidth) * pip) * carStatUpgradePip[currentPip].transform.parent.lossyScale.x, yPos, zPos);
 				// Bought levels use colour 2 and pending levels come next in colour 1. Remaining
 				// pips use colour 0.
 				if (pip < currentStatUpgradeLevel[statType])
 				{
-					((SpriteRoot)carStatUpgradePip[currentPip]).SetColor(UpgradePipColor[2]);
+					carStatUpgradePip[currentPip].SetColor(UpgradePipColor[2]);
 				}
 				else if (pip < currentStatUpgradeLevel[statType] + tempStatUpgradeLevel[statType])
 				{
-					((SpriteRoot)carStatUpgradePip[currentPip]).SetColor(UpgradePipColor[1]);
+					carStatUpgradePip[currentPip].SetColor(UpgradePipColor[1]);
 				}
 				else
 				{
-					((SpriteRoot)carStatUpgradePip[currentPip]).SetColor(UpgradePipColor[0]);
+					carStatUpgradePip[currentPip].SetColor(UpgradePipColor[0]);
 				}
 				currentPip++;
 			}

@@ -63,9 +63,9 @@ public partial class MenuLogic : MonoBehaviour
 					}
 					float masterProgress = 0;
 					// Each first place is worth 100 / race count. With 20 races, each win adds 5.
-					for (var i2 = 0; i2 < GameManager.cupRaceProgress[GameManager.cupCurrentChampionship].Length; i2++)
+					for (var raceIndex = 0; raceIndex < GameManager.cupRaceProgress[GameManager.cupCurrentChampionship].Length; raceIndex++)
 					{
-						if (GameManager.cupRaceProgress[GameManager.cupCurrentChampionship][i2] == 1) masterProgress += 100.0f / GameManager.cupRaceProgress[GameManager.cupCurrentChampionship].Length;
+						if (GameManager.cupRaceProgress[GameManager.cupCurrentChampionship][raceIndex] == 1) masterProgress += 100.0f / GameManager.cupRaceProgress[GameManager.cupCurrentChampionship].Length;
 					}
 					print("Attempting to update GameCenter achievement \'Mini Motor Master\' to " + masterProgress + " percent...");
 					SocialKit.UpdateAchievement(masterProgress, "MiniMotorMaster");
@@ -86,7 +86,7 @@ public partial class MenuLogic : MonoBehaviour
 		// 1 and cycleRace 1.
 		var cycle = 0;
 		var cycleRace = 0;
-		for (var i3 = 0; i3 < cupRace; i3++)
+		for (var race = 0; race < cupRace; race++)
 		{
 			cycleRace++;
 			if (cycleRace >= GameManager.racesInCup[GameManager.cupCurrentChampionship][cycle])
@@ -101,10 +101,10 @@ public partial class MenuLogic : MonoBehaviour
 		if ((GameManager.racesCompletedInCurrentCup[GameManager.cupCurrentChampionship] == GameManager.racesInCup[GameManager.cupCurrentChampionship][GameManager.highestUnlockedCup[GameManager.cupCurrentChampionship]]) && (cycle == GameManager.highestUnlockedCup[GameManager.cupCurrentChampionship]))
 		{
 			print("** CUP " + GameManager.highestUnlockedCup[GameManager.cupCurrentChampionship] + " COMPLETE!!! ***");
-			var cupTemp = GameManager.highestUnlockedCup[GameManager.cupCurrentChampionship] + 1;
-			yield return StartCoroutine(UnlockCup(cupTemp));
+			var nextCup = GameManager.highestUnlockedCup[GameManager.cupCurrentChampionship] + 1;
+			yield return StartCoroutine(UnlockCup(nextCup));
 			// The review prompt is shown once, from cup 5 on.
-			if ((cupTemp >= 5) && (!PlayerPrefs.HasKey("askedForReview")))
+			if ((nextCup >= 5) && (!PlayerPrefs.HasKey("askedForReview")))
 			{
 				Review();
 				PlayerPrefs.SetInt("askedForReview", 1);
@@ -124,8 +124,8 @@ public partial class MenuLogic : MonoBehaviour
 	{
 		MenuLogic.isBusy = true;
 		this.winningsTextContainer.SetActiveRecursively(true);
-		var theText = (SpriteText)GameObject.Find("Text_Winnings").GetComponent(typeof(SpriteText));
-		theText.Text = "$" + GameManager.careerCash;
+		var winningsLabel = (SpriteText)GameObject.Find("Text_Winnings").GetComponent(typeof(SpriteText));
+		winningsLabel.Text = "$" + GameManager.careerCash;
 		yield return new WaitForSeconds(1);
 		beep(soundMoney);
 		print("current cash: $" + GameManager.careerCash + "   winnings: $" + Mathf.RoundToInt(GameManager.cupRaceWinnings * GameManager.cupRaceWinningsMultiplier));
@@ -134,7 +134,7 @@ public partial class MenuLogic : MonoBehaviour
 		GameManager.careerCash += Mathf.RoundToInt(GameManager.cupRaceWinnings * GameManager.cupRaceWinningsMultiplier);
 		GameManager.cupRaceWinnings = 0;
 		GameManager.cupPickupCash = 0;
-		theText.Text = "$" + GameManager.careerCash;
+		winningsLabel.Text = "$" + GameManager.careerCash;
 		print("current cash now: $" + GameManager.careerCash + "   winnings now: $" + GameManager.cupRaceWinnings);
 		CryptoManager.SetInt("careerCash", GameManager.careerCash);
 		yield return new WaitForSeconds(1);
@@ -306,9 +306,9 @@ public partial class MenuLogic : MonoBehaviour
 			{
 				yield return null;
 			}
-			for (var i2 = 0; i2 < quickRaceCars.Length; i2++)
+			for (var carIndex = 0; carIndex < quickRaceCars.Length; carIndex++)
 			{
-				quickRaceCars[i2].SetActiveRecursively(false);
+				quickRaceCars[carIndex].SetActiveRecursively(false);
 			}
 			cupGUIPanels[0].transform.parent.gameObject.SetActiveRecursively(true);
 			guiCam.active = true;
@@ -325,29 +325,29 @@ public partial class MenuLogic : MonoBehaviour
 	{
 		currentMpTrack = raceSettingsTrack;
 		UpdateMPTrackNameLabel();
-		var ind = 0;
+		var lapsID = 0;
 		var _numLaps = raceSettingsNumLaps.ToString();
 		// Lap counts map to toggle states 0 to 3. Any other count leaves state 0.
 		if (_numLaps == "1")
-			ind = 0;
+			lapsID = 0;
 		else if (_numLaps == "3")
-			ind = 1;
+			lapsID = 1;
 		else if (_numLaps == "5")
-			ind = 2;
+			lapsID = 2;
 		else if (_numLaps == "10000")
-			ind = 3;
+			lapsID = 3;
 		var isServer = NetService.netID == NetService.serverNetID;
 		yield return new WaitForSeconds(0);
 		// The host gets editable buttons and clients get read-only labels. A toggle is set only
 		// when its state differs.
 		if (isServer)
 		{
-			if (mpHostLapsButton.StateNum != ind) mpHostLapsButton.SetToggleState(ind, false);
+			if (mpHostLapsButton.StateNum != lapsID) mpHostLapsButton.SetToggleState(lapsID, false);
 			if (mpUpgradesButton.StateNum != raceSettingsDifficulty) mpUpgradesButton.SetToggleState(raceSettingsDifficulty, false);
 		}
 		else
 		{
-			if (mpHostLapsLabel.StateNum != ind) mpHostLapsLabel.SetToggleState(ind, false);
+			if (mpHostLapsLabel.StateNum != lapsID) mpHostLapsLabel.SetToggleState(lapsID, false);
 			if (mpHostUpgradesLabel.StateNum != raceSettingsDifficulty) mpHostUpgradesLabel.SetToggleState(raceSettingsDifficulty, false);
 		}
 	}

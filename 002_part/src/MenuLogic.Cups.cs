@@ -221,8 +221,8 @@ public partial class MenuLogic : MonoBehaviour
 		// The career cash panel is optional, and its absence is only logged.
 		if (GameObject.Find("UI-Container/Panel-CareerCash"))
 		{
-			var uIBistateInteractivePanel = (UIBistateInteractivePanel) GameObject.Find("UI-Container/Panel-CareerCash").GetComponent(typeof(UIBistateInteractivePanel));
-			uIBistateInteractivePanel.Invoke("Dismiss", 0);
+			var cashPanel = (UIBistateInteractivePanel) GameObject.Find("UI-Container/Panel-CareerCash").GetComponent(typeof(UIBistateInteractivePanel));
+			cashPanel.Invoke("Dismiss", 0);
 		}
 		else
 		{
@@ -261,10 +261,10 @@ public partial class MenuLogic : MonoBehaviour
 	/// </summary>
 	public virtual void CupSelectLeftArrow()
 	{
-		var gameObject = GameObject.Find("Controls_Left");
-		if (gameObject)
+		var leftArrowObject = GameObject.Find("Controls_Left");
+		if (leftArrowObject)
 		{
-			gameObject.gameObject.transform.localScale = new Vector3(1, 1, 1);
+			leftArrowObject.gameObject.transform.localScale = new Vector3(1, 1, 1);
 		}
 		beep();
 		if (isBusy || updatingCupScreen)
@@ -282,10 +282,10 @@ public partial class MenuLogic : MonoBehaviour
 
 	public virtual void CupSelectRightArrow()
 	{
-		var gameObject = GameObject.Find("Controls_Right");
-		if (gameObject)
+		var rightArrowObject = GameObject.Find("Controls_Right");
+		if (rightArrowObject)
 		{
-			gameObject.gameObject.transform.localScale = new Vector3(1, 1, 1);
+			rightArrowObject.gameObject.transform.localScale = new Vector3(1, 1, 1);
 		}
 		beep();
 		if (isBusy || updatingCupScreen)
@@ -590,10 +590,10 @@ public partial class MenuLogic : MonoBehaviour
 	{
 		// GameObject.Find returns only active objects, so an inactive MultiplayerMenu takes the
 		// warning branch.
-		var gameObject = GameObject.Find("MultiplayerMenu");
-		if (gameObject != null)
+		var multiplayerMenu = GameObject.Find("MultiplayerMenu");
+		if (multiplayerMenu != null)
 		{
-			gameObject.active = true;
+			multiplayerMenu.active = true;
 		}
 		else
 		{

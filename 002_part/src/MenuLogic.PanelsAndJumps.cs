@@ -28,8 +28,6 @@ public partial class MenuLogic : MonoBehaviour
     {
         var carOwnershipArrayToString = string.Empty;
         var upgradeResult = string.Empty;
-        carOwnershipArrayToString = string.Empty;
-        upgradeResult = string.Empty;
         for (int a = 0; a < GameManager.carDisplayName.Length; a++)
         {
             carOwnershipArrayToString += a + ",";
@@ -175,9 +173,9 @@ public partial class MenuLogic : MonoBehaviour
     public virtual void setHostedGamePanel(int panelNum, string ipString, int players, int ping)
     {
         hostedGamePanel[panelNum].SetActiveRecursively(true);
-        (hostedGameIP[panelNum] as SpriteText).Text = ipString;
-        (hostedGamePlayerCount[panelNum] as SpriteText).Text = (string.Empty + players) + "/4";
-        (hostedGamePing[panelNum] as SpriteText).Text = (string.Empty + ping) + "ms";
+        hostedGameIP[panelNum].Text = ipString;
+        hostedGamePlayerCount[panelNum].Text = (string.Empty + players) + "/4";
+        hostedGamePing[panelNum].Text = (string.Empty + ping) + "ms";
     }
 
     public virtual void updateJoinPanel(int upgradeLevel, int laps, int trackNum)
@@ -234,20 +232,20 @@ public partial class MenuLogic : MonoBehaviour
         mpHostCarLabel[playerNum].gameObject.active = true;
         mpHostPaintjobLabel[playerNum].gameObject.active = true;
         mpHostStatusLabel[playerNum].gameObject.active = true;
-        (mpHostPlayerLabel[playerNum] as SpriteText).Text = playerName;
-        (mpHostCarLabel[playerNum] as SpriteText).Text = carType;
-        (mpHostPaintjobLabel[playerNum] as SpriteText).Text = paintType;
-        (mpHostStatusLabel[playerNum] as SpriteText).Text = status;
+        mpHostPlayerLabel[playerNum].Text = playerName;
+        mpHostCarLabel[playerNum].Text = carType;
+        mpHostPaintjobLabel[playerNum].Text = paintType;
+        mpHostStatusLabel[playerNum].Text = status;
         var labelColor = Color.white;
         if (ghosted)
         {
             // Ghosted rows are drawn at half alpha. The notch keeps its own colour.
             labelColor.a = 0.5f;
         }
-        (mpHostPlayerLabel[playerNum] as SpriteText).Color = labelColor;
-        (mpHostCarLabel[playerNum] as SpriteText).Color = labelColor;
-        (mpHostPaintjobLabel[playerNum] as SpriteText).Color = labelColor;
-        (mpHostStatusLabel[playerNum] as SpriteText).Color = labelColor;
+        mpHostPlayerLabel[playerNum].Color = labelColor;
+        mpHostCarLabel[playerNum].Color = labelColor;
+        mpHostPaintjobLabel[playerNum].Color = labelColor;
+        mpHostStatusLabel[playerNum].Color = labelColor;
     }
 
     public virtual void beep()
@@ -650,7 +648,7 @@ public partial class MenuLogic : MonoBehaviour
     {
         textUnlockInCareer.active = false;
         genericLock.active = false;
-        (textUnlockPrice as SpriteText).Text = string.Empty;
+        textUnlockPrice.Text = string.Empty;
         // The visible button is parented under carSelectPanel and the hidden one is parked under
         // buttonContainer.
         if (object.Equals(cachedCarUnlocks[GameManager.carDisplayName[currentCar] + "_unlocked"], 0))
@@ -662,18 +660,18 @@ public partial class MenuLogic : MonoBehaviour
             if (leaveOn && (GameManager.carPurchasePrice[currentCar] != -1))
             {
                 textUnlockPrice.gameObject.active = true;
-                (textUnlockPrice as SpriteText).Text = "$" + GameManager.carPurchasePrice[currentCar];
+                textUnlockPrice.Text = "$" + GameManager.carPurchasePrice[currentCar];
             }
             // The price shows red when the car costs more than careerCash and green otherwise.
             if (GameManager.carPurchasePrice[currentCar] > GameManager.careerCash)
             {
                 genericLock.active = leaveOn;
-                (textUnlockPrice as SpriteText).Color = new Color(0.7764706f, 0.24313726f, 0.23137255f);
+                textUnlockPrice.Color = new Color(0.7764706f, 0.24313726f, 0.23137255f);
             }
             else
             {
                 genericLock.active = leaveOn;
-                (textUnlockPrice as SpriteText).Color = new Color(0.62352943f, 0.8980392f, 0.62352943f);
+                textUnlockPrice.Color = new Color(0.62352943f, 0.8980392f, 0.62352943f);
             }
         }
         else
@@ -775,11 +773,10 @@ public partial class MenuLogic : MonoBehaviour
 
     public virtual void changeCarMaterial(int carNum)
     {
-        var currentSkinNum = 0;
         // Skins are numbered from 1, and a missing key counts as skin 1. They cycle
         // 1..carSkinCount: with 3 skins, skin 3 wraps to 1, and the first press on a new car gives
         // skin 2.
-        currentSkinNum = PlayerPrefs.GetInt("P1_car_" + carNum + "_presentSkin", 1);
+        var currentSkinNum = PlayerPrefs.GetInt("P1_car_" + carNum + "_presentSkin", 1);
         currentSkinNum++;
         if (currentSkinNum > GameManager.carSkinCount[carNum])
         {

@@ -19,7 +19,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 				break;
 			case MultiplayerGUIState.Lobby:
 				//Activating the host pairing panel is handled by the ChooseServerOrClient widget, NOT activated here. We just check its active state.
-				GameObject loHostPanel = GameObject.Find("/UI-Container/Panel-Multiplayer-Host") as GameObject;
+				GameObject loHostPanel = GameObject.Find("/UI-Container/Panel-Multiplayer-Host");
 				// Find only returns active objects, so a null here can also mean the panel exists
 				// but is inactive. It is switched on through the serialized reference and the
 				// state change is tried again one second later.
@@ -83,15 +83,15 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 
 			// Locks input for the full length of the camera fly-in clip, because the same clip is
 			// played backwards below to return to the main menu.
-			StartCoroutine( lockGui( ( ( global::UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length ) );
+			StartCoroutine( lockGui( mainCamera.animation["Start-To-Quick"].length ) );
 			// Cleanup is scheduled 0.15s after the reverse camera move ends, so the quick race
 			// objects stay in place while the camera pulls away from them.
-			ResourceCleanup( ( ( global::UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length + 0.15f );
+			ResourceCleanup( mainCamera.animation["Start-To-Quick"].length + 0.15f );
 			hideQRPips();
 			// The main menu starts animating back 0.2s before the camera reaches its start pose,
 			// so the two transitions overlap slightly.
-			StartCoroutine( animMainMenu( 0, ( ( global::UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length - 0.2f ) );
-			quickRacePanel.Invoke( "Dismiss", ( float )0 );
+			StartCoroutine( animMainMenu( 0, mainCamera.animation["Start-To-Quick"].length - 0.2f ) );
+			quickRacePanel.Invoke( "Dismiss", 0f );
 			quickRaceText.active = false;
 			quickRaceCamera.active = false;
 			// Only the current car is turned off here; the others were already turned off when the
@@ -100,9 +100,9 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			
 			restorePaint();
 			quickRacePaintButton.SetActiveRecursively( false );
-			( ( UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].time = ( ( global::UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length;
-			( ( UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].speed = -1f;
-			( ( UnityEngine.Animation )mainCamera.animation ).Play("Start-To-Quick");
+			mainCamera.animation["Start-To-Quick"].time = mainCamera.animation["Start-To-Quick"].length;
+			mainCamera.animation["Start-To-Quick"].speed = -1f;
+			mainCamera.animation.Play("Start-To-Quick");
 		}
 	}
 
@@ -120,7 +120,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			if( CryptoManager.GetInt("Unlock_Quickrace") == 1)
 			{
 				//quick race unlocked: unlock all tracks
-				for(int i = 0; i < ((System.Array)GameManager.quickraceTrackLocked).Length; i++)
+				for(int i = 0; i < GameManager.quickraceTrackLocked.Length; i++)
 				{
 					GameManager.quickraceTrackLocked[i] = false;
 				}
@@ -160,10 +160,10 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 		// isBusy stays true until the pairing tutorial clears it. The wait loop below depends on
 		// that, and no other menu action can start in the meantime.
 		isBusy = true;
-		( ( global::UnityEngine.Animation )mainCamera.animation ).Rewind("Start-To-Quick");
-		( ( global::UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].speed = 1f;
-		( ( global::UnityEngine.Animation )mainCamera.animation ).Play("Start-To-Quick");
-		yield return new global::UnityEngine.WaitForSeconds(( ( global::UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length); //wait for animation to finish before doing anything
+		mainCamera.animation.Rewind("Start-To-Quick");
+		mainCamera.animation["Start-To-Quick"].speed = 1f;
+		mainCamera.animation.Play("Start-To-Quick");
+		yield return new global::UnityEngine.WaitForSeconds(mainCamera.animation["Start-To-Quick"].length); //wait for animation to finish before doing anything
 		
 		global::UnityEngine.Object.Instantiate( ( global::UnityEngine.Transform )global::UnityEngine.Resources.Load( "tutorial_Pairing", typeof( global::UnityEngine.Transform ) ) );
 		//We need to reset these values because we may have already pressed multiplayer - quit - quickrace - multiplayer and we need them to be ready
@@ -195,10 +195,10 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			// Same handshake as the pairing tutorial: the spawned tutorial must set isBusy back to
 			// false before the car select panel appears.
 			isBusy = true;
-			( ( global::UnityEngine.Animation )mainCamera.animation ).Rewind("Start-To-Quick");
-			( ( global::UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].speed = 1f;
-			( ( global::UnityEngine.Animation )mainCamera.animation ).Play("Start-To-Quick");
-			yield return new global::UnityEngine.WaitForSeconds(( ( global::UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length);
+			mainCamera.animation.Rewind("Start-To-Quick");
+			mainCamera.animation["Start-To-Quick"].speed = 1f;
+			mainCamera.animation.Play("Start-To-Quick");
+			yield return new global::UnityEngine.WaitForSeconds(mainCamera.animation["Start-To-Quick"].length);
 			UnityEngine.Object.Instantiate( (UnityEngine.Transform)global::UnityEngine.Resources.Load("tutorial_QuickRace", typeof(global::UnityEngine.Transform)) );
 			while (isBusy == true)
 			{
@@ -206,7 +206,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			}
 
 			resetPaint();
-			quickRacePanel.Invoke( "BringIn", ( float )0 );
+			quickRacePanel.Invoke( "BringIn", 0f );
 			StartCoroutine( timedActive( quickRaceCamera, true, 0f ) );
 			StartCoroutine( timedActiveRecursively( quickRaceCars[currentQuickCar], true, 0f ) );
 			// The flag is written only after the tutorial finishes, so leaving before then shows
@@ -219,18 +219,18 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 		{
 			// Without a tutorial, everything is timed from the clip length. The panel arrives 0.2s
 			// after the camera stops and the car 0.1s after.
-			quickRacePanel.Invoke( "BringIn", ( ( UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length + 0.2f );
-			( ( SpriteRoot )(UIButton)( quickRacePaintButton.GetComponent( typeof(UIButton) ) as UIButton ) ).Color = UnityEngine.Color.white;
-			Invoke( "resetPaint", ( ( UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length + 0.05f );
-			( ( UnityEngine.Animation )mainCamera.animation ).Rewind("Start-To-Quick");
-			( ( UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].speed = 1f;
-			( ( UnityEngine.Animation )mainCamera.animation ).Play("Start-To-Quick");
-			StartCoroutine( timedActive( quickRaceCamera, true, ( ( UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length + 0.1f ) );
-			StartCoroutine( timedActiveRecursively( quickRaceCars[currentQuickCar], true, ( ( UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length + 0.1f ) );
+			quickRacePanel.Invoke( "BringIn", mainCamera.animation["Start-To-Quick"].length + 0.2f );
+			( quickRacePaintButton.GetComponent( typeof(UIButton) ) as UIButton ).Color = UnityEngine.Color.white;
+			Invoke( "resetPaint", mainCamera.animation["Start-To-Quick"].length + 0.05f );
+			mainCamera.animation.Rewind("Start-To-Quick");
+			mainCamera.animation["Start-To-Quick"].speed = 1f;
+			mainCamera.animation.Play("Start-To-Quick");
+			StartCoroutine( timedActive( quickRaceCamera, true, mainCamera.animation["Start-To-Quick"].length + 0.1f ) );
+			StartCoroutine( timedActiveRecursively( quickRaceCars[currentQuickCar], true, mainCamera.animation["Start-To-Quick"].length + 0.1f ) );
 			// A fixed 2.01s is used, which matches the 2.45s lock only loosely and does not follow
 			// the clip length.
 			Invoke( "syncQRCarPips", 2.01f );
-			Invoke( "updateQuickCarMaterial", ( ( UnityEngine.Animation )mainCamera.animation )["Start-To-Quick"].length + 0.1f );
+			Invoke( "updateQuickCarMaterial", mainCamera.animation["Start-To-Quick"].length + 0.1f );
 		}
 		yield break;
 	}
@@ -448,7 +448,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 
 		Rotation.toggleStateOff();
 		hideQRPips();
-		quickRacePanel.Invoke( "Dismiss", ( float )0 );
+		quickRacePanel.Invoke( "Dismiss", 0f );
 		quickRaceText.active = false;
 		// The track panel comes in 0.3s after the car panel is dismissed, the same delay used for
 		// showing the preview GUI.
@@ -473,7 +473,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 	public virtual void checkTrackState()
 	{
         //Desc THis fn controls the opacity/blocking of the start race function
-        if ((UnityEngine.Object) button_QuickRaceTrackSelectStart == null)
+        if (button_QuickRaceTrackSelectStart == null)
         {
             // The start button is looked up lazily by its path, so the track panel has to be
             // active when this runs.
@@ -515,7 +515,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 			isBusy = true;
 			beep();
 
-			if ((UnityEngine.Object)button_QuickRaceTrackSelectStart == null)
+			if (button_QuickRaceTrackSelectStart == null)
 			{
 				button_QuickRaceTrackSelectStart = ((global::UIButton)global::UnityEngine.GameObject.Find("Panel-QuickRace-TrackSelect/StartRight").GetComponent(typeof(global::UIButton)));
 			}
@@ -562,7 +562,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
         if (!isBusy)
         {
             beep();
-            if ((UnityEngine.Object) button_QuickRaceTrackSelectStart == null)
+            if (button_QuickRaceTrackSelectStart == null)
             {
                 button_QuickRaceTrackSelectStart = ((UIButton) GameObject.Find("Panel-QuickRace-TrackSelect/StartRight").GetComponent(typeof(UIButton)));
             }
@@ -623,7 +623,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 		Rotation.toggleStateOn();
 		beep();
 		droidTrack = 1;
-		quickRaceTrackPanel.Invoke( "Dismiss", ( global::System.Single )0 );
+		quickRaceTrackPanel.Invoke( "Dismiss", 0f );
 		quickRacePanel.Invoke( "BringIn", 0.3f );
 		quickRaceGUI.gameObject.active = false;
 		StartCoroutine( timedActive( quickRaceCamera, true, 0.3f ) );
@@ -635,7 +635,7 @@ public partial class MenuLogic : global::UnityEngine.MonoBehaviour
 	public virtual global::System.Collections.IEnumerator LoadQuickRaceTrackScreen(  string textureName, float delay  )
 	{
 		yield return new UnityEngine.WaitForSeconds(delay);
-		global::UnityEngine.Texture2D nextTexture = global::PackedManager.LoadTexture( PackedManager.bundleGroups.TextureQuickRace, textureName) as global::UnityEngine.Texture2D;
+		global::UnityEngine.Texture2D nextTexture = global::PackedManager.LoadTexture( PackedManager.bundleGroups.TextureQuickRace, textureName);
 		if(nextTexture != null)
 		{
 			quickRaceGUI.texture = nextTexture;

@@ -735,14 +735,14 @@ public partial class MenuLogic : MonoBehaviour
             if(currentQuickMap == i)//<< If its the selected one
             {
                 if(!GameManager.quickraceTrackLocked[i])
-                    ((UIStateToggleBtn)(trackPips[i])).SetState(1);
+                    trackPips[i].SetState(1);
                 else
-                    ((UIStateToggleBtn)(trackPips[i])).SetState(3); //<< make the pips yellow and not active
+                    trackPips[i].SetState(3); //<< make the pips yellow and not active
             }
             else if (!GameManager.quickraceTrackLocked[i])
-                ((UIStateToggleBtn)(trackPips[i])).SetState(0);
+                trackPips[i].SetState(0);
             else
-                ((UIStateToggleBtn)(trackPips[i])).SetState(2);
+                trackPips[i].SetState(2);
         }
         //This adds the lock to the Quickrace track menu
         if(trackPips[0].gameObject.active)

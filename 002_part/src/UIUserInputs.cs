@@ -666,11 +666,11 @@ public class UIUserInputs : MonoBehaviour
 		this.nitrosMax = newMax;
 		// Changing the maximum refills the count.
 		this.nitrosRemaining = this.nitrosMax;
-		string name = RuntimeServices.op_Addition(RuntimeServices.op_Addition("max", this.nitrosMax), "nitros");
+		string pipsName = RuntimeServices.op_Addition(RuntimeServices.op_Addition("max", this.nitrosMax), "nitros");
 		// The pip art for this maximum is loaded from Resources as NitroPips/max{N}nitros. It is
 		// copied into the bottom-left corner of the gauge's own texture, so that texture must be
 		// readable and at least as large as the pip image.
-		Texture2D pipsTexture = (Texture2D)Resources.Load(RuntimeServices.op_Addition("NitroPips/", name), typeof(Texture2D));
+		Texture2D pipsTexture = (Texture2D)Resources.Load(RuntimeServices.op_Addition("NitroPips/", pipsName), typeof(Texture2D));
 		Texture2D gaugeTexture = (Texture2D)this.UI_hud_NitroGauge.renderer.material.mainTexture;
 		Color[] pixels = pipsTexture.GetPixels(0);
 		gaugeTexture.SetPixels(0, 0, pipsTexture.width, pipsTexture.height, pixels, 0);
