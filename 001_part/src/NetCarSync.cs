@@ -59,14 +59,14 @@ internal class NetDataPipe {
     }
 
     /// <summary>
-    /// The array size on line 212 is a literal and must be kept equal to this constant.
+    /// Also sets the size of _roundBuffer.
     /// </summary>
     private const int kPipeCapacity = 8; // This is large enough to mask all major latencies
 
     // Pointers into the roundbuffer
     private int _readPtr;
     private int _writePtr;
-    private State[] _roundBuffer = new State[8];
+    private State[] _roundBuffer = new State[kPipeCapacity];
 }
 
 public class NetCarSync : NetMonoBehaviour {

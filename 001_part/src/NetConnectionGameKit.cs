@@ -150,10 +150,10 @@ public class NetConnectionGameKit : NetConnection
     {
         string path = string.Empty;
         for (Transform t = destObject.transform; t != null; t = t.parent) path = "/" + t.name + path;
-        byte[] text = Encoding.UTF8.GetBytes((relay ? "1" : "0") + "\n" + path + "\n" + functionName + "\n" + data);
-        byte[] message = new byte[4 + text.Length];
+        byte[] textBytes = Encoding.UTF8.GetBytes((relay ? "1" : "0") + "\n" + path + "\n" + functionName + "\n" + data);
+        byte[] message = new byte[4 + textBytes.Length];
         Buffer.BlockCopy(BitConverter.GetBytes(kMessageMarker), 0, message, 0, 4);
-        Buffer.BlockCopy(text, 0, message, 4, text.Length);
+        Buffer.BlockCopy(textBytes, 0, message, 4, textBytes.Length);
         foreach (string peer in GameKitManager.connectedPeers)
         {
             if (onlyPeer == null || peer == onlyPeer) GameKitBinding.sendRawDataToPeer(peer, message, reliable);

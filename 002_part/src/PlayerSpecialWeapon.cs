@@ -68,7 +68,7 @@ public class PlayerSpecialWeapon : MonoBehaviour
 	{
 		m_weapon_flag = 1 << (int)weapon_type;
 		s_special_weapons_flags &= ~m_weapon_flag;
-		if ((bool)active_object)
+		if (active_object)
 		{
 			active_object.SetActiveRecursively(false);
 		}
@@ -101,7 +101,7 @@ public class PlayerSpecialWeapon : MonoBehaviour
 	public virtual void InitWeapon()
 	{
 		s_special_weapons_flags &= ~m_weapon_flag;
-		if ((bool)active_object)
+		if (active_object)
 		{
 			active_object.SetActiveRecursively(false);
 		}
@@ -122,7 +122,7 @@ public class PlayerSpecialWeapon : MonoBehaviour
 	private IEnumerator ActiveTime()
 	{
 		s_special_weapons_flags |= m_weapon_flag;
-		if ((bool)active_object)
+		if (active_object)
 		{
 			active_object.SetActiveRecursively(true);
 		}
@@ -147,7 +147,7 @@ public class PlayerSpecialWeapon : MonoBehaviour
 			yield return null;
 		}
 		s_special_weapons_flags &= ~m_weapon_flag;
-		if ((bool)active_object)
+		if (active_object)
 		{
 			active_object.SetActiveRecursively(false);
 		}
@@ -168,19 +168,19 @@ public class PlayerSpecialWeapon : MonoBehaviour
 
 	public virtual void HideGui()
 	{
-		if ((bool)gui_quad_icon)
+		if (gui_quad_icon)
 		{
 			gui_quad_icon.Visible = false;
 		}
-		if ((bool)gui_quad_counter)
+		if (gui_quad_counter)
 		{
 			gui_quad_counter.Visible = false;
 		}
-		if ((bool)gui_quad_active_icon)
+		if (gui_quad_active_icon)
 		{
 			gui_quad_active_icon.Visible = false;
 		}
-		if ((bool)gui_quad_xperia_icon)
+		if (gui_quad_xperia_icon)
 		{
 			gui_quad_xperia_icon.Visible = false;
 		}
@@ -193,21 +193,21 @@ public class PlayerSpecialWeapon : MonoBehaviour
 	public virtual void UpdateGui()
 	{
 		bool active = IsWeaponActive();
-		if ((bool)gui_quad_icon)
+		if (gui_quad_icon)
 		{
 			gui_quad_icon.Visible = !active || !gui_quad_active_icon;
 			gui_quad_icon.Alpha = IsActivable() ? 1f : 0.3f;
 		}
-		if ((bool)gui_quad_active_icon)
+		if (gui_quad_active_icon)
 		{
 			gui_quad_active_icon.Visible = active;
 		}
-		if ((bool)gui_quad_counter)
+		if (gui_quad_counter)
 		{
 			gui_quad_counter.Visible = true;
 			gui_quad_counter.UV = new Vector2(32f * Mathf.Clamp(upgrade, 0, 9), gui_quad_counter.UV.y);
 		}
-		if ((bool)gui_quad_xperia_icon)
+		if (gui_quad_xperia_icon)
 		{
 			gui_quad_xperia_icon.Visible = globals.s_sony_xperia;
 		}

@@ -151,10 +151,10 @@ public class turret_controller : MonoBehaviour {
 					
 					if(cannon_trans)
 					{
-						var direction2 = m_enemy_plane_trans.position - cannon_trans.position;
+						var cannon_direction = m_enemy_plane_trans.position - cannon_trans.position;
 						// Radians to degrees, negated so a target above gives a negative x pitch;
 						// asin of y gives -90 to 90.
-						var target_angle = -57.295779513082320876798154814105f * Mathf.Asin(direction2.normalized.y);
+						var target_angle = -57.295779513082320876798154814105f * Mathf.Asin(cannon_direction.normalized.y);
 						if(limit_angle_x != 0)
 							if(target_angle > 180)
 								target_angle -= 360;
