@@ -40,6 +40,7 @@ public class SkinSelector : MonoBehaviour
 	
 	public virtual void Start()
 	{
+		bool restoresCareerSkin = P31Prefs.GetInt("careerCar") == car && chooseSkinOnBoot;
 		if (!isMenu)
 		{
 			// Outside the menu, car 1 and car 2 first shift by -0.25 and -0.75, then take 0 to 3
@@ -53,7 +54,7 @@ public class SkinSelector : MonoBehaviour
 			{
 				skinCar(-0.75f);
 			}
-			int num = (P31Prefs.GetInt("careerCar") == car && chooseSkinOnBoot) ? 0 : UnityEngine.Random.Range(0, 4);
+			int num = restoresCareerSkin ? 0 : UnityEngine.Random.Range(0, 4);
 			randomSkinSteps = true;
 			for (int i = 0; i < num; i++)
 			{
@@ -70,7 +71,7 @@ public class SkinSelector : MonoBehaviour
 			uvsReset = Mesh__CarBody.uv;
 		}
 		// Restores the saved career skin, at 0.25 per skin step, only for the saved career car.
-		if (P31Prefs.GetInt("careerCar") == car && chooseSkinOnBoot)
+		if (restoresCareerSkin)
 		{
 			presentSkin = P31Prefs.GetInt("careerSkin");
 			print(RuntimeServices.op_Addition("present skin is ", presentSkin));
