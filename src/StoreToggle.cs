@@ -2,8 +2,6 @@ using System;
 using Boo.Lang.Runtime;
 using UnityEngine;
 
-using Object = UnityEngine.Object;
-
 /// <summary>
 /// Hides or rearranges store panels when GameManager.hasStore is false.
 /// </summary>
